@@ -1,0 +1,17 @@
+namespace Gardenor.Welnovo
+{
+    /// <summary>
+    /// Gardenor.Welnovo.TipDirections
+    /// </summary>
+    public enum TipDirections
+    {
+        /// <summary>
+        /// Members after None take implicit values 1 to 4, so inserting one renumbers the rest.
+        /// </summary>
+        None = 0,
+        UpAndButtonIn,
+        UpAndButtonOut,
+        DownAndButtonIn,
+        DownAndButtonOut,
+    }
+}

@@ -1,0 +1,979 @@
+using System;
+using System.Linq;
+using System.Text;
+using System.Threading.Tasks;
+using System.Globalization;
+using System.Drawing;
+
+using Gardenor.WelnovoHidKit;
+
+namespace Gardenor.Welnovo
+{
+    /// <summary>
+    /// Builds vendor commands for the pen and its receiver from hex strings, sends them, and checks
+    /// the reply code. Every reply lands in the shared ResultDataBytes buffer, so payload reads
+    /// happen under LockObj right after the matching send.
+    /// </summary>
+    public static class SendCommanFactory
+    {
+        public static async Task<bool> GetConnectStatusAsync(HidDevice hidDevice)
+        {
+            bool ret = false;
+            if (hidDevice == null)
+            {
+                return ret;
+            }
+
+            ret = await IsCorrectResultAsync(hidDevice, "038100", "048101");
+            lock (LockObj)
+            {
+                // Connected only when the call succeeded and data byte 4 equals 1.
+                if (ret && ResultDataBytes[4] == 1)
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
+        public static async Task<PenTypes> GetPenTypeAsync(HidDevice hidDevice)
+        {
+            const byte FirstDataIndex = 4;
+
+            PenTypes penType = PenTypes.Invalid;
+            if (hidDevice == null)
+            {
+                return penType;
+            }
+
+            var ret = await IsCorrectResultAsync(hidDevice, "038200", "048201");
+            if (ret)
+            {
+                lock (LockObj)
+                {
+                    penType = (PenTypes)ResultDataBytes[FirstDataIndex];
+                }
+            }
+
+            return penType;
+        }
+
+        public static async Task<byte> GetBatteryAsync(HidDevice hidDevice)
+        {
+            const byte FirstDataIndex = 4;
+
+            // 0 is returned both on failure and for a real 0 reading.
+            byte battery = 0;
+            if (hidDevice == null)
+            {
+                return battery;
+            }
+
+            var ret = await IsCorrectResultAsync(hidDevice, "038500", "048501");
+            if (ret)
+            {
+                lock (LockObj)
+                {
+                    battery = ResultDataBytes[FirstDataIndex];
+                }
+            }
+
+            return battery;
+        }
+
+        public static async Task<string> GetUserIdAsync(HidDevice hidDevice)
+        {
+            string id = string.Empty;
+            if (hidDevice == null)
+            {
+                return id;
+            }
+
+            bool ret = await IsCorrectResultAsync(hidDevice, "038600", "0D8601");
+            if (ret)
+            {
+                const byte FirstDataIndex = 4;
+                byte[] idBytes = new byte[WelnovoPenInformation.UserIDLength];
+                lock (LockObj)
+                {
+                    Array.Copy(ResultDataBytes, FirstDataIndex, idBytes, 0, idBytes.Length);
+                }
+
+                // The fixed-length field is cut at the first NUL, so only the stored ID is
+                // returned.
+                id = Encoding.UTF8.GetString(idBytes).Split('\0')[0];
+            }
+
+            return id;
+        }
+
+        public static async Task<bool> SetUserIdAsync(HidDevice hidDevice, string userId)
+        {
+            bool ret = false;
+            if (hidDevice == null)
+            {
+                return ret;
+            }
+
+            StringBuilder command = new StringBuilder();
+            command.Append("0DC600");
+
+            // The trailing NUL is sent as a terminator. GetUserIdAsync splits on it when reading
+            // back.
+            byte[] userBytes = Encoding.UTF8.GetBytes(userId + "\0");
+            foreach (var by in userBytes)
+            {
+                command.Append(by.ToString("X2"));
+            }
+
+            ret = await IsCorrectResultAsync(hidDevice, command.ToString(), "03C601");
+            return ret;
+        }
+
+        public static async Task<string> GetPenVersionAsync(HidDevice hidDevice)
+        {
+            const byte FirstDataIndex = 4;
+
+            string version = string.Empty;
+            if (hidDevice == null)
+            {
+                return version;
+            }
+
+            bool ret = await IsCorrectResultAsync(hidDevice, "030500", "070501");
+            if (ret)
+            {
+                lock (LockObj)
+                {
+                    // Bytes 6 and 7 form a little-endian number, e.g. 01 02 34 12 gives
+                    // "1.2.4660".
+                    int tmp = ResultDataBytes[FirstDataIndex + 2] + ResultDataBytes[FirstDataIndex + 3] * 256;
+                    version = ResultDataBytes[FirstDataIndex].ToString() + "." +
+                        ResultDataBytes[FirstDataIndex + 1].ToString() + "." + tmp.ToString();
+                }
+            }
+
+            return version;
+        }
+
+        public static async Task<float> GetMouseMoveCoefficientAsync(HidDevice hidDevice)
+        {
+            const byte FirstDataIndex = 4;
+
+            float cofficient = -1.0f;
+            var ret = await IsCorrectResultAsync(hidDevice, "033900", "043901");
+            if (ret)
+            {
+                lock (LockObj)
+                {
+                    // The raw step maps as (raw+1)/10, e.g. raw 9 gives 1.0. It returns -1 when
+                    // the read fails.
+                    cofficient = (ResultDataBytes[FirstDataIndex] + 1) / 10.0f;
+                }
+            }
+
+            return cofficient;
+        }
+
+        public static async Task<bool> SetMouseMoveCoefficientAsync(HidDevice hidDevice, float value)
+        {
+            bool ret = false;
+            if (hidDevice == null)
+            {
+                return ret;
+            }
+
+            string order = "043800";
+            // This is the inverse of the read mapping, e.g. 1.0 sends "09".
+            order += ((int)(value * 10) - 1).ToString("X2");
+            ret = await IsCorrectResultAsync(hidDevice, order, "033801");
+            return ret;
+        }
+
+        public static async Task<string> ReadCustomDataAsync(HidDevice hidDevice, int sectorIndex)
+        {
+            string data = string.Empty;
+            if (hidDevice == null)
+            {
+                return data;
+            }
+
+            if (sectorIndex >= WelnovoPenInformation.CustomDataSectorCount)
+            {
+                return data;
+            }
+
+            // Sectors go out 1-based, e.g. index 1 is sent as "02".
+            string order = "04F200";
+            order += (sectorIndex + 1).ToString("X2");
+            var resultBytes = await SendVenderCommandAsync(hidDevice, order);
+            string sendResult = BytesToString(resultBytes);
+            if (string.IsNullOrEmpty(sendResult))
+            {
+                return data;
+            }
+
+            string result = sendResult.Substring(2, 6);
+            if (result == "13F201")
+            {
+                // Characters 8 to 39 are reply bytes 4 to 19, i.e. 16 data bytes as hex.
+                data = sendResult.Substring(8, 32);
+            }
+
+            return data;
+        }
+
+        public static async Task<byte[]> GetCustomDataAsync(HidDevice hidDevice, int sectorIndex)
+        {
+            byte[] datas = new byte[WelnovoPenInformation.CustomDataSectorLength];
+            if (hidDevice == null || sectorIndex > WelnovoPenInformation.CustomDataSectorCount)
+            {
+                return datas;
+            }
+
+            string command = "04F200";
+            command += (sectorIndex + 1).ToString("X2");
+            bool ret = await IsCorrectResultAsync(hidDevice, command, "13F201");
+            if (ret)
+            {
+                // Sector data begins at reply byte 4, after the report byte and the three-byte
+                // reply code.
+                Array.Copy(ResultDataBytes, 4, datas, 0, datas.Length);
+            }
+
+            return datas;
+        }
+
+        /// <summary>
+        /// Returns empty when the button read fails, without trying the motion read. Otherwise it
+        /// returns 28 hex characters of button data followed by the motion sector hex.
+        /// </summary>
+        public static async Task<string> ReadNewCustomDataAsync(HidDevice hidDevice)
+        {
+            string data = string.Empty;
+            if (hidDevice == null)
+            {
+                return data;
+            }
+
+            data = await ReadButtonCustomDataAsync(hidDevice);
+            if (data == string.Empty)
+            {
+                return data;
+            }
+
+            data += await ReadMotionCustomDataAsync(hidDevice);
+            return data;
+        }
+
+        /// <summary>
+        /// The result is 30 bytes: 14 button bytes at offset 0, then 16 motion bytes at offset 14.
+        /// A failed read leaves its part zero.
+        /// </summary>
+        public static async Task<byte[]> GetNewCustomDataAsync(HidDevice hidDevice)
+        {
+            byte[] datas = new byte[30];
+            if (hidDevice == null)
+            {
+                return datas;
+            }
+
+            byte[] buttonDatas = await GetButtonCustomDataAsync(hidDevice);
+            Array.Copy(buttonDatas, 0, datas, 0, buttonDatas.Length);
+
+            byte[] motionDatas = await GetMotionCustomDataAsync(hidDevice);
+            Array.Copy(motionDatas, 0, datas, 14, motionDatas.Length);
+
+            return datas;
+        }
+
+        /// <summary>
+        /// The sector index is 0-based here and goes out 1-based. Data shorter than the sector is
+        /// padded with FF, so the device always receives a full sector.
+        /// </summary>
+        public static async Task<bool> WriteCustomDataAsync(HidDevice hidDevice, int sectorIndex, byte[] customData)
+        {
+            bool ret = false;
+            if (hidDevice == null)
+            {
+                return ret;
+            }
+
+            var sectorLength = WelnovoPenInformation.CustomDataSectorLength;
+            if ((sectorIndex >= WelnovoPenInformation.CustomDataSectorCount) || (customData.Length > sectorLength))
+            {
+                return ret;
+            }
+
+            StringBuilder command = new StringBuilder();
+            command.Append("14F100");
+            command.Append((sectorIndex + 1).ToString("X2"));
+
+            for (int i = 0; i < customData.Length; i++)
+            {
+                command.Append(customData[i].ToString("X2"));
+            }
+
+            for (int i = customData.Length; i < sectorLength; i++)
+            {
+                command.Append("FF");
+            }
+
+            ret = await IsCorrectResultAsync(hidDevice, command.ToString(), "03F101");
+            return ret;
+        }
+
+        /// <summary>
+        /// customData must hold at least 28 bytes. Bytes 0 to 11 are the button settings and bytes
+        /// 12 to 27 are the motion settings, and the rest is ignored.
+        /// </summary>
+        public static async Task<bool> WriteNewCustomDataAsync(HidDevice hidDevice, byte[] customData)
+        {
+            bool ret = false;
+            if (hidDevice == null)
+            {
+                return ret;
+            }
+
+            byte[] buttonCustomData = new byte[12];
+            Array.Copy(customData, 0, buttonCustomData, 0, buttonCustomData.Length);
+            byte[] buttonData = new byte[14];
+            // The button block is 14 bytes: the fixed 0x3A, a sum byte, then the 12 button bytes.
+            buttonData[0] = 0x3A;
+            for (int i = 0; i < buttonCustomData.Length; i++)
+            {
+                // The byte addition wraps modulo 256, e.g. 0x80 + 0x90 stores 0x10.
+                buttonData[1] += buttonCustomData[i];
+            }
+
+            Array.Copy(buttonCustomData, 0, buttonData, 2, buttonCustomData.Length);
+            ret = await WriteButtonCustomDataAsync(hidDevice, buttonData);
+            // Motion data is written only after the button write is acknowledged, so a failure
+            // never leaves the motion sector updated on its own.
+            if (!ret)
+            {
+                return false;
+            }
+
+            byte[] motionCustomData = new byte[16];
+            Array.Copy(customData, 12, motionCustomData, 0, motionCustomData.Length);
+            ret = await WriteMotionCustomDataAsync(hidDevice, motionCustomData);
+            return ret;
+        }
+
+        public static async Task<bool> SetMouseNotificationAsync(HidDevice hidDevice, NotificationStatus status)
+        {
+            bool ret = false;
+            if (hidDevice == null)
+            {
+                return ret;
+            }
+
+            var order = "04A100" + ((byte)status).ToString("X2");
+            ret = await IsCorrectResultAsync(hidDevice, order, "03A101");
+            return ret;
+        }
+
+        public static async Task<bool> SetKeyboardNotificationAsync(HidDevice hidDevice, NotificationStatus status)
+        {
+            bool ret = false;
+            if (hidDevice == null)
+            {
+                return ret;
+            }
+
+            var order = "04A200" + ((byte)status).ToString("X2");
+            ret = await IsCorrectResultAsync(hidDevice, order, "03A201");
+            return ret;
+        }
+
+        public static async Task<bool> SetNibNotificationAsync(HidDevice hidDevice, NotificationStatus status)
+        {
+            bool ret = false;
+            if (hidDevice == null)
+            {
+                return ret;
+            }
+
+            var order = "04A300" + ((byte)status).ToString("X2");
+            ret = await IsCorrectResultAsync(hidDevice, order, "03A301");
+            return ret;
+        }
+
+        /// <summary>
+        /// async void: a caller cannot await this or see whether power-off was accepted. Any
+        /// exception escapes to the synchronization context.
+        /// </summary>
+        public static async void PowerOff(HidDevice hidDevice)
+        {
+            if (hidDevice == null)
+            {
+                return;
+            }
+
+            // The pen is returned to its default mode first, and the power-off command is sent
+            // only when that mode change is acknowledged. Its reply is not checked.
+            bool ret = await SetPenModeAsync(hidDevice, PenWorkingMode.Default);
+            if (ret)
+            {
+                await SendVenderCommandAsync(hidDevice, "030C00");
+            }
+        }
+
+        public static async Task<bool> SetPenModeAsync(HidDevice hidDevice, PenWorkingMode mode)
+        {
+            bool ret = false;
+            if (hidDevice == null)
+            {
+                return ret;
+            }
+
+            string order = "040200" + ((byte)mode).ToString("X2");
+            ret = await IsCorrectResultAsync(hidDevice, order, "030201");
+            return ret;
+        }
+
+        public static async Task<int> GetPressureAsync(HidDevice hidDevice)
+        {
+            const byte FirstDataIndex = 4;
+
+            int pressure = 0;
+            if (hidDevice == null)
+            {
+                return pressure;
+            }
+
+            bool ret = await IsCorrectResultAsync(hidDevice, "030700", "070701");
+            if (ret)
+            {
+                lock (LockObj)
+                {
+                    // Unlike the version fields, these two bytes are big-endian, e.g. 01 2C gives
+                    // 300.
+                    pressure = (ResultDataBytes[FirstDataIndex + 2] << 8) + ResultDataBytes[FirstDataIndex + 3];
+                }
+            }
+
+            return pressure;
+        }
+
+        public static async Task<bool> GetSensorAsync(HidDevice hidDevice)
+        {
+            bool ret = false;
+            if (hidDevice == null)
+            {
+                return ret;
+            }
+
+            ret = await IsCorrectResultAsync(hidDevice, "0514000101", "0414016A");
+            return ret;
+        }
+
+        public static async Task<bool> CalibrationSensorAsync(HidDevice hidDevice)
+        {
+            bool ret = false;
+            if (hidDevice == null)
+            {
+                return ret;
+            }
+
+            ret = await IsCorrectResultAsync(hidDevice, "032100", "032101");
+            return ret;
+        }
+
+        public static async Task<bool> GetChargeInStatusAsync(HidDevice hidDevice)
+        {
+            bool ret = false;
+            if (hidDevice == null)
+            {
+                return ret;
+            }
+
+            ret = await IsCorrectResultAsync(hidDevice, "031500", "041501");
+            return ret;
+        }
+
+        public static async Task<Color> GetNibLightColorAsync(HidDevice hidDevice)
+        {
+            const byte FirstDataIndex = 4;
+
+            // Color.Empty marks failure, so it can be told apart from a real black reading.
+            var color = Color.Empty;
+            if (hidDevice == null)
+            {
+                return color;
+            }
+
+            bool ret = await IsCorrectResultAsync(hidDevice, "068301", "068301");
+            if (ret)
+            {
+                lock (LockObj)
+                {
+                    int r = ResultDataBytes[FirstDataIndex + 0];
+                    int g = ResultDataBytes[FirstDataIndex + 1];
+                    int b = ResultDataBytes[FirstDataIndex + 2];
+                    color = Color.FromArgb(r, g, b);
+                }
+            }
+
+            return color;
+        }
+
+        public static async Task<bool> SetNibLightColorAsync(HidDevice hidDevice, Color color)
+        {
+            bool ret = false;
+            if (hidDevice == null)
+            {
+                return ret;
+            }
+
+            StringBuilder order = new StringBuilder();
+            order.Append("06C300");
+            order.Append(color.R.ToString("X2"));
+            order.Append(color.G.ToString("X2"));
+            order.Append(color.B.ToString("X2"));
+            ret = await IsCorrectResultAsync(hidDevice, order.ToString(), "038701");
+
+            return ret;
+        }
+
+        public static async Task<bool> SetTipColorAsync(HidDevice hidDevice, Color color)
+        {
+            bool ret = false;
+            if (hidDevice == null)
+            {
+                return false;
+            }
+
+            StringBuilder order = new StringBuilder();
+            order.Append("060A00");
+            order.Append(color.R.ToString("X2"));
+            order.Append(color.G.ToString("X2"));
+            order.Append(color.B.ToString("X2"));
+            ret = await IsCorrectResultAsync(hidDevice, order.ToString(), "030A01");
+
+            return ret;
+        }
+
+        public static async Task<string> GetPressureCalibrationParameterAsync(HidDevice hidDevice)
+        {
+            string parameter = string.Empty;
+            if (hidDevice == null)
+            {
+                return parameter;
+            }
+
+            bool ret = await IsCorrectResultAsync(hidDevice, "030800", "070801");
+            if (ret)
+            {
+                lock (LockObj)
+                {
+                    // Characters 8 to 15 are the four data bytes starting at byte 4.
+                    parameter = BytesToString(ResultDataBytes).Substring(8, 8);
+                }
+            }
+
+            return parameter;
+        }
+
+        public static async Task<bool> SetPenSerialNumberAsync(HidDevice hidDevice, string serialNumber)
+        {
+            bool ret = false;
+            if (hidDevice == null || string.IsNullOrEmpty(serialNumber))
+            {
+                return ret;
+            }
+
+            StringBuilder order = new StringBuilder();
+            order.Append("140300");
+
+            byte[] userBytes = Encoding.UTF8.GetBytes(serialNumber);
+            foreach (var by in userBytes)
+            {
+                order.Append(Convert.ToString(by, 16));
+            }
+
+            ret = await IsCorrectResultAsync(hidDevice, order.ToString(), "030301");
+            return ret;
+        }
+
+        public static async Task<string> GetPenSerialNumberAsync(HidDevice hidDevice)
+        {
+            string serialNumber = string.Empty;
+            if (hidDevice == null)
+            {
+                return serialNumber;
+            }
+
+            bool ret = await IsCorrectResultAsync(hidDevice, "030400", "140401");
+            if (ret)
+            {
+                // All 17 bytes are decoded, so any padding NULs stay in the returned string.
+                byte[] serialNumberBytes = new byte[17];
+                const byte FirstDataIndex = 4;
+                lock (LockObj)
+                {
+                    Array.Copy(ResultDataBytes, FirstDataIndex, serialNumberBytes, 0, serialNumberBytes.Length);
+                }
+
+                serialNumber = Encoding.UTF8.GetString(serialNumberBytes);
+            }
+
+            return serialNumber;
+        }
+
+        public static async Task<bool> EnablePenpointNotificationAsync(HidDevice hidDevice)
+        {
+            return await EnableDataNotificationAsync(hidDevice, "030E00", "030E01");
+        }
+
+        public static async Task<bool> DisablePenpointNotificationAsync(HidDevice hidDevice)
+        {
+            return await EnableDataNotificationAsync(hidDevice, "030F00", "030F01");
+        }
+
+        public static async Task<bool> EnableButtonNotificationAsync(HidDevice hidDevice)
+        {
+            return await EnableDataNotificationAsync(hidDevice, "031000", "031001");
+        }
+
+        public static async Task<bool> DisableButtonNotificationAsync(HidDevice hidDevice)
+        {
+            return await EnableDataNotificationAsync(hidDevice, "031100", "031101");
+        }
+
+        public static async Task<bool> EnableMouseNotificationAsync(HidDevice hidDevice, NotificationStatus enableNotify)
+        {
+            string order = "041800" + ((byte)enableNotify).ToString("X2");
+            bool ret = await EnableDataNotificationAsync(hidDevice, order, "031801");
+            return ret;
+        }
+
+        public static async Task<string> GetDongleVersionAsync(HidDevice hidDevice)
+        {
+            const byte FirstDataIndex = 4;
+
+            string dongleVersion = string.Empty;
+            if (hidDevice == null)
+            {
+                return dongleVersion;
+            }
+
+            var ret = await IsCorrectResultAsync(hidDevice, "038000", "078001");
+            if (!ret)
+            {
+                return dongleVersion;
+            }
+
+            lock (LockObj)
+            {
+                // Same layout as the pen version: major.minor.build with the build number
+                // little-endian.
+                int tmp = ResultDataBytes[FirstDataIndex + 2] + ResultDataBytes[FirstDataIndex + 3] * 256;
+                dongleVersion = ResultDataBytes[FirstDataIndex].ToString() + "." +
+                    ResultDataBytes[FirstDataIndex + 1].ToString() + "." + tmp.ToString();
+            }
+
+            return dongleVersion;
+        }
+
+        public static async Task<bool> SetDongleSerialNumberAsync(HidDevice hidDevice, string serialNumber)
+        {
+            bool ret = false;
+            if (hidDevice == null)
+            {
+                return ret;
+            }
+
+            StringBuilder order = new StringBuilder();
+            order.Append("14C800");
+
+            byte[] userBytes = Encoding.UTF8.GetBytes(serialNumber);
+            foreach (var by in userBytes)
+            {
+                order.Append(Convert.ToString(by, 16));
+            }
+
+            ret = await IsCorrectResultAsync(hidDevice, order.ToString(), "03C801");
+            return ret;
+        }
+
+        public static async Task<string> GetDongleSerialNumberAsync(HidDevice hidDevice)
+        {
+            string dongleSerialNumber = string.Empty;
+            if (hidDevice == null)
+            {
+                return dongleSerialNumber;
+            }
+
+            bool ret = await IsCorrectResultAsync(hidDevice, "038800", "148801");
+            if (ret)
+            {
+                byte[] serialNumberBytes = new byte[17];
+                const byte FirstDataIndex = 4;
+                lock (LockObj)
+                {
+                    Array.Copy(ResultDataBytes, FirstDataIndex, serialNumberBytes, 0, serialNumberBytes.Length);
+                }
+
+                dongleSerialNumber = Encoding.UTF8.GetString(serialNumberBytes);
+            }
+
+            return dongleSerialNumber;
+        }
+
+        public static async Task<bool> SetWhitelistAsync(HidDevice hidDevice, string address)
+        {
+            bool ret = false;
+            if (hidDevice == null || string.IsNullOrEmpty(address))
+            {
+                return ret;
+            }
+
+            // The address is appended as text, so it must already be hex pairs or the parse in
+            // SendVenderCommandAsync throws.
+            string order = "0AC700";
+            order += address;
+
+            ret = await IsCorrectResultAsync(hidDevice, order, "03C701");
+            return ret;
+        }
+
+        public static async Task<string> GetWhitelistAsync(HidDevice hidDevice)
+        {
+            string whitelist = string.Empty;
+            if (hidDevice == null)
+            {
+                return whitelist;
+            }
+
+            string modeResult = BytesToString(await SendVenderCommandAsync(hidDevice, "038700"));
+            if (!string.IsNullOrEmpty(modeResult))
+            {
+                string result = modeResult.Substring(2, 6);
+                // The receiver answers in one of two lengths: a single byte, or 8 bytes shown as
+                // 16 hex characters.
+                if (result.CompareTo("048701") == 0)
+                {
+                    whitelist = modeResult.Substring(8, 2);
+                }
+                else if (result.CompareTo("0B8701") == 0)
+                {
+                    whitelist = modeResult.Substring(8, 16);
+                }
+            }
+
+            return whitelist;
+        }
+
+        public static async Task<bool> ClearWhitelistAsync(HidDevice hidDevice)
+        {
+            bool ret = false;
+            if (hidDevice == null)
+            {
+                return ret;
+            }
+
+            ret = await IsCorrectResultAsync(hidDevice, "03A400", "03A401");
+            return ret;
+        }
+
+        static readonly int OrderLenght = WelnovoPenInformation.SendCommandLength;
+        static byte[] ResultDataBytes = new byte[OrderLenght];
+        static readonly object LockObj = new object();
+
+        #region Internal method
+
+        /// <summary>
+        /// Byte 0 is always 3. Each hex pair of the command fills bytes 1, 2, and so on, e.g.
+        /// "038100" gives 03 03 81 00 followed by zeros up to OrderLenght. An odd trailing hex
+        /// digit is never copied.
+        /// </summary>
+        private static Task<byte[]> SendVenderCommandAsync(HidDevice hidDevice, string command)
+        {
+            if (hidDevice == null)
+            {
+                return Task.FromResult<byte[]>(null);
+            }
+
+            byte[] commandBytes = new byte[OrderLenght];
+            commandBytes[0] = 3;
+            // i steps through the end index of each pair, so pair k (0-based) goes to byte k+1.
+            for (int i = 2; i <= command.Length; i += 2)
+            {
+                commandBytes[i / 2] = byte.Parse(command.Substring(i - 2, 2), NumberStyles.HexNumber);
+            }
+
+            // The caller's task gets back the same buffer that was sent. Replies are then read
+            // from it as the device's answer.
+            return Task.Run(() =>
+            {
+                // Makes up to five outer attempts, each with the configured inner retry count and
+                // delay. The result is null only when all of them fail.
+                for (int i = 0; i < 5; i++)
+                {
+                    bool ret = hidDevice.SendVendorCommand(commandBytes,
+                        WelnovoPenInformation.SendCommandRetryCount, WelnovoPenInformation.SendCommandDelay);
+                    if (ret)
+                    {
+                        return commandBytes;
+                    }
+                }
+
+                return null;
+            });
+        }
+
+        /// <summary>
+        /// Turns the bytes into two uppercase hex digits each, e.g. { 0x03, 0x0A } gives "030A".
+        /// Null or empty input gives an empty string.
+        /// </summary>
+        private static string BytesToString(byte[] data)
+        {
+            if ((data == null) || (data.Length == 0))
+            {
+                return string.Empty;
+            }
+
+            string retStr = string.Empty;
+            for (int i = 0; i < data.Length; i++)
+            {
+                retStr += data[i].ToString("X2");
+            }
+
+            return retStr;
+        }
+
+        private static async Task<string> ReadButtonCustomDataAsync(HidDevice hidDevice)
+        {
+            string data = string.Empty;
+            if (hidDevice == null)
+            {
+                return data;
+            }
+
+            bool ret = await IsCorrectResultAsync(hidDevice, "033500", "113501");
+            if (ret)
+            {
+                lock (LockObj)
+                {
+                    // Characters 8 to 35 are reply bytes 4 to 17, the 14-byte button block.
+                    data = BytesToString(ResultDataBytes).Substring(8, 28);
+                }
+            }
+
+            return data;
+        }
+
+        private static async Task<byte[]> GetButtonCustomDataAsync(HidDevice hidDevice)
+        {
+            const byte FirstDataIndex = 4;
+
+            byte[] buttonDatas = new byte[14];
+            if (hidDevice == null)
+            {
+                return buttonDatas;
+            }
+
+            bool ret = await IsCorrectResultAsync(hidDevice, "033500", "113501");
+            if (ret)
+            {
+                lock (LockObj)
+                {
+                    Array.Copy(ResultDataBytes, FirstDataIndex, buttonDatas, 0, buttonDatas.Length);
+                }
+            }
+
+            return buttonDatas;
+        }
+
+        private static async Task<bool> WriteButtonCustomDataAsync(HidDevice hidDevice, byte[] buttonCustomData)
+        {
+            bool ret = false;
+            if (hidDevice == null)
+            {
+                return ret;
+            }
+
+            string order = "113600";
+            for (int i = 0; i < buttonCustomData.Length; i++)
+            {
+                order += buttonCustomData[i].ToString("X2");
+            }
+
+            ret = await IsCorrectResultAsync(hidDevice, order, "033601");
+            return ret;
+        }
+
+        private static async Task<string> ReadMotionCustomDataAsync(HidDevice hidDevice)
+        {
+            return await ReadCustomDataAsync(hidDevice, 1);
+        }
+
+        private static async Task<byte[]> GetMotionCustomDataAsync(HidDevice hidDevice)
+        {
+            return await GetCustomDataAsync(hidDevice, 1);
+        }
+
+        private static async Task<bool> WriteMotionCustomDataAsync(HidDevice hidDevice, byte[] motionCustomData)
+        {
+            return await WriteCustomDataAsync(hidDevice, 1, motionCustomData);
+        }
+
+        /// <summary>
+        /// Sends one command and compares reply bytes 1 to 3 with the expected code. Hex characters
+        /// 2 to 7 are those three bytes, e.g. a reply starting 03 04 81 01 gives "048101". It
+        /// returns false when there is no reply.
+        /// </summary>
+        private static async Task<bool> IsCorrectResultAsync(HidDevice hidDevice, string order, string result)
+        {
+            // This replaces the shared buffer, not just its contents. A failed send leaves it null
+            // until the next send, which is why callers only index it after a true result.
+            ResultDataBytes = await SendVenderCommandAsync(hidDevice, order);
+            string sendResult = BytesToString(ResultDataBytes);
+            if (string.IsNullOrEmpty(sendResult))
+            {
+                return false;
+            }
+
+            // BytesToString emits uppercase hex, so expected codes must be written in uppercase,
+            // e.g. "0B8701" and not "0b8701".
+            string backResult = sendResult.Substring(2, 6);
+            if (backResult != result)
+            {
+                return false;
+            }
+
+            return true;
+        }
+
+        private static async Task<bool> EnableDataNotificationAsync(HidDevice hidDevice, string order, string result)
+        {
+            bool ret = false;
+            if (hidDevice == null)
+            {
+                return ret;
+            }
+
+            ret = await IsCorrectResultAsync(hidDevice, order, result);
+            if (ret)
+            {
+                ret = false;
+                lock (LockObj)
+                {
+                    // An acknowledged reply still counts as success only when data byte 4 equals
+                    // 1.
+                    if (ResultDataBytes[4] == 1)
+                    {
+                        ret = true;
+                    }
+                }
+            }
+
+            return ret;
+        }
+
+        #endregion Internal method
+    }
+}

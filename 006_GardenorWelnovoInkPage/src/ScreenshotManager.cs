@@ -1,0 +1,73 @@
+using System;
+using System.Drawing;
+using System.Windows;
+using System.Windows.Forms;
+using System.Windows.Interop;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using Rectangle = System.Drawing.Rectangle;
+
+namespace Gardenor.Welnovo.InkPage
+{
+    public class ScreenshotManager
+    {
+        #region 
+        /// <summary>
+        /// 全屏截图
+        /// </summary>
+        /// <returns></returns>
+        public static BitmapSource FullScreenshot()
+        {
+            // Covers the primary screen only; values are in WPF units and ScreenshotPart converts
+            // them to pixels.
+            return ScreenshotPart(0, 0, SystemParameters.PrimaryScreenWidth, SystemParameters.PrimaryScreenHeight);
+        }
+
+        //屏幕区域截图
+        /// <summary>
+        /// 截图
+        /// </summary>
+        /// <param name="x"></param>
+        /// <param name="y"></param>
+        /// <param name="width"></param>
+        /// <param name="height"></param>
+        /// <returns></returns>
+        public static BitmapSource ScreenshotPart(double x, double y, double width, double height)
+        {
+            if (width <= 0 || height <= 0)
+                return null;
+
+            // WPF units are multiplied by the DPI factors to get device pixels; e.g. 100 units at
+            // factor 1.5 gives 150 pixels. Truncation can lose up to one pixel.
+            var screenBitmap = GetScreenBitmap((int)(x * Common.DPIX), (int)(y * Common.DPIY), (int)(width * Common.DPIX), (int)(height * Common.DPIY));
+            // Empty rect copies the whole bitmap. The HBITMAP from GetHbitmap is a GDI handle not
+            // released here.
+            return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(screenBitmap.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+        }
+
+        /// <summary>
+        /// 屏幕截图
+        /// </summary>
+        /// <param name="x"></param>
+        /// <param name="y"></param>
+        /// <param name="width"></param>
+        /// <param name="height"></param>
+        /// <returns></returns>
+        private static Bitmap GetScreenBitmap(int x, int y, int width, int height)
+        {
+            if (width <= 0 || height <= 0)
+                return null;
+
+            var rcScreen = new Rectangle(x, y, width, height);
+            var bmpScreenshot = new Bitmap(rcScreen.Width, rcScreen.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+            using (Graphics g = Graphics.FromImage(bmpScreenshot))
+            {
+                // Copies from screen coordinates (x, y) to the bitmap origin; pixels outside the
+                // screens come back unfilled.
+                g.CopyFromScreen(rcScreen.X, rcScreen.Y, 0, 0, rcScreen.Size, CopyPixelOperation.SourceCopy);
+            }
+            return bmpScreenshot;
+        }
+        #endregion
+    }
+}

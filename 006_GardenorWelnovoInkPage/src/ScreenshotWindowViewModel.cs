@@ -1,0 +1,9 @@
+namespace Gardenor.Welnovo.InkPage
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    internal class ScreenshotWindowViewModel
+    {
+    }
+}

@@ -1,0 +1,30 @@
+using System.Windows.Media;
+
+namespace Gardenor.Welnovo.InkPage
+{
+    internal class SetHighlighterTipColorCommand : IrrevocableCommand
+    {
+        private readonly InkCanvasViewModel inkCanvasViewModel;
+
+        public SetHighlighterTipColorCommand(InkCanvasViewModel viewModel)
+        {
+            inkCanvasViewModel = viewModel;
+        }
+
+        public override void Execute(object parameter)
+        {
+            // Parameter must not be null, because ToString is called on it directly.
+            var newColor = Common.ColorFromString(parameter.ToString());
+
+            // oldPen is the same object that gets updated next, not a snapshot, so it carries the
+            // new color.
+            var oldPen = inkCanvasViewModel.HighlighterPen;
+                              
+            inkCanvasViewModel.HighlighterPen.Color = newColor;
+            // Also written to the configuration model, so the color persists with the settings.
+            inkCanvasViewModel.ConfiguretionModel.Highlighter.Color = newColor;
+            inkCanvasViewModel.DrawingAttributes = DrawingAttributesFactory.Initialize(oldPen);
+            TemplateChangedEvent.OnTemplateChanged(this, new TemplateChangedEventArgs(oldPen));
+        }
+    }
+}

@@ -1,0 +1,205 @@
+namespace Microsoft.Office.Interop.PowerPoint
+{
+    using Microsoft.Office.Core;
+    using System;
+    using System.Collections;
+    using System.Reflection;
+    using System.Runtime.CompilerServices;
+    using System.Runtime.InteropServices;
+
+    /// <summary>
+    /// RGB is the default member, read and written through DispId 0.
+    /// </summary>
+    [TypeIdentifier, ComImport, DefaultMember("RGB"), Guid("91493452-5A91-11CF-8700-00AA0060263B")]
+    public interface ColorFormat
+    {
+        /// <summary>
+        /// Colour as an int; the low byte is red, then green, then blue.
+        /// </summary>
+        [DispId(0)]
+        int RGB
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0)]
+            [param: In]
+            set;
+        }
+    }
+
+    /// <summary>
+    /// Event delegates are matched to the host's events by these type identifiers.
+    /// </summary>
+    [TypeIdentifier("91493440-5a91-11cf-8700-00aa0060263b", "Microsoft.Office.Interop.PowerPoint.EApplication_SlideShowBeginEventHandler")]
+    public delegate void EApplication_SlideShowBeginEventHandler([In, MarshalAs(UnmanagedType.Interface)] SlideShowWindow Wn);
+
+    [TypeIdentifier("91493440-5a91-11cf-8700-00aa0060263b", "Microsoft.Office.Interop.PowerPoint.EApplication_SlideShowEndEventHandler")]
+    public delegate void EApplication_SlideShowEndEventHandler([MarshalAs(UnmanagedType.Interface), In] Presentation Pres);
+
+    [TypeIdentifier("91493440-5a91-11cf-8700-00aa0060263b", "Microsoft.Office.Interop.PowerPoint.EApplication_SlideShowNextSlideEventHandler")]
+    public delegate void EApplication_SlideShowNextSlideEventHandler([In, MarshalAs(UnmanagedType.Interface)] SlideShowWindow Wn);
+
+    /// <summary>
+    /// Page size in points; used when the slide background cannot be read.
+    /// </summary>
+    [ComImport, TypeIdentifier, Guid("91493466-5A91-11CF-8700-00AA0060263B")]
+    public interface PageSetup
+    {
+        [DispId(0x7d4)]
+        float SlideHeight
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x7d4)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x7d4)]
+            [param: In]
+            set;
+        }
+
+        [DispId(0x7d5)]
+        float SlideWidth
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x7d5)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x7d5)]
+            [param: In]
+            set;
+        }
+    }
+
+    /// <summary>
+    /// Only Left and Top are declared, which is all that is needed to move an added picture.
+    /// </summary>
+    [Guid("91493479-5A91-11CF-8700-00AA0060263B"), TypeIdentifier, ComImport]
+    public interface Shape
+    {
+        [DispId(0x6f)]
+        float Left
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x6f)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x6f)]
+            [param: In]
+            set;
+        }
+
+        [DispId(0x7b)]
+        float Top
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x7b)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x7b)]
+            [param: In]
+            set;
+        }
+    }
+
+    /// <summary>
+    /// Declared interface with only its size properties.
+    /// </summary>
+    [Guid("9149347A-5A91-11CF-8700-00AA0060263B"), ComImport, DefaultMember("Item"), TypeIdentifier]
+    public interface ShapeRange : IEnumerable
+    {
+        [DispId(0x6d)]
+        float Height
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x6d)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x6d)]
+            [param: In]
+            set;
+        }
+
+        [DispId(0x80)]
+        float Width
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x80)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x80)]
+            [param: In]
+            set;
+        }
+    }
+
+    /// <summary>
+    /// Only AddPicture is declared; vtable order does not matter because calls go by DispId.
+    /// </summary>
+    [TypeIdentifier, Guid("91493475-5A91-11CF-8700-00AA0060263B"), DefaultMember("Item"), ComImport]
+    public interface Shapes : IEnumerable
+    {
+        /// <summary>
+        /// Width and Height of -1 keep the picture's own size; the caller passes a scaled size
+        /// instead.
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.Interface)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(15)]
+        Shape AddPicture([In, MarshalAs(UnmanagedType.BStr)] string FileName, [In] Microsoft.Office.Core.MsoTriState LinkToFile, [In] Microsoft.Office.Core.MsoTriState SaveWithDocument, [In] float Left, [In] float Top, [In] float Width = -1f, [In] float Height = -1f);
+    }
+
+    /// <summary>
+    /// Current slide and pointer colour of a running show.
+    /// </summary>
+    [Guid("91493459-5A91-11CF-8700-00AA0060263B"), ComImport, TypeIdentifier]
+    public interface SlideShowView
+    {
+        [DispId(0x7d4)]
+        Slide Slide
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x7d4)]
+            [return: MarshalAs(UnmanagedType.Interface)]
+            get;
+        }
+
+        [DispId(0x7dc)]
+        ColorFormat PointerColor
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x7dc)]
+            [return: MarshalAs(UnmanagedType.Interface)]
+            get;
+        }
+    }
+
+    /// <summary>
+    /// Window of a running show, giving its view and presentation.
+    /// </summary>
+    [Guid("91493453-5A91-11CF-8700-00AA0060263B"), TypeIdentifier, ComImport]
+    public interface SlideShowWindow
+    {
+        [DispId(0x7d3)]
+        SlideShowView View
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x7d3)]
+            [return: MarshalAs(UnmanagedType.Interface)]
+            get;
+        }
+
+        [DispId(0x7d4)]
+        Presentation Presentation
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x7d4)]
+            [return: MarshalAs(UnmanagedType.Interface)]
+            get;
+        }
+    }
+
+    /// <summary>
+    /// Indexer is 1-based and takes an object, so an int index is boxed into a VARIANT.
+    /// </summary>
+    [ComImport, TypeIdentifier, Guid("91493469-5A91-11CF-8700-00AA0060263B")]
+    public interface Slides : Collection
+    {
+        [DispId(11)]
+        int Count
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(11)]
+            get;
+        }
+
+        [DispId(0)]
+        Slide this[[In, MarshalAs(UnmanagedType.Struct)] object Index]
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0)]
+            [return: MarshalAs(UnmanagedType.Interface)]
+            get;
+        }
+    }
+}

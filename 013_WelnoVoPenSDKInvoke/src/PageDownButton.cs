@@ -1,0 +1,46 @@
+using Gardenor.Welnovo;
+using Gardenor.Welnovo.CommonComponent;
+
+
+
+namespace WelnoVoPenSDKInvoke
+{
+    internal class PageDownButton : ButtonBaseClass
+    {
+        public static void Click(WelnovoPen pen)
+        {
+            FunctionKey fks = new FunctionKey();
+            fks.PageDownKey = KeyOperationTypes.Click;
+            // A click always sends this fixed pair and ignores the stored page-down setting.
+            ButtonBaseClass.ButtonSingleClick(pen, fks, new HIDKeys[] { (HIDKeys)0, (HIDKeys)78 });
+        }
+        public static void DoubleClick(WelnovoPen pen)
+        {
+            return;
+        }
+        public static void LongPressDown(WelnovoPen pen, byte[] buttonDatas)
+        {
+            byte[] btds = buttonDatas;
+            HIDKeys[] Keys=new HIDKeys[2];
+
+            // A stored pair of zeros gets only byte 1 set, matching the Initlize default, and the
+            // caller's array is changed too.
+            if (btds[0] == 0 && btds[1] == 0)
+            {
+                btds[1] = 41;
+                UserPreference userPreference = UserPreferenceDictonary.GetUserPreferenceFromAddress(pen.Address);
+                userPreference.PageDownKeySetting.data[0] = btds[0];
+                userPreference.PageDownKeySetting.data[1] = btds[1];
+                UserPreferenceDictonary.AddUserPreference(pen,userPreference);
+            }
+            Keys = GetHIDKeys(btds);
+            ButtonBaseClass.SendButtonData(pen,Keys, true);
+        }
+        
+        public static void LongPressUp(WelnovoPen pen)
+        {
+            ButtonBaseClass.SendButtonData(pen, null, true);
+        }
+
+    }
+}

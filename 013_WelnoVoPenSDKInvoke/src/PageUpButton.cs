@@ -1,0 +1,45 @@
+using Gardenor.Welnovo;
+
+
+namespace WelnoVoPenSDKInvoke
+{
+    internal class PageUpButton : ButtonBaseClass
+    {
+        public static void Click(WelnovoPen pen)
+        {
+            FunctionKey fks = new FunctionKey();
+            fks.PageUpKey = KeyOperationTypes.Click;
+            // A click always sends this fixed pair and ignores the stored page-up setting.
+            ButtonBaseClass.ButtonSingleClick(pen, fks, new HIDKeys[] { (HIDKeys)0, (HIDKeys)75 });
+        }
+        public static void DoubleClick(WelnovoPen pen, byte[] buttonDatas)
+        {
+            return;
+        }
+        public static void LongPressDown(WelnovoPen pen, byte[] buttonDatas)
+        {
+            byte[] btds = buttonDatas;
+            HIDKeys[] Keys=new HIDKeys[2];
+
+            // A stored pair of zeros is replaced with the default from Initlize and written back;
+            // btds is the caller's array, so it is changed too.
+            if (btds[0] == 0 && btds[1] == 0)
+            {
+                btds[0] = 2;
+                btds[1] = 0x3e;
+                UserPreference userPreference = UserPreferenceDictonary.GetUserPreferenceFromAddress(pen.Address);
+                userPreference.PageUpKeySetting.data[0] = btds[0];
+                userPreference.PageUpKeySetting.data[1] = btds[1];
+                UserPreferenceDictonary.AddUserPreference(pen,userPreference);
+            }
+            Keys = GetHIDKeys(btds);
+            ButtonBaseClass.SendButtonData(pen,Keys, true);
+        }
+
+        public static void LongPressUp(WelnovoPen pen)
+        {
+            // Null keys are passed on to the device service as the key-up report.
+            ButtonBaseClass.SendButtonData(pen, null, true);
+        }
+    }
+}
