@@ -1,3 +1,4 @@
+using System;
 using System.Threading;
 using WelnovoTipComponent;
 using Xunit;
@@ -20,7 +21,8 @@ namespace Gardenor.Tests
                 button.GetErasePressType(PenFlags.Eraser);
             }
             button.GetErasePressType(PenFlags.None);
-            Thread.Sleep(200);
+            SpinWait.SpinUntil(() => Volatile.Read(ref clicks) > 0, 1000);
+            GC.KeepAlive(button);
             return clicks;
         }
 
