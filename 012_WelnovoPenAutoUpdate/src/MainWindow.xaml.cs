@@ -22,11 +22,14 @@ namespace WelnovoPenAutoUpdate
         /// <summary>
         /// 开始更新
         /// </summary>
-        private void Window_Loaded(object sender, RoutedEventArgs e)
+        private async void Window_Loaded(object sender, RoutedEventArgs e)
         {
             status = FindResourceValue("Stauts");
-            new Task(context.Request).Start();
             timer = new Timer(Timer_Tick, null, 0, Interval);
+            if (await CheckIsNewestVersion())
+            {
+                new Task(context.Request).Start();
+            }
         }
 
         /// <summary>
