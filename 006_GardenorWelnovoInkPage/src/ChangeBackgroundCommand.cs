@@ -54,7 +54,7 @@ namespace Gardenor.Welnovo.InkPage
 
             // Registers this command for undo; isUndo tells UndoCommandList the call comes from a
             // redo.
-            this.UndoCommandList.Add(this, isUndo);
+            UndoCommandList.Add(this, isUndo);
 
             // The gridding is redrawn after every colour change so it is painted over the new
             // background.
@@ -69,7 +69,7 @@ namespace Gardenor.Welnovo.InkPage
             this.inkCanvasViewModel.ConfiguretionModel.Background.Color = this.previousBackground;
             this.griddingManager.DrawGridding(this.inkCanvasViewModel.ConfiguretionModel.Background.GriddingType);
             // The new brush is pushed so RedoCommand can pass it back into Execute.
-            this.UndoObjectStack.Push(this.background);
+            UndoObjectStack.Push(this.background);
         } 
     }
 }

@@ -77,7 +77,7 @@ namespace Gardenor.Welnovo.InkPage
             this.currentColor = textColor;
 
             //这里是保存stroke颜色更改的历史记录,以便用于undo
-            this.UndoCommandList.Add(this, isUndo);
+            UndoCommandList.Add(this, isUndo);
         }
 
         public override void Uodo()
@@ -92,7 +92,7 @@ namespace Gardenor.Welnovo.InkPage
             // Saved so a later redo recolours the same strokes rather than the current selection.
             this.undoStrokesStack.Push(this.currentStrokes);
 
-            this.UndoObjectStack.Push(this.currentColor);
+            UndoObjectStack.Push(this.currentColor);
         }
     }
 }

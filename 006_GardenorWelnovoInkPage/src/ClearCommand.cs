@@ -63,7 +63,7 @@ namespace Gardenor.Welnovo.InkPage
             //清空界面以及图片重绘位置。
             this.RepaintInkCanvas(new Thickness(0, 0, -Common.ScreenWidth, -Common.ScreenHeight * 2), 0, 0);
 
-            this.UndoCommandList.Add(this, isUndo);
+            UndoCommandList.Add(this, isUndo);
         }
 
         public override void Uodo()
@@ -81,7 +81,7 @@ namespace Gardenor.Welnovo.InkPage
             //撤销后显示了Clear前的界面，包括InkCanvas的margin的恢复。
             this.RepaintInkCanvas(this.margin, this.translateTransform.X, this.translateTransform.Y);
 
-            this.UndoObjectStack.Push(this.clearStrokes);
+            UndoObjectStack.Push(this.clearStrokes);
         }
 
         /// <summary>

@@ -74,7 +74,7 @@ namespace Gardenor.Welnovo.InkPage
             // Each execution pushes its own collection so repeated clones undo one at a time.
             this.strokesStack.Push(this.cloneStrokes);
 
-            this.UndoCommandList.Add(this, isUndo);
+            UndoCommandList.Add(this, isUndo);
         }
 
         public override void Uodo()
@@ -107,7 +107,7 @@ namespace Gardenor.Welnovo.InkPage
                 this.inkCanvasViewModel.HideSelectionMenuControl();
             }
 
-            this.UndoObjectStack.Push(this.cloneStrokes);
+            UndoObjectStack.Push(this.cloneStrokes);
         }
     }
 }

@@ -27,7 +27,7 @@ namespace Gardenor.Welnovo.InkPage
 
             // The command is registered before the duplicate check, so it joins the undo list even
             // when nothing is added.
-            this.UndoCommandList.Add(this, isUndo);
+            UndoCommandList.Add(this, isUndo);
             this.stroke = parameter as Stroke;
             if (this.inkPageInkCanvas.Strokes.Contains(this.stroke)) return;
             this.inkPageInkCanvas.Strokes.Add(this.stroke);
@@ -42,7 +42,7 @@ namespace Gardenor.Welnovo.InkPage
             }
 
             this.inkPageInkCanvas.Strokes.Remove(this.stroke);
-            this.UndoObjectStack.Push(this.stroke);
+            UndoObjectStack.Push(this.stroke);
         }
 
     }

@@ -40,7 +40,7 @@ namespace Gardenor.Welnovo.InkPage
                 return;
             }
 
-            this.UndoCommandList.Add(this, isUndo);
+            UndoCommandList.Add(this, isUndo);
 
             // A non-Stroke parameter becomes null, and that null is still recorded for undo.
             this.removeStroke = parameter as Stroke;
@@ -62,7 +62,7 @@ namespace Gardenor.Welnovo.InkPage
             {
                 this.viewModel.Strokes.Add(this.removeStroke);
                 this.viewModel.HideSelectionMenuControl();
-                this.UndoObjectStack.Push(this.removeStroke);
+                UndoObjectStack.Push(this.removeStroke);
             }
         }
     }

@@ -15,5 +15,16 @@ namespace Gardenor.Welnovo.InkPage
         /// Renders the element to the given path. Each subclass picks the format.
         /// </summary>
         public abstract void Save(FrameworkElement uIElement, string savePath);
+
+        /// <summary>
+        /// ISave form: an element is rendered to SaveManager.ImagePath; anything else is ignored.
+        /// </summary>
+        public void Save(object obj)
+        {
+            if (obj is FrameworkElement)
+            {
+                Save(obj as FrameworkElement, SaveManager.ImagePath);
+            }
+        }
     }
 }

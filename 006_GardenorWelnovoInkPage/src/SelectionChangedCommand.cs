@@ -45,12 +45,12 @@ namespace Gardenor.Welnovo.InkPage
                 this.selectionUIElements = this.inkPageInkCanvas.SelectionUIElments;
             }
 
-            this.UndoCommandList.Add(this, isUndo);
+            UndoCommandList.Add(this, isUndo);
         }
 
         public override void Uodo()
         {
-            this.UndoObjectStack.Push(this.TransformRect());
+            UndoObjectStack.Push(this.TransformRect());
         }
 
         /// <summary>

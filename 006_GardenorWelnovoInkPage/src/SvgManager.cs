@@ -127,7 +127,7 @@ namespace Gardenor.Welnovo.InkPage
             gNode.SetAttribute("transform", $"matrix(1, 0, 0, 1, {inkPageImage.Left}, {inkPageImage.Top})");
 
             XmlElement imageNode = xmlDocument.CreateElement("image");
-            imageNode.SetAttribute("xlink:href", "data:image/png;base64," + GetImageToBase64String(inkPageImage));
+            imageNode.SetAttribute("href", "http://www.w3.org/1999/xlink", "data:image/png;base64," + GetImageToBase64String(inkPageImage));
             imageNode.SetAttribute("width", $"{inkPageImage.Width}px");
             imageNode.SetAttribute("height", $"{inkPageImage.Height}px");
 

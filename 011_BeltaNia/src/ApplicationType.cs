@@ -2,11 +2,12 @@ namespace BeltaNia
 {
     /// <summary>
     /// Passed to KitInitialize as ownerType, so the numbers are part of the native contract: Window
-    /// is 1 and Service follows as 2.
+    /// is 1, Service follows as 2 and the ink page (006) as 3.
     /// </summary>
     public enum ApplicationType
     {
         Window = 1,
-        Service
+        Service,
+        WPS_INK
     }
 }

@@ -86,4 +86,68 @@ namespace Gardenor.Welnovo.InkPage.ServiceReference1 {
             return ((WhiteBoardServiceSoap)(this)).UploadImageAsync(inValue);
         }
     }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ServiceModel.MessageContractAttribute(IsWrapped=false)]
+    public partial class GetImageByteAsyncRequest {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Name="GetImageByteAsync", Namespace="http://www.whiteboard.example/", Order=0)]
+        public GetImageByteAsyncRequestBody Body;
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="http://www.whiteboard.example/")]
+    public partial class GetImageByteAsyncRequestBody {
+        
+        [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, Order=0)]
+        public byte[] getByte;
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ServiceModel.MessageContractAttribute(IsWrapped=false)]
+    public partial class GetImageByteAsyncResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Name="GetImageByteAsyncResponse", Namespace="http://www.whiteboard.example/", Order=0)]
+        public GetImageByteAsyncResponseBody Body;
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="http://www.whiteboard.example/")]
+    public partial class GetImageByteAsyncResponseBody {
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=0)]
+        public bool GetImageByteAsyncResult;
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ServiceModel.MessageContractAttribute(IsWrapped=false)]
+    public partial class UploadImageRequest {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Name="UploadImage", Namespace="http://www.whiteboard.example/", Order=0)]
+        public UploadImageRequestBody Body;
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="http://www.whiteboard.example/")]
+    public partial class UploadImageRequestBody {
+        
+        [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, Order=0)]
+        public byte[] imageDatas;
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ServiceModel.MessageContractAttribute(IsWrapped=false)]
+    public partial class UploadImageResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Name="UploadImageResponse", Namespace="http://www.whiteboard.example/", Order=0)]
+        public UploadImageResponseBody Body;
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="http://www.whiteboard.example/")]
+    public partial class UploadImageResponseBody {
+        
+        [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, Order=0)]
+        public string UploadImageResult;
+    }
 }
