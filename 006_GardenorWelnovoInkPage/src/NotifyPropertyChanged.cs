@@ -16,9 +16,7 @@ namespace Gardenor.Welnovo.InkPage
     }
 }
 
-/// <summary>
-/// Imported by the view models and pens; nothing in it is used.
-/// </summary>
+// Imported by the view models and pens; nothing in it is used.
 namespace Gardenor.Welnovo.InkPage.Annotations
 {
 }
