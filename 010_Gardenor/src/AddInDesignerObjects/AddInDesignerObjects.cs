@@ -24,6 +24,14 @@ namespace AddInDesignerObjects
     }
 
     /// <summary>
+    /// The name an add-in implements; the same interface as _IDTExtensibility2.
+    /// </summary>
+    [ComImport, Guid("B65AD801-ABAF-11D0-BB8B-00A0C90F2744"), TypeIdentifier]
+    public interface IDTExtensibility2 : _IDTExtensibility2
+    {
+    }
+
+    /// <summary>
     /// Values are fixed by the host's type library and are not in declaration order.
     /// </summary>
     [TypeIdentifier("a537e638-ab2a-4308-a502-2eff280c6e98", "AddInDesignerObjects.ext_ConnectMode")]

@@ -202,4 +202,78 @@ namespace Microsoft.Office.Interop.PowerPoint
             get;
         }
     }
+
+    /// <summary>
+    /// The host application; the add-in only listens to its slide-show events.
+    /// </summary>
+    [ComImport, TypeIdentifier, Guid("91493442-5A91-11CF-8700-00AA0060263B")]
+    public interface Application
+    {
+        event EApplication_SlideShowBeginEventHandler SlideShowBegin;
+
+        event EApplication_SlideShowNextSlideEventHandler SlideShowNextSlide;
+
+        event EApplication_SlideShowEndEventHandler SlideShowEnd;
+    }
+
+    /// <summary>
+    /// Base of the host's collections; enumerable only.
+    /// </summary>
+    [ComImport, TypeIdentifier, Guid("91493450-5A91-11CF-8700-00AA0060263B")]
+    public interface Collection : IEnumerable
+    {
+    }
+
+    /// <summary>
+    /// The presentation being shown: its slides and page size.
+    /// </summary>
+    [ComImport, TypeIdentifier, Guid("9149349D-5A91-11CF-8700-00AA0060263B")]
+    public interface Presentation
+    {
+        [DispId(0x7db)]
+        Slides Slides
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x7db)]
+            [return: MarshalAs(UnmanagedType.Interface)]
+            get;
+        }
+
+        [DispId(0x7dc)]
+        PageSetup PageSetup
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x7dc)]
+            [return: MarshalAs(UnmanagedType.Interface)]
+            get;
+        }
+    }
+
+    /// <summary>
+    /// One slide: its shapes, its background (whose size is the slide's) and its 1-based index.
+    /// </summary>
+    [ComImport, TypeIdentifier, Guid("91493455-5A91-11CF-8700-00AA0060263B")]
+    public interface Slide
+    {
+        [DispId(0x7d3)]
+        Shapes Shapes
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x7d3)]
+            [return: MarshalAs(UnmanagedType.Interface)]
+            get;
+        }
+
+        [DispId(0x7d7)]
+        ShapeRange Background
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x7d7)]
+            [return: MarshalAs(UnmanagedType.Interface)]
+            get;
+        }
+
+        [DispId(0x7e2)]
+        int SlideIndex
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x7e2)]
+            get;
+        }
+    }
 }

@@ -1,0 +1,44 @@
+using System;
+using System.Runtime.InteropServices;
+using AddInDesignerObjects;
+using BeltaNia;
+using Gardenor.WpsPlugin.Common;
+using WelnovoTipComponent;
+
+namespace Gardenor.WpsPlugin.EvleNo
+{
+    /// <summary>
+    /// The add-in's COM identity, through which the host creates it, and its loading.
+    /// </summary>
+    [ComVisible(true)]
+    [Guid("03416C8E-266D-421E-88DE-F82258730461")]
+    [ProgId("Gardenor.WpsPlugin.EvleNo.WppAddIn")]
+    public partial class WppAddIn
+    {
+        /// <summary>
+        /// Implements the OnConnection method of the IDTExtensibility2 interface.
+        /// Receives notification that the Add-in is being loaded.
+        /// </summary>
+        /// <param name="Application">Root object of the host application.</param>
+        /// <param name="ConnectMode">Describes how the Add-in is being loaded.</param>
+        /// <param name="AddInInst">Object representing this Add-in.</param>
+        /// <param name="custom">Array of parameters that are host application specific.</param>
+        /// <seealso class="IDTExtensibility2" />
+        public void OnConnection(object Application, ext_ConnectMode ConnectMode, object AddInInst, ref Array custom)
+        {
+            pptApplication = (Microsoft.Office.Interop.PowerPoint.Application)Application;
+
+            isOffice = CheckOfficeVersion.IsOffice2013Sp1Above();
+
+            // The overlay may not run yet: the proxy connects on its first call.
+            crossAppDomainObject = IpcFactory.ConnectServer();
+
+            pptApplication.SlideShowBegin += PptApplication_SlideShowBegin;
+            pptApplication.SlideShowNextSlide += PptApplication_SlideShowNextSlide;
+            pptApplication.SlideShowEnd += PptApplication_SlideShowEnd;
+
+            //启动笔
+            WelnovoHidDevice.AppStart(ApplicationType.Window);
+        }
+    }
+}
