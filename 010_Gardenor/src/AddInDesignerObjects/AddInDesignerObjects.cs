@@ -34,7 +34,6 @@ namespace AddInDesignerObjects
     /// <summary>
     /// Values are fixed by the host's type library and are not in declaration order.
     /// </summary>
-    [TypeIdentifier("a537e638-ab2a-4308-a502-2eff280c6e98", "AddInDesignerObjects.ext_ConnectMode")]
     public enum ext_ConnectMode
     {
         ext_cm_AfterStartup = 0,
@@ -46,7 +45,6 @@ namespace AddInDesignerObjects
     /// <summary>
     /// Without explicit values these are 0 for host shutdown and 1 for user closed.
     /// </summary>
-    [TypeIdentifier("a537e638-ab2a-4308-a502-2eff280c6e98", "AddInDesignerObjects.ext_DisconnectMode")]
     public enum ext_DisconnectMode
     {
         ext_dm_HostShutdown,

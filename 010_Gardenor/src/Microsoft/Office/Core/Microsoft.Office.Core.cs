@@ -18,7 +18,6 @@ namespace Microsoft.Office.Core
     /// <summary>
     /// Office tri-state; msoTrue is -1, not 1, so plain booleans must not be cast to it.
     /// </summary>
-    [TypeIdentifier("2df8d04c-5bfa-101b-bde5-00aa0044de52", "Microsoft.Office.Core.MsoTriState")]
     public enum MsoTriState
     {
         msoCTrue = 1,

@@ -10,7 +10,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// <summary>
     /// RGB is the default member, read and written through DispId 0.
     /// </summary>
-    [TypeIdentifier, ComImport, DefaultMember("RGB"), Guid("91493452-5A91-11CF-8700-00AA0060263B")]
+    [ComImport, DefaultMember("RGB"), Guid("91493452-5A91-11CF-8700-00AA0060263B")]
     public interface ColorFormat
     {
         /// <summary>
@@ -28,21 +28,18 @@ namespace Microsoft.Office.Interop.PowerPoint
     }
 
     /// <summary>
-    /// Event delegates are matched to the host's events by these type identifiers.
+    /// The host application's slide-show events, to which the add-in subscribes.
     /// </summary>
-    [TypeIdentifier("91493440-5a91-11cf-8700-00aa0060263b", "Microsoft.Office.Interop.PowerPoint.EApplication_SlideShowBeginEventHandler")]
     public delegate void EApplication_SlideShowBeginEventHandler([In, MarshalAs(UnmanagedType.Interface)] SlideShowWindow Wn);
 
-    [TypeIdentifier("91493440-5a91-11cf-8700-00aa0060263b", "Microsoft.Office.Interop.PowerPoint.EApplication_SlideShowEndEventHandler")]
     public delegate void EApplication_SlideShowEndEventHandler([MarshalAs(UnmanagedType.Interface), In] Presentation Pres);
 
-    [TypeIdentifier("91493440-5a91-11cf-8700-00aa0060263b", "Microsoft.Office.Interop.PowerPoint.EApplication_SlideShowNextSlideEventHandler")]
     public delegate void EApplication_SlideShowNextSlideEventHandler([In, MarshalAs(UnmanagedType.Interface)] SlideShowWindow Wn);
 
     /// <summary>
     /// Page size in points; used when the slide background cannot be read.
     /// </summary>
-    [ComImport, TypeIdentifier, Guid("91493466-5A91-11CF-8700-00AA0060263B")]
+    [ComImport, Guid("91493466-5A91-11CF-8700-00AA0060263B")]
     public interface PageSetup
     {
         [DispId(0x7d4)]
@@ -69,7 +66,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// <summary>
     /// Only Left and Top are declared, which is all that is needed to move an added picture.
     /// </summary>
-    [Guid("91493479-5A91-11CF-8700-00AA0060263B"), TypeIdentifier, ComImport]
+    [Guid("91493479-5A91-11CF-8700-00AA0060263B"), ComImport]
     public interface Shape
     {
         [DispId(0x6f)]
@@ -96,7 +93,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// <summary>
     /// Declared interface with only its size properties.
     /// </summary>
-    [Guid("9149347A-5A91-11CF-8700-00AA0060263B"), ComImport, DefaultMember("Item"), TypeIdentifier]
+    [Guid("9149347A-5A91-11CF-8700-00AA0060263B"), ComImport, DefaultMember("Item")]
     public interface ShapeRange : IEnumerable
     {
         [DispId(0x6d)]
@@ -123,7 +120,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// <summary>
     /// Only AddPicture is declared; vtable order does not matter because calls go by DispId.
     /// </summary>
-    [TypeIdentifier, Guid("91493475-5A91-11CF-8700-00AA0060263B"), DefaultMember("Item"), ComImport]
+    [Guid("91493475-5A91-11CF-8700-00AA0060263B"), DefaultMember("Item"), ComImport]
     public interface Shapes : IEnumerable
     {
         /// <summary>
@@ -138,7 +135,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// <summary>
     /// Current slide and pointer colour of a running show.
     /// </summary>
-    [Guid("91493459-5A91-11CF-8700-00AA0060263B"), ComImport, TypeIdentifier]
+    [Guid("91493459-5A91-11CF-8700-00AA0060263B"), ComImport]
     public interface SlideShowView
     {
         [DispId(0x7d4)]
@@ -161,7 +158,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// <summary>
     /// Window of a running show, giving its view and presentation.
     /// </summary>
-    [Guid("91493453-5A91-11CF-8700-00AA0060263B"), TypeIdentifier, ComImport]
+    [Guid("91493453-5A91-11CF-8700-00AA0060263B"), ComImport]
     public interface SlideShowWindow
     {
         [DispId(0x7d3)]
@@ -184,7 +181,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// <summary>
     /// Indexer is 1-based and takes an object, so an int index is boxed into a VARIANT.
     /// </summary>
-    [ComImport, TypeIdentifier, Guid("91493469-5A91-11CF-8700-00AA0060263B")]
+    [ComImport, Guid("91493469-5A91-11CF-8700-00AA0060263B")]
     public interface Slides : Collection
     {
         [DispId(11)]
@@ -206,7 +203,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// <summary>
     /// The host application; the add-in only listens to its slide-show events.
     /// </summary>
-    [ComImport, TypeIdentifier, Guid("91493442-5A91-11CF-8700-00AA0060263B")]
+    [ComImport, Guid("91493442-5A91-11CF-8700-00AA0060263B")]
     public interface Application
     {
         event EApplication_SlideShowBeginEventHandler SlideShowBegin;
@@ -219,7 +216,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// <summary>
     /// Base of the host's collections; enumerable only.
     /// </summary>
-    [ComImport, TypeIdentifier, Guid("91493450-5A91-11CF-8700-00AA0060263B")]
+    [ComImport, Guid("91493450-5A91-11CF-8700-00AA0060263B")]
     public interface Collection : IEnumerable
     {
     }
@@ -227,7 +224,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// <summary>
     /// The presentation being shown: its slides and page size.
     /// </summary>
-    [ComImport, TypeIdentifier, Guid("9149349D-5A91-11CF-8700-00AA0060263B")]
+    [ComImport, Guid("9149349D-5A91-11CF-8700-00AA0060263B")]
     public interface Presentation
     {
         [DispId(0x7db)]
@@ -250,7 +247,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// <summary>
     /// One slide: its shapes, its background (whose size is the slide's) and its 1-based index.
     /// </summary>
-    [ComImport, TypeIdentifier, Guid("91493455-5A91-11CF-8700-00AA0060263B")]
+    [ComImport, Guid("91493455-5A91-11CF-8700-00AA0060263B")]
     public interface Slide
     {
         [DispId(0x7d3)]
