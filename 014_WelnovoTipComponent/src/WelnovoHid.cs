@@ -31,7 +31,13 @@ namespace WelnovoTipComponent
             EraseButton.Click += EraseButton_Click;
         }
 
-        public static void AppStop() => HidDevice.NativeKitCleanup();
+        public static void AppStop()
+        {
+            HidDevice.NativeKitCleanup();
+            // AppStart subscribes again, so a restarted kit reports each click once.
+            HidDevice.WelnovoHidDeviceArrival -= HidDevice_WelnovoHidDeviceArrival;
+            EraseButton.Click -= EraseButton_Click;
+        }
 
         static readonly List<HidDevice> HidDevices = new List<HidDevice>();
         private static void HidDevice_WelnovoHidDeviceArrival(HidDevice hidDevice)

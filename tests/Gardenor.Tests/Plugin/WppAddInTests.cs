@@ -111,8 +111,8 @@ namespace Gardenor.Tests.Plugin
         }
 
         /// <summary>
-        /// Needs the pen kit's stand-in (stubs/WelnovoHidKit): it feeds the frames of the file
-        /// that WELNOVO_HIDKIT_INPUT names, 8 ms apart.
+        /// The pen kit's stand-in (stubs/WelnovoHidKit) feeds the frames of the file that
+        /// WELNOVO_HIDKIT_INPUT names, 8 ms apart.
         /// </summary>
         [Fact]
         public void EraserButtonChangesPointerColourInOfficeMode()
@@ -126,9 +126,9 @@ namespace Gardenor.Tests.Plugin
                     productVersion.SetValue("LastProduct", "15.0.4569.1506");
                 }
             }
-            // About a second of pen reports without the eraser, then one short eraser press.
+            // A second after the receiver arrives, one short eraser press.
             var frames = Path.GetTempFileName();
-            File.WriteAllLines(frames, Enumerable.Repeat("05 00", 125).Concat(Enumerable.Repeat("05 02", 5)).Concat(new[] { "05 00" }));
+            File.WriteAllLines(frames, new[] { "wait 1000" }.Concat(Enumerable.Repeat("05 02", 5)).Concat(new[] { "05 00" }));
             Environment.SetEnvironmentVariable("WELNOVO_HIDKIT_INPUT", frames);
 
             var application = new HostApplication(new HostPresentation(2, 960, 540));
