@@ -106,5 +106,8 @@ namespace Gardenor.Welnovo
         public abstract Task<bool> SetMouseMoveCoefficientAsync(float value);
         public abstract Task<PenTypes> GetPenTypeAsync();
         public abstract Task<int> GetPressureAsync();
+        public abstract Task<string> ReadPenSerialNumberAsync();
+        public abstract Task<byte[]> ReadNewCustomDataUpgradeAsync();
+        public abstract Task<bool> WriteNewCustomDataUpgradeAsync(byte[] customData);
     }
 }

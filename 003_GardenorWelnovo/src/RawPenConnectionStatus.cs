@@ -8,6 +8,10 @@ namespace Gardenor.Welnovo
         Disconnected    = 0x00,
         Connected       = 0x01,
         Plug            = 0x02,
-        Unplug          = 0x03
+        Unplug          = 0x03,
+        /// <summary>
+        /// 004's name for a connected pen while the receiver still acts as a mouse.
+        /// </summary>
+        ConnectedMouse  = Connected
     };
 }

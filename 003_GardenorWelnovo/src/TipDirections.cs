@@ -13,5 +13,13 @@ namespace Gardenor.Welnovo
         UpAndButtonOut,
         DownAndButtonIn,
         DownAndButtonOut,
+        /// <summary>
+        /// The receiver's axis and side (004), values 5 to 8; NoneDirection is 007's name for None.
+        /// </summary>
+        Positive,
+        Negative,
+        Left,
+        Right,
+        NoneDirection = None,
     }
 }

@@ -7,18 +7,31 @@ namespace Gardenor.Welnovo
         /// </summary>
         Window = 1 << 0,
         Service = 1 << 1,
+        /// <summary>
+        /// The SDK's name (013): it owns no window, so the receiver kit is told it is a service.
+        /// </summary>
+        HID = Service,
     }
 
     public enum RawDataTypes : byte
     {
         BLE = 0,
         HID = 1,
+        /// <summary>
+        /// Other versions' names: 007 BluetoothWinRT and LongBolt, 004 BluetoothLEProperty and 013
+        /// Wireless; all but BluetoothWinRT are the USB receiver.
+        /// </summary>
+        BluetoothWinRT = BLE,
+        LongBolt = HID,
+        BluetoothLEProperty = HID,
+        Wireless = HID,
     }
 
     public enum NotificationStatus
     {
         Enable = 0x00,
         Disable = 0x01,
+        OFF = Disable,
     }
 
     public enum PenTypes : byte
@@ -26,6 +39,10 @@ namespace Gardenor.Welnovo
         None = 0x00,
         InfraredPen = 0x01,             /// < 0x01:Infrared pen;
         CapacitivePen = 0x02,           /// < 0x02:Capacitive pen;
+        /// <summary>
+        /// Returned when the pen type cannot be read; the receiver reports types 0x00 to 0x06.
+        /// </summary>
+        Invalid = 0xFF,
     }
 	
 	public enum WatcherTypes
@@ -37,12 +54,28 @@ namespace Gardenor.Welnovo
 		/// Both is the union of the BLE and HID bits, value 3.
 		/// </summary>
 		Both        = BLE | HID,
+		/// <summary>
+		/// 007 and 013 name the same bits: Bluetooth/BleOnly = BLE, Plug/HidOnly = HID,
+		/// AutoMatch = Both (013 passes Plug | Bluetooth and 007 compares it with AutoMatch).
+		/// </summary>
+		Bluetooth   = BLE,
+		Plug        = HID,
+		BleOnly     = BLE,
+		HidOnly     = HID,
+		AutoMatch   = Both,
 	}
 
     public enum PenWorkingMode : byte
     {
         Test    = 0x00,   /*!< Using for test. */
         Product = 0x01,   /*!< Using for Pen product. */
+        /// <summary>
+        /// 007 and 004's names for the same two modes: writing (set by SetTestMode) and the
+        /// product's button mode, which is also the mode restored before power-off.
+        /// </summary>
+        WritingMode = Test,
+        ButtonMode = Product,
+        Default = Product,
     }
 
 }

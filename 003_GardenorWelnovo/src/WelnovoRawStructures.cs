@@ -15,6 +15,11 @@ namespace Gardenor.Welnovo
         StylusFlag_Button2  = 0x08,
         StylusFlag_Button3  = 0x10,
         StylusFlag_Button4  = 0x20,
+        /// <summary>
+        /// 007's names; the button bits equal ButtonFlags, which 007 assigns these flags to.
+        /// </summary>
+        PenFlag_None        = StylusFlag_None,
+        PenFlag_Tip         = StylusFlag_TipPressed,
     }
 
     /// <summary>

@@ -457,6 +457,28 @@ namespace Gardenor.Welnovo
         {
             return await SendCommanFactory.GetPressureAsync(ConnectedHidDevice);
         }
+        /// <summary>
+        /// Getting pen serial number
+        /// </summary>
+        /// <returns>if successful get this, it will return pen serial number</returns>
+        public async override Task<string> ReadPenSerialNumberAsync()
+        {
+            return await SendCommanFactory.GetPenSerialNumberAsync(ConnectedHidDevice);
+        }
+        /// <summary>
+        /// The receiver has no command for the upgraded custom data layout.
+        /// </summary>
+        public override Task<byte[]> ReadNewCustomDataUpgradeAsync()
+        {
+            throw new NotSupportedException();
+        }
+        /// <summary>
+        /// The receiver has no command for the upgraded custom data layout.
+        /// </summary>
+        public override Task<bool> WriteNewCustomDataUpgradeAsync(byte[] customData)
+        {
+            throw new NotSupportedException();
+        }
         #endregion HID Device Event
     }
 }

@@ -95,7 +95,7 @@ namespace Gardenor.Welnovo
         /// <param name="applicationType"></param>
         public override void Start(ApplicationTypes applicationType)
         {
-            HidDevice.NativeKitInitialize(applicationType);
+            HidDevice.NativeKitInitialize((ApplicationType)applicationType);
         }
         /// <summary>
         /// Resetting devices and cleaning HID Lib

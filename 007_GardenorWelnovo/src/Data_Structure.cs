@@ -49,6 +49,15 @@ namespace Gardenor.Welnovo
         ///默认按键
         /// </summary>
         ButtonFlags_Tailend = 1 << 5,
+        /// <summary>
+        /// The SDK's names (013) for the same buttons.
+        /// </summary>
+        None = ButtonFlags_None,
+        Eraser = ButtonFlags_Eraser,
+        KeyDown = ButtonFlags_PageDown,
+        KeyUp = ButtonFlags_PageUp,
+        MotionButton = ButtonFlags_Motion,
+        ShortcutButton = ButtonFlags_Tailend,
     }
     /// <summary>
     /// 笔设备HID赂值

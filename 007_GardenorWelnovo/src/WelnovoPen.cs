@@ -439,9 +439,8 @@ namespace Gardenor.Welnovo
 
         private void PenDevice_RawConnectionStatusEvent(PenDevice pen, RawPenConnectionStatus connectionStatus)
         {
-            // This relies on the implicit conversion from RawPenConnectionStatus to
-            // PenConnectionStatus.
-            ConnectionStatus = connectionStatus;
+            // Both enums hold the same status bytes.
+            ConnectionStatus = (PenConnectionStatus)connectionStatus;
 
             // A disconnect releases the shared current-pen slot only if this pen holds it.
             // SendPenMessage(false) then tells listeners that no pen is active.
@@ -493,13 +492,13 @@ namespace Gardenor.Welnovo
             if (TipEvent != null)
             {
                 TipData tipData = new TipData();
-                tipData.ButtonFlags = rawTipData.RawPenFlags;
+                tipData.ButtonFlags = (ButtonFlags)rawTipData.RawPenFlags;
                 // InkColor must be a mutable field for these member writes to compile. A struct
                 // returned by a property would reject them.
                 tipData.InkColor.R = rawTipData.R;
                 tipData.InkColor.G = rawTipData.G;
                 tipData.InkColor.B = rawTipData.B;
-                tipData.InkTypes = rawTipData.RawPenTypes;
+                tipData.InkTypes = (InkTypes)rawTipData.RawPenTypes;
                 tipData.Pressure = rawTipData.Pressure;
                 tipData.TiltX = rawTipData.TiltX;
                 tipData.TiltY = rawTipData.TiltY;
@@ -540,7 +539,7 @@ namespace Gardenor.Welnovo
             if (MotionEvent != null)
             {
                 MotionData motionData = new MotionData();
-                motionData.ButtonFlags = rawMotionExtensionData.RawPenFlags;
+                motionData.ButtonFlags = (ButtonFlags)rawMotionExtensionData.RawPenFlags;
                 motionData.X = rawMotionExtensionData.X;
                 motionData.Y = rawMotionExtensionData.Y;
                 long x = rawMotionExtensionData.Extension0;
@@ -609,7 +608,7 @@ namespace Gardenor.Welnovo
             if (ButtonEvent != null)
             {
                 ButtonData buttonData = new ButtonData();
-                buttonData.ButtonFlags = rawButtonData.RawPenFlags;
+                buttonData.ButtonFlags = (ButtonFlags)rawButtonData.RawPenFlags;
                 buttonData.Timestamp = rawButtonData.Timestamp;
                 ButtonEvent(this, buttonData);
             }
