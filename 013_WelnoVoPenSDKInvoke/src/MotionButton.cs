@@ -1,4 +1,3 @@
-using Gardenor.CoreComponent.Unit;
 using Gardenor.Welnovo;
 using System;
 

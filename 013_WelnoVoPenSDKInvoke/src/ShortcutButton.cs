@@ -79,8 +79,8 @@ namespace WelnoVoPenSDKInvoke
             {
                 // With an ink page file present, these two key combinations are not sent to avoid
                 // clashing with its file access.
-                if (keys[0] == HIDKeys.KEY_LEFTMETA && keys[1] == HIDKeys.KEY_J) return;
-                if (keys[0] == HIDKeys.KEY_LEFTMETA && keys[1] == HIDKeys.KEY_K) return;
+                if (keys[0] == HIDKeys.LWin && keys[1] == HIDKeys.J) return;
+                if (keys[0] == HIDKeys.LWin && keys[1] == HIDKeys.K) return;
             }
 
             SendButtonData(pen, keys, true);
