@@ -34,7 +34,7 @@ namespace Gardenor.Welnovo.InkPage
     internal struct PointerPenInfo
     {
         public PointerInfo pointerInfo;
-        public PenFlags penFlags;
+        public uint penFlags;
         public PenMask penMask;
         public uint pressure;
         public uint rotation;

@@ -22,8 +22,25 @@ namespace Gardenor.Welnovo.InkPage
         public const int WM_POINTERWHEEL = 0x24E;
         public const int WM_POINTERHWHEEL = 0x24F;
         public const int DM_POINTERHITTEST = 0x250;
+        public const int GWL_EXSTYLE = -20;
+
+        /// <summary>
+        /// The slide-show overlay's extended style: layered (its transparency), topmost, and never
+        /// activated, so the slide show keeps the input focus.
+        /// </summary>
+        public const int WL_NEWLONG = WS_EX_TOPMOST | WS_EX_LAYERED | WS_EX_NOACTIVATE;
+
+        private const int WS_EX_TOPMOST = 0x00000008;
+        private const int WS_EX_LAYERED = 0x00080000;
+        private const int WS_EX_NOACTIVATE = 0x08000000;
 
         private const string User32DllName = "user32.dll";
+
+        /// <summary>
+        /// Returns the previous extended style; 0 means the call failed.
+        /// </summary>
+        [DllImport(User32DllName, SetLastError = true)]
+        public static extern int SetWindowLong(nint hwnd, int nIndex, int dwNewLong);
 
         [DllImport(User32DllName, SetLastError = true)]
         public static extern bool RegisterPointerInputTarget(nint hwnd, PointerInputType pointerType);

@@ -1,3 +1,4 @@
+using Gardenor.Welnovo.InkPage;
 using Gardenor.WpsPlugin.Common;
 using System;
 using System.Collections.Generic;
@@ -66,7 +67,7 @@ namespace Gardenor.WpsPlugin.BribeRia {
                     // Pen registration is only used when not running on Office 2013 or above, so
                     // unregistering follows the same condition.
                     if (hwnd != IntPtr.Zero && !isOffice2013Above) {
-                        bool is_success = Win32.UnregisterPointerInputTarget(hwnd, PointerInputType.PEN);
+                        bool is_success = Win32.UnregisterPointerInputTarget(hwnd, PointerInputType.Pen);
                         if (!is_success) {
                             MessageBox.Show("注销失败");
                         }
@@ -103,7 +104,7 @@ namespace Gardenor.WpsPlugin.BribeRia {
         private void CrossAppDomainObject_SlideShowBegin(object sender, EventArgs e) {
             Dispatcher.Invoke(() => {
                 if (hwnd != IntPtr.Zero && !isOffice2013Above) {
-                    bool is_success = Win32.RegisterPointerInputTarget(hwnd, PointerInputType.PEN);
+                    bool is_success = Win32.RegisterPointerInputTarget(hwnd, PointerInputType.Pen);
                     if (!is_success) {
                         MessageBox.Show("注册失败");
                     }
@@ -157,7 +158,7 @@ namespace Gardenor.WpsPlugin.BribeRia {
                 source.AddHook(WndProc);
 
                 //注册笔设备的指针输入
-                bool is_success = Win32.RegisterPointerInputTarget(hwnd, PointerInputType.PEN);
+                bool is_success = Win32.RegisterPointerInputTarget(hwnd, PointerInputType.Pen);
                 if (!is_success) {
                     MessageBox.Show("注册设备失败!");
                 }
@@ -195,7 +196,7 @@ namespace Gardenor.WpsPlugin.BribeRia {
             bool is_success;
             int pointerID;
 
-            PointerInputType pointerInput = PointerInputType.PEN;
+            PointerInputType pointerInput = PointerInputType.Pen;
             PointerPenInfo penInfo = new PointerPenInfo();
 
             switch (msg) {
@@ -210,7 +211,7 @@ namespace Gardenor.WpsPlugin.BribeRia {
                     is_success = Win32.GetPointerType((uint)pointerID, ref pointerInput);
                     if (!is_success) break;
 
-                    if (pointerInput == PointerInputType.PEN) {
+                    if (pointerInput == PointerInputType.Pen) {
                         is_success = Win32.GetPointerPenInfo((uint)pointerID, ref penInfo);
                         if (!is_success) break;
                         ProcessPenPoint(msg, penInfo, Win32.GetXLParam((uint)lParam.ToInt32()), Win32.GetYLParam((uint)lParam.ToInt32()));
@@ -223,13 +224,13 @@ namespace Gardenor.WpsPlugin.BribeRia {
                 case 1030:
                     Hide();
                     if (hwnd != IntPtr.Zero) {
-                        is_success = Win32.UnregisterPointerInputTarget(hwnd, PointerInputType.PEN);
+                        is_success = Win32.UnregisterPointerInputTarget(hwnd, PointerInputType.Pen);
                     }
                     break;
 
                 case 1031:
                     if (hwnd != IntPtr.Zero) {
-                        is_success = Win32.RegisterPointerInputTarget(hwnd, PointerInputType.PEN);
+                        is_success = Win32.RegisterPointerInputTarget(hwnd, PointerInputType.Pen);
                     }
                     Show();
                     break;
@@ -253,7 +254,7 @@ namespace Gardenor.WpsPlugin.BribeRia {
                 case 585:
                     // When the pen's eraser end or inverted flag is seen on enter, the whole
                     // contact works in stroke-erase mode. Otherwise it inks.
-                    if ((penInfo.penFlags & (uint)PenFlag.ERASER) > 0 || (penInfo.penFlags & (uint)PenFlag.INVERTED) > 0) {
+                    if ((penInfo.penFlags & (uint)PenFlags.ERASER) > 0 || (penInfo.penFlags & (uint)PenFlags.INVERTED) > 0) {
                         defaultInkCanvas.EditingMode = InkCanvasEditingMode.EraseByStroke;
                     } else defaultInkCanvas.EditingMode = InkCanvasEditingMode.Ink;
                     break;
