@@ -117,7 +117,7 @@ namespace Gardenor.Welnovo
         /// Trailing 0xFF bytes are padding. With bytes 41 42 00 FF FF, the FF bytes are dropped,
         /// "AB\0" is decoded and the split returns "AB".
         /// </summary>
-        private string GetUserID(byte[] id)
+        internal static string GetUserID(byte[] id)
         {
             int idlength = id.Length - 1;
             for (int i = idlength; i >= 0; i--)

@@ -364,7 +364,7 @@ namespace Gardenor.Welnovo
         /// <param name="index"></param>
         /// <param name="type"></param>
         /// <returns></returns>
-        private object BytesToStruct(byte[] bytes, int index, Type type)
+        internal static object BytesToStruct(byte[] bytes, int index, Type type)
         {
             object structure = new object();
             int size = Marshal.SizeOf(type);
