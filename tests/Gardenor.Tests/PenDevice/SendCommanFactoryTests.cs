@@ -22,7 +22,7 @@ namespace Gardenor.Tests.PenDevice
             }
             finally
             {
-                watcher.Stop();
+                Receiver.Stop();
             }
         }
 
@@ -40,22 +40,15 @@ namespace Gardenor.Tests.PenDevice
             }
             finally
             {
-                watcher.Stop();
+                Receiver.Stop();
             }
         }
 
-        /// <summary>
-        /// One watcher, as in the program: the receivers it finds are process-wide.
-        /// </summary>
-        private static readonly HidPenDeviceWatcher watcher = new HidPenDeviceWatcher();
         private static ulong address;
 
         private static async Task<HidPenDevice> ConnectAsync()
         {
-            Volatile.Write(ref address, 0UL);
-            watcher.ReceivedPenEvent += (sender, args) => Volatile.Write(ref address, args.Address);
-            watcher.Start(ApplicationTypes.HID);
-            Assert.True(SpinWait.SpinUntil(() => Volatile.Read(ref address) != 0, 5000));
+            address = Receiver.Arrive().Address;
             var pen = new HidPenDevice();
             Assert.True(await pen.ConnectAsync(address));
             return pen;

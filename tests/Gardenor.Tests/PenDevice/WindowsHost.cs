@@ -3,11 +3,10 @@ using Microsoft.Win32;
 namespace Gardenor.Tests.PenDevice
 {
     /// <summary>
-    /// The host's part: the Windows version that WelnovoPenController reads from the registry (a
-    /// file store under Mono) to decide whether Bluetooth is there. Its constructor runs once per
-    /// process, so every test that touches WelnovoPenController.Default calls Prepare first.
+    /// The Windows host's registry values that WelnovoPenController reads; Mono's registry, a file
+    /// store, starts without them.
     /// </summary>
-    internal static class WindowsHost
+    public static class WindowsHost
     {
         public static void Prepare()
         {
