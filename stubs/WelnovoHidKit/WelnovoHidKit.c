@@ -13,6 +13,10 @@
  *   any other line     one data frame as hex bytes separated by spaces, e.g. "00 07 5A".
  * Frames go to the data-received callback, 8 ms apart (the pen's report period), on the kit's own
  * thread, from the moment that callback is registered.
+ * Each vendor command the receiver takes is appended as one hex line (its length byte on) to the
+ * file named by WELNOVO_HIDKIT_LOG, when that is set.
+ *
+ * The pen starts with user id "PEN-0001", battery 100, version 1.0.1 and no stored preference.
  *
  * Vendor command (26-byte buffer): [0]=03, [1]=length, [2]=command, [3]=00, parameters from [4].
  * The reply is written into the same buffer: [1]=length, [2]=command, [3]=01, payload from [4].
@@ -304,6 +308,7 @@ static void Reset(void)
     pen.connected[0] = 1;
     pen.type[0] = 1;
     pen.battery[0] = 100;
+    memcpy(pen.userId, "PEN-0001", 8);
     memcpy(pen.version, (uint8_t[4]) { 1, 0, 1, 0 }, 4);
     memcpy(pen.dongleVersion, (uint8_t[4]) { 1, 0, 1, 0 }, 4);
     pen.coefficient[0] = 9;
@@ -409,6 +414,22 @@ int GetHidDevicePath(void *handle, char *path, int maxLength)
     return n < maxLength ? n : maxLength - 1;
 }
 
+/* Appends the command to the log file, when one is named. */
+static void Log(const uint8_t *buf, int length)
+{
+    const char *path = getenv("WELNOVO_HIDKIT_LOG");
+    FILE *f = path && *path ? fopen(path, "a") : NULL;
+    if (f)
+    {
+        for (int i = 1; i <= buf[1] && i < length; i++)
+        {
+            fprintf(f, i > 1 ? " %02X" : "%02X", buf[i]);
+        }
+        fputc('\n', f);
+        fclose(f);
+    }
+}
+
 /* Sends a command; the pen's reply waits for GetVendorCommand. */
 BOOL SetVendorCommand(void *handle, uint8_t *buf, int length)
 {
@@ -416,6 +437,7 @@ BOOL SetVendorCommand(void *handle, uint8_t *buf, int length)
     int ok = Valid(handle) && buf && length >= 4 && length <= (int)sizeof reply;
     if (ok)
     {
+        Log(buf, length);
         memcpy(reply, buf, length);
         Answer(reply, length);
     }
