@@ -91,7 +91,7 @@ namespace Gardenor.Tests.Sdk
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Folder, "AppData"));
             domain = AppDomain.CreateDomain("SDK host", null, new AppDomainSetup
             {
-                ApplicationBase = Folder,
+                ApplicationBase = Folder + Path.DirectorySeparatorChar,
                 PrivateBinPath = "bin",
                 ConfigurationFile = Path.Combine(bin, "PenSdkExample.exe.config"),
             });

@@ -248,10 +248,11 @@ namespace Gardenor.Tests.Sdk
         }
 
         [Theory]
-        [InlineData("<RSSI>-100</RSSI><MaxCount>0</MaxCount>", -50, false)]
-        [InlineData("<RSSI>-70</RSSI><MaxCount>3</MaxCount>", -80, false)]
-        [InlineData("<RSSI>-100</RSSI><MaxCount>3</MaxCount>", -50, true)]
-        public void BluetoothPenPastMaxCountWeakOrNotBoundIsNotConnected(string setting, int rssi, bool otherPenBound)
+        [InlineData("<RSSI>-100</RSSI><MaxCount>3</MaxCount>", -50, false, true)]
+        [InlineData("<RSSI>-100</RSSI><MaxCount>0</MaxCount>", -50, false, false)]
+        [InlineData("<RSSI>-70</RSSI><MaxCount>3</MaxCount>", -80, false, false)]
+        [InlineData("<RSSI>-100</RSSI><MaxCount>3</MaxCount>", -50, true, false)]
+        public void BluetoothPenIsConnectedUnderMaxCountAboveTheMinimumRssiAndWhenBound(string setting, int rssi, bool otherPenBound, bool connected)
         {
             using (var sdk = new SdkRun(new string[0], setting, new[] { $"adv A4C138000001 {rssi} 2621 01 00 01 41 4C 49 43 45 FF FF FF FF FF" }))
             {
@@ -265,7 +266,7 @@ namespace Gardenor.Tests.Sdk
                 }
                 sdk.Host.Start(WatcherTypes.Bluetooth);
                 sdk.WaitFor($"arrival {0xA4C138000001} {rssi}");
-                Assert.False(SpinWait.SpinUntil(() => Lines(sdk, "PenConnectionStatusChanged").Length > 0, 1000));
+                Assert.Equal(connected, SpinWait.SpinUntil(() => sdk.Host.Lines.Contains($"PenConnectionStatusChanged Connected address {0xA4C138000001} battery 100 id ALICE"), 3000));
             }
         }
     }
