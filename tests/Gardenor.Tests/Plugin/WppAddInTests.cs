@@ -23,14 +23,7 @@ namespace Gardenor.Tests.Plugin
         private static void Connect(WppAddIn addIn, HostApplication application)
         {
             Array custom = new object[0];
-            try
-            {
-                addIn.OnConnection(application, ext_ConnectMode.ext_cm_Startup, null, ref custom);
-            }
-            catch (DllNotFoundException)
-            {
-                // The pen kit is started last; without its native library the rest is connected.
-            }
+            addIn.OnConnection(application, ext_ConnectMode.ext_cm_Startup, null, ref custom);
         }
 
         private static void Disconnect(WppAddIn addIn)
@@ -40,8 +33,11 @@ namespace Gardenor.Tests.Plugin
             {
                 addIn.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
             }
-            catch (DllNotFoundException)
+            catch (InvalidOperationException)
             {
+                // Mono reads a listed process's name only when asked, and throws when that process
+                // has exited meanwhile (Windows keeps the name with the list): unload once more.
+                addIn.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
             }
         }
 
