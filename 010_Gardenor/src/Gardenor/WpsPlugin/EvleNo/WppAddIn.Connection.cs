@@ -3,6 +3,7 @@ using System.Runtime.InteropServices;
 using AddInDesignerObjects;
 using BeltaNia;
 using Gardenor.WpsPlugin.Common;
+using Microsoft.Office.Interop.PowerPoint;
 using WelnovoTipComponent;
 
 namespace Gardenor.WpsPlugin.EvleNo
@@ -33,12 +34,27 @@ namespace Gardenor.WpsPlugin.EvleNo
             // The overlay may not run yet: the proxy connects on its first call.
             crossAppDomainObject = IpcFactory.ConnectServer();
 
-            pptApplication.SlideShowBegin += PptApplication_SlideShowBegin;
-            pptApplication.SlideShowNextSlide += PptApplication_SlideShowNextSlide;
-            pptApplication.SlideShowEnd += PptApplication_SlideShowEnd;
+            AddHostEvent("SlideShowBegin", new EApplication_SlideShowBeginEventHandler(PptApplication_SlideShowBegin));
+            AddHostEvent("SlideShowNextSlide", new EApplication_SlideShowNextSlideEventHandler(PptApplication_SlideShowNextSlide));
+            AddHostEvent("SlideShowEnd", new EApplication_SlideShowEndEventHandler(PptApplication_SlideShowEnd));
 
             //启动笔
             WelnovoHidDevice.AppStart(ApplicationType.Window);
+        }
+
+        /// <summary>
+        /// A COM host's event is hooked through its connection point; a managed host's is a plain event.
+        /// </summary>
+        private void AddHostEvent(string name, Delegate handler)
+        {
+            if (Marshal.IsComObject(pptApplication))
+            {
+                new ComAwareEventInfo(typeof(EApplication_Event), name).AddEventHandler(pptApplication, handler);
+            }
+            else
+            {
+                typeof(EApplication_Event).GetEvent(name).AddEventHandler(pptApplication, handler);
+            }
         }
     }
 }

@@ -10,6 +10,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// <summary>
     /// RGB is the default member, read and written through DispId 0.
     /// </summary>
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [ComImport, DefaultMember("RGB"), Guid("91493452-5A91-11CF-8700-00AA0060263B")]
     public interface ColorFormat
     {
@@ -39,6 +40,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// <summary>
     /// Page size in points; used when the slide background cannot be read.
     /// </summary>
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [ComImport, Guid("91493466-5A91-11CF-8700-00AA0060263B")]
     public interface PageSetup
     {
@@ -66,6 +68,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// <summary>
     /// Only Left and Top are declared, which is all that is needed to move an added picture.
     /// </summary>
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [Guid("91493479-5A91-11CF-8700-00AA0060263B"), ComImport]
     public interface Shape
     {
@@ -93,6 +96,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// <summary>
     /// Declared interface with only its size properties.
     /// </summary>
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [Guid("9149347A-5A91-11CF-8700-00AA0060263B"), ComImport, DefaultMember("Item")]
     public interface ShapeRange : IEnumerable
     {
@@ -120,6 +124,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// <summary>
     /// Only AddPicture is declared; vtable order does not matter because calls go by DispId.
     /// </summary>
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [Guid("91493475-5A91-11CF-8700-00AA0060263B"), DefaultMember("Item"), ComImport]
     public interface Shapes : IEnumerable
     {
@@ -135,6 +140,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// <summary>
     /// Current slide and pointer colour of a running show.
     /// </summary>
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [Guid("91493459-5A91-11CF-8700-00AA0060263B"), ComImport]
     public interface SlideShowView
     {
@@ -158,6 +164,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// <summary>
     /// Window of a running show, giving its view and presentation.
     /// </summary>
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [Guid("91493453-5A91-11CF-8700-00AA0060263B"), ComImport]
     public interface SlideShowWindow
     {
@@ -181,6 +188,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// <summary>
     /// Indexer is 1-based and takes an object, so an int index is boxed into a VARIANT.
     /// </summary>
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [ComImport, Guid("91493469-5A91-11CF-8700-00AA0060263B")]
     public interface Slides : Collection
     {
@@ -204,7 +212,32 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// The host application; the add-in only listens to its slide-show events.
     /// </summary>
     [ComImport, Guid("91493442-5A91-11CF-8700-00AA0060263B")]
-    public interface Application
+    public interface Application : EApplication_Event
+    {
+    }
+
+    /// <summary>
+    /// The host's source interface of application events, of which the add-in takes three;
+    /// ComAwareEventInfo finds each event's DispId here when it hooks a COM host.
+    /// </summary>
+    [ComImport, Guid("914934C2-5A91-11CF-8700-00AA0060263B"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface EApplication
+    {
+        [DispId(0x7db)]
+        void SlideShowBegin([In, MarshalAs(UnmanagedType.Interface)] SlideShowWindow Wn);
+
+        [DispId(0x7dd)]
+        void SlideShowNextSlide([In, MarshalAs(UnmanagedType.Interface)] SlideShowWindow Wn);
+
+        [DispId(0x7de)]
+        void SlideShowEnd([In, MarshalAs(UnmanagedType.Interface)] Presentation Pres);
+    }
+
+    /// <summary>
+    /// The events of EApplication as .NET events.
+    /// </summary>
+    [ComEventInterface(typeof(EApplication), typeof(EApplication))]
+    public interface EApplication_Event
     {
         event EApplication_SlideShowBeginEventHandler SlideShowBegin;
 
@@ -216,6 +249,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// <summary>
     /// Base of the host's collections; enumerable only.
     /// </summary>
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [ComImport, Guid("91493450-5A91-11CF-8700-00AA0060263B")]
     public interface Collection : IEnumerable
     {
@@ -224,6 +258,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// <summary>
     /// The presentation being shown: its slides and page size.
     /// </summary>
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [ComImport, Guid("9149349D-5A91-11CF-8700-00AA0060263B")]
     public interface Presentation
     {
@@ -247,6 +282,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// <summary>
     /// One slide: its shapes, its background (whose size is the slide's) and its 1-based index.
     /// </summary>
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [ComImport, Guid("91493455-5A91-11CF-8700-00AA0060263B")]
     public interface Slide
     {
