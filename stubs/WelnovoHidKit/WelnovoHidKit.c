@@ -38,8 +38,7 @@ typedef void (*DataReceivedNotify)(void *handle, uint8_t *data, int length);
 static struct
 {
     uint8_t connected[1], type[1], battery[1], userId[10], version[4], dongleVersion[4];
-    uint8_t coefficient[1], pressure[4], pressureCalibration[4], batteryCalibration[4];
-    uint8_t sensorCalibration[12], sensorCalibrationStatus[1], charging[1], sensorId[1];
+    uint8_t coefficient[1], pressure[4], pressureCalibration[4], charging[1], sensorId[1];
     uint8_t nibColor[3], buttons[14], serial[17], dongleSerial[17], whitelist[8], sectors[2][16];
 } pen;
 
@@ -64,9 +63,6 @@ static const struct Command
     { 0x38, 0x03, 0x38, pen.coefficient, 1, 1 },
     { 0x07, 0x07, 0x07, pen.pressure, 4, 0 },
     { 0x08, 0x07, 0x08, pen.pressureCalibration, 4, 0 },
-    { 0x17, 0x07, 0x17, pen.batteryCalibration, 4, 0 },
-    { 0x22, 0x0F, 0x22, pen.sensorCalibration, 12, 0 },
-    { 0x24, 0x04, 0x24, pen.sensorCalibrationStatus, 1, 0 },
     { 0x15, 0x04, 0x15, pen.charging, 1, 0 },
     { 0x14, 0x04, 0x14, pen.sensorId, 1, 0 },
     { 0x83, 0x06, 0x83, pen.nibColor, 3, 0 },

@@ -123,7 +123,6 @@ namespace Windows.Storage.Streams
     public enum ByteOrder
     {
         LittleEndian = 0,
-        BigEndian = 1,
     }
 
     public sealed class DataReader
@@ -184,7 +183,6 @@ namespace Windows.Devices.Bluetooth.Advertisement
 {
     public enum BluetoothLEScanningMode
     {
-        Passive = 0,
         Active = 1,
     }
 
@@ -322,7 +320,6 @@ namespace Windows.Devices.Bluetooth
 {
     public enum BluetoothCacheMode
     {
-        Cached = 0,
         Uncached = 1,
     }
 
@@ -367,7 +364,7 @@ namespace Windows.Devices.Bluetooth
         {
             (0x05, 0x05, "version", 4, false), (0x34, 0x34, "type", 1, false), (0x14, 0x14, "sensor", 1, false),
             (0x02, 0x02, "mode", 1, true), (0x35, 0x35, "buttons", 14, false), (0x36, 0x36, "buttons", 14, true),
-            (0x83, 0x83, "color", 3, false), (0xC3, 0x87, "color", 3, true), (0x0A, 0x0A, "tipColor", 3, true),
+            (0x0A, 0x0A, "tipColor", 3, true),
             (0xF2, 0xF2, null, 16, false), (0xF1, 0xF1, null, 16, true), (0x04, 0x04, "serial", 17, false),
             (0x03, 0x03, "serial", 17, true), (0x39, 0x39, "coefficient", 1, false), (0x38, 0x38, "coefficient", 1, true),
             (0x18, 0x18, "mouse", 1, true), (0x15, 0x15, "charging", 1, false), (0x24, 0x24, "sensorCalibrationStatus", 1, false),
@@ -607,15 +604,12 @@ namespace Windows.Devices.Bluetooth.GenericAttributeProfile
     {
         Success = 0,
         Unreachable = 1,
-        ProtocolError = 2,
-        AccessDenied = 3,
     }
 
     public enum GattClientCharacteristicConfigurationDescriptorValue
     {
         None = 0,
         Notify = 1,
-        Indicate = 2,
     }
 
     public sealed class GattDeviceServicesResult

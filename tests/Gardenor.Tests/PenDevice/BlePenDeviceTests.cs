@@ -20,7 +20,7 @@ namespace Gardenor.Tests.PenDevice
 
         public BlePenDeviceTests()
         {
-            WindowsHost.Prepare();
+            PenSdkExample.Program.PrepareHost();
             Environment.SetEnvironmentVariable("WELNOVO_BLE_INPUT", input);
         }
 

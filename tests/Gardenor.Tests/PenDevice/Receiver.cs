@@ -18,7 +18,7 @@ namespace Gardenor.Tests.PenDevice
         /// </summary>
         public static ReceivedPenEventArgs Arrive(params string[] input)
         {
-            WindowsHost.Prepare();
+            PenSdkExample.Program.PrepareHost();
             var path = Path.GetTempFileName();
             File.WriteAllLines(path, input);
             Environment.SetEnvironmentVariable("WELNOVO_HIDKIT_INPUT", path);

@@ -201,6 +201,24 @@ namespace Gardenor.Tests.Sdk
         }
 
         [Fact]
+        public void OutsideMouseModeTheMotionButtonMovesNoMouse()
+        {
+            using (var sdk = new SdkRun(Pen(Wait(1000), SdkRun.Hold(3, 0, 0), Wait(1000))))
+            {
+                sdk.Host.Start();
+                sdk.WaitFor(Connected);
+                sdk.Host.Run(a =>
+                {
+                    WelnovoPenFactory.SetSkyMouseStatus((ulong)a[0], SkyMouseTypes.LaserRedDot);
+                    return null;
+                }, SdkRun.Address);
+                sdk.WaitFor("PenMotionKey Click LaserRedDot", 10000);
+                Assert.Equal(SkyMouseTypes.LaserRedDot, sdk.Host.Run(a => WelnovoPenFactory.GetSkyMouseStatus((ulong)a[0]), SdkRun.Address));
+                Assert.Empty(sdk.Driver);
+            }
+        }
+
+        [Fact]
         public void BoundPensAreKeptInTheConfigurationFile()
         {
             using (var sdk = new SdkRun(new string[0]))
