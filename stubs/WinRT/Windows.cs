@@ -358,19 +358,19 @@ namespace Windows.Devices.Bluetooth
         private static readonly Guid BatteryLevel = new Guid("00002a19-0000-1000-8000-00805f9b34fb");
 
         /// <summary>
-        /// The pen's commands: code, reply code, the value it reads or (Write) stores, the value's size.
+        /// The pen's commands, each answered under its own code: code, the value it reads or (Write) stores, the value's size.
         /// </summary>
-        private static readonly (byte Code, byte Reply, string Value, int Size, bool Write)[] Commands =
+        private static readonly (byte Code, string Value, int Size, bool Write)[] Commands =
         {
-            (0x05, 0x05, "version", 4, false), (0x34, 0x34, "type", 1, false), (0x14, 0x14, "sensor", 1, false),
-            (0x02, 0x02, "mode", 1, true), (0x35, 0x35, "buttons", 14, false), (0x36, 0x36, "buttons", 14, true),
-            (0x0A, 0x0A, "tipColor", 3, true),
-            (0xF2, 0xF2, null, 16, false), (0xF1, 0xF1, null, 16, true), (0x04, 0x04, "serial", 17, false),
-            (0x03, 0x03, "serial", 17, true), (0x39, 0x39, "coefficient", 1, false), (0x38, 0x38, "coefficient", 1, true),
-            (0x18, 0x18, "mouse", 1, true), (0x15, 0x15, "charging", 1, false), (0x24, 0x24, "sensorCalibrationStatus", 1, false),
-            (0x22, 0x22, "sensorCalibration", 12, false), (0x17, 0x17, "batteryCalibration", 4, false),
-            (0x08, 0x08, "pressureCalibration", 4, false), (0x0E, 0x0E, null, 0, false), (0x0F, 0x0F, null, 0, false),
-            (0x10, 0x10, null, 0, false), (0x11, 0x11, null, 0, false), (0x21, 0x21, null, 0, false), (0x0C, 0x0C, null, 0, false),
+            (0x05, "version", 4, false), (0x34, "type", 1, false), (0x14, "sensor", 1, false),
+            (0x02, "mode", 1, true), (0x35, "buttons", 14, false), (0x36, "buttons", 14, true),
+            (0x0A, "tipColor", 3, true),
+            (0xF2, null, 16, false), (0xF1, null, 16, true), (0x04, "serial", 17, false),
+            (0x03, "serial", 17, true), (0x39, "coefficient", 1, false), (0x38, "coefficient", 1, true),
+            (0x18, "mouse", 1, true), (0x15, "charging", 1, false), (0x24, "sensorCalibrationStatus", 1, false),
+            (0x22, "sensorCalibration", 12, false), (0x17, "batteryCalibration", 4, false),
+            (0x08, "pressureCalibration", 4, false), (0x0E, null, 0, false), (0x0F, null, 0, false),
+            (0x10, null, 0, false), (0x11, null, 0, false), (0x21, null, 0, false), (0x0C, null, 0, false),
         };
 
         /// <summary>
@@ -539,6 +539,7 @@ namespace Windows.Devices.Bluetooth
         {
             byte code = command.Length > 1 ? command[1] : (byte)0;
             byte[] parameters = command.Skip(3).ToArray();
+            bool known = Commands.Any(x => x.Code == code);
             var c = Commands.FirstOrDefault(x => x.Code == code);
             string name = c.Value;
             if (code == 0xF1 || code == 0xF2)
@@ -547,7 +548,7 @@ namespace Windows.Devices.Bluetooth
                 name = parameters.Length > 0 && (parameters[0] == 1 || parameters[0] == 2) ? "sector" + parameters[0] : null;
                 parameters = parameters.Skip(1).ToArray();
             }
-            if (c.Reply == 0 || refused.Contains(code) || (c.Size > 0 && name == null) || (c.Write && parameters.Length < c.Size))
+            if (!known || refused.Contains(code) || (c.Size > 0 && name == null) || (c.Write && parameters.Length < c.Size))
             {
                 return new byte[] { 3, code, 0 };
             }
@@ -560,7 +561,7 @@ namespace Windows.Devices.Bluetooth
             {
                 data = Value(name, c.Size);
             }
-            return new byte[] { (byte)(3 + data.Length), c.Reply, 1 }.Concat(data).ToArray();
+            return new byte[] { (byte)(3 + data.Length), code, 1 }.Concat(data).ToArray();
         }
 
         private void Play()
