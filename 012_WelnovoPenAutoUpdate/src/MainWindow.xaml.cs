@@ -30,6 +30,11 @@ namespace WelnovoPenAutoUpdate
             {
                 new Task(context.Request).Start();
             }
+            else if (IsVisible)
+            {
+                isStartSetup = true;
+                Close();
+            }
         }
 
         /// <summary>
