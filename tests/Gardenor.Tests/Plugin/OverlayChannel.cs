@@ -1,4 +1,3 @@
-using System.Globalization;
 using Gardenor.WpsPlugin.Common;
 using Xunit;
 
@@ -13,25 +12,6 @@ namespace Gardenor.Tests.Plugin
         public OverlayChannel()
         {
             IpcFactory.ConnectClient();
-        }
-
-        /// <summary>
-        /// What the overlay does at the end of a show (009 MainWindow, SlideShowEnd): one slide
-        /// node per slide, from the ink saved in this show.
-        /// </summary>
-        public static void WriteInkFile(int slideCount)
-        {
-            InkInfoXmlFactory.CreateFile();
-            for (var pageNum = 1; pageNum <= slideCount; pageNum++)
-            {
-                var num = pageNum - 1;
-                InkInfoXmlFactory.AppendSlideNode();
-                var info = InkInfomationCollection.GetInkInfomation(pageNum);
-                InkInfoXmlFactory.WriteSlideChildrenNode(InkInfoXmlFactory.IndexNode, pageNum.ToString(), num);
-                InkInfoXmlFactory.WriteSlideChildrenNode(InkInfoXmlFactory.PositionNode, info.InkXPosition + "," + info.InkYPosition, num);
-                InkInfoXmlFactory.WriteSlideChildrenNode(InkInfoXmlFactory.SizeNode, info.InkPngWidth + "," + info.InkPngHeight, num);
-                InkInfoXmlFactory.WriteSlideChildrenNode(InkInfoXmlFactory.pathNode, pageNum + ".png", num);
-            }
         }
     }
 

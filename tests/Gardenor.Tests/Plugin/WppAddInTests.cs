@@ -8,6 +8,7 @@ using AddInDesignerObjects;
 using Gardenor.WpsPlugin.Common;
 using Gardenor.WpsPlugin.EvleNo;
 using Microsoft.Win32;
+using WelnovoTipComponent;
 using WppAddInHost;
 using Xunit;
 
@@ -31,13 +32,24 @@ namespace Gardenor.Tests.Plugin
             Array custom = new object[0];
             try
             {
-                addIn.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
+                for (var attempt = 1; ; attempt++)
+                {
+                    try
+                    {
+                        addIn.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
+                        return;
+                    }
+                    catch (InvalidOperationException) when (attempt < 5)
+                    {
+                        // Mono reads a listed process's name only when asked, and throws when that
+                        // process has exited meanwhile (Windows keeps the name with the list): unload again.
+                    }
+                }
             }
-            catch (InvalidOperationException)
+            finally
             {
-                // Mono reads a listed process's name only when asked, and throws when that process
-                // has exited meanwhile (Windows keeps the name with the list): unload once more.
-                addIn.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
+                // The pen kit is left stopped whatever the unload did, so the next kit test has it alone.
+                WelnovoHidDevice.AppStop();
             }
         }
 
@@ -64,13 +76,15 @@ namespace Gardenor.Tests.Plugin
             var nextSlides = new List<string>();
             var endCount = 0;
             EventHandler<NextSlideShowEventArgs> onNext = (s, e) => nextSlides.Add(e.CurrentSlideIndex + ">" + e.NextSlideIndex);
-            // The overlay saves the ink of the last slide, then writes the ink file.
-            EventHandler<LastSlideShowEventArgs> onLast = (s, e) => InkInfomationCollection.Add(e.SlideIndex,
-                new InkInfomation { InkXPosition = 600, InkYPosition = 300, InkPngWidth = 200, InkPngHeight = 100 });
+            // The overlay saves the ink of the last slide, then writes the ink file: here the test data's.
+            EventHandler<LastSlideShowEventArgs> onLast = (s, e) => InkInfomationCollection.Add(e.SlideIndex, new InkInfomation());
             EventHandler<SlideShowEndEventArgs> onEnd = (s, e) =>
             {
                 endCount = e.SlideCount;
-                OverlayChannel.WriteInkFile(e.SlideCount);
+                foreach (var file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Plugin", "Ink")))
+                {
+                    File.Copy(file, InkInfoXmlFactory.FileRootPath + Path.GetFileName(file), true);
+                }
             };
             CrossAppDomainObject.NextSlideShow += onNext;
             CrossAppDomainObject.LastSlideShow += onLast;
@@ -95,6 +109,12 @@ namespace Gardenor.Tests.Plugin
                 Assert.Equal(InkInfoXmlFactory.FileRootPath + "3.png", picture.FileName);
                 Assert.True(picture.Left > 0 && picture.Top > 0 && picture.Width > 0);
                 Assert.Equal(2, picture.Width / picture.Height, 3);
+
+                // Unloaded, the add-in handles none of the host's slide-show events.
+                Disconnect(addIn);
+                application.BeginSlideShow();
+                application.GoToSlide(2);
+                Assert.Equal(new[] { "1>2", "2>3" }, nextSlides);
             }
             finally
             {

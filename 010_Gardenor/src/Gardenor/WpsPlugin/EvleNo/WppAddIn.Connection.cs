@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using AddInDesignerObjects;
 using BeltaNia;
@@ -43,18 +45,36 @@ namespace Gardenor.WpsPlugin.EvleNo
         }
 
         /// <summary>
-        /// A COM host's event is hooked through its connection point; a managed host's is a plain event.
+        /// The handlers added to the host's events, kept so that OnDisconnection removes the same ones.
         /// </summary>
+        private readonly Dictionary<string, Delegate> hostEventHandlers = new Dictionary<string, Delegate>();
+
         private void AddHostEvent(string name, Delegate handler)
         {
-            if (Marshal.IsComObject(pptApplication))
+            hostEventHandlers[name] = handler;
+            HostEvent(name).AddEventHandler(pptApplication, handler);
+        }
+
+        /// <summary>
+        /// Removes each handler that AddHostEvent added.
+        /// </summary>
+        private void RemoveHostEvents()
+        {
+            foreach (KeyValuePair<string, Delegate> hostEventHandler in hostEventHandlers)
             {
-                new ComAwareEventInfo(typeof(EApplication_Event), name).AddEventHandler(pptApplication, handler);
+                HostEvent(hostEventHandler.Key).RemoveEventHandler(pptApplication, hostEventHandler.Value);
             }
-            else
-            {
-                typeof(EApplication_Event).GetEvent(name).AddEventHandler(pptApplication, handler);
-            }
+            hostEventHandlers.Clear();
+        }
+
+        /// <summary>
+        /// A COM host's event is hooked through its connection point; a managed host's is a plain event.
+        /// </summary>
+        private EventInfo HostEvent(string name)
+        {
+            return Marshal.IsComObject(pptApplication)
+                ? new ComAwareEventInfo(typeof(EApplication_Event), name)
+                : typeof(EApplication_Event).GetEvent(name);
         }
     }
 }

@@ -290,6 +290,8 @@ namespace Gardenor.WpsPlugin.EvleNo
         /// <seealso class="IDTExtensibility2" />
         public void OnDisconnection(AddInDesignerObjects.ext_DisconnectMode RemoveMode, ref Array custom)
         {
+            RemoveHostEvents();
+
             // Order: close the IPC channel, then kill the overlay, then stop the pen.
             IpcFactory.UnregisterIpcChannel();
 
