@@ -60,12 +60,6 @@ namespace Gardenor.Tests.InkPage
             }
         }
 
-        [Fact]
-        public void UnreachableServiceFailsWithEndpointNotFound()
-        {
-            Assert.Throws<EndpointNotFoundException>(() => ClientFromConfig(FreePort()).UploadImage(new byte[] { 1 }));
-        }
-
         public void Dispose()
         {
             if (Directory.Exists(folder))

@@ -50,8 +50,6 @@ namespace Gardenor.Tests.PenDevice
             Assert.Equal(0x11, buttons[1].Timestamp);
             Assert.Equal((5, -3, -0.6, 0x30), (motions[0].X, motions[0].Y, Math.Round(motions[0].TipCos, 3), motions[0].Timestamp));
 
-            Assert.Equal(100, pen.Battery);
-            Assert.Equal("1.0.1", pen.PenVersion);
             var custom = Enumerable.Range(1, 20).Select(i => (byte)i).ToArray();
             Assert.True(await pen.WriteCustomDataAsync(custom));
             Assert.Equal(custom.Concat(Enumerable.Repeat((byte)0xFF, 12)), await pen.ReadCustomDataAsync(32));

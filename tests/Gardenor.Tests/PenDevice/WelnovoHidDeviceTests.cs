@@ -14,11 +14,16 @@ namespace Gardenor.Tests.PenDevice
     /// </summary>
     public class WelnovoHidDeviceTests
     {
-        [Fact]
-        public void ShortEraserPressOnThePenClicksTheEraseButton()
+        /// <summary>
+        /// A press shorter than the click span (600 ms) clicks once; a longer one doesn't click.
+        /// </summary>
+        [Theory]
+        [InlineData(10, 1)]
+        [InlineData(80, 0)]
+        public void EraserPressOnThePenClicksTheEraseButtonWhenShort(int eraserReports, int expectedClicks)
         {
             var input = Path.GetTempFileName();
-            File.WriteAllLines(input, Enumerable.Repeat("05 02", 10).Concat(new[] { "05 00" }));
+            File.WriteAllLines(input, Enumerable.Repeat("05 02", eraserReports).Concat(new[] { "05 00" }));
             Environment.SetEnvironmentVariable("WELNOVO_HIDKIT_INPUT", input);
             var clicks = 0;
             EraseButtonClickHandler onClick = (s, e) => Interlocked.Increment(ref clicks);
@@ -27,7 +32,7 @@ namespace Gardenor.Tests.PenDevice
             {
                 WelnovoHidDevice.AppStart(ApplicationType.Window);
                 SpinWait.SpinUntil(() => Volatile.Read(ref clicks) > 0, 5000);
-                Assert.Equal(1, Volatile.Read(ref clicks));
+                Assert.Equal(expectedClicks, Volatile.Read(ref clicks));
             }
             finally
             {

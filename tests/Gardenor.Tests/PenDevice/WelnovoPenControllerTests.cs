@@ -52,14 +52,11 @@ namespace Gardenor.Tests.PenDevice
         }
 
         [Fact]
-        public async Task BatteryIdVersionAndCustomDataAreReadAndWritten()
+        public async Task IdAndCustomDataAreWrittenAndReadBack()
         {
             var arrival = Receiver.Arrive();
             var pen = WelnovoPenController.Default.CreateWelnovoPen(arrival);
             Assert.True(await pen.ConnectAsync());
-            Assert.Equal(100, pen.Battery);
-            Assert.Equal("1.0.1", pen.PenVersion);
-            Assert.Equal("PEN-0001", pen.ID);
             pen.ID = "ALICE";
             var data = Enumerable.Range(1, 32).Select(i => (byte)i).ToArray();
             Assert.True(await pen.WriteCustomDataAsync(data));

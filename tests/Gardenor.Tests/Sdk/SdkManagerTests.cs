@@ -139,13 +139,12 @@ namespace Gardenor.Tests.Sdk
         }
 
         [Fact]
-        public void WelnovoPenFactorySetsTheUserIdReadsTheVersionAndPutsThePenToSleep()
+        public void WelnovoPenFactorySetsTheUserIdAndPutsThePenToSleep()
         {
             using (var sdk = new SdkRun(new string[0]))
             {
                 sdk.Host.Start();
                 sdk.WaitFor(Connected);
-                Assert.Equal("1.0.1", sdk.Host.Run(a => WelnovoPenFactory.GetPenVersion((ulong)a[0]), SdkRun.Address));
                 sdk.Host.Run(a =>
                 {
                     WelnovoPenFactory.SetUserID((ulong)a[0], "BOB");

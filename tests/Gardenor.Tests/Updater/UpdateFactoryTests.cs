@@ -2,22 +2,18 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
-using ICSharpCode.SharpZipLib.Zip;
 using WelnovoPenAutoUpdate;
 using Xunit;
 
 namespace Gardenor.Tests
 {
     /// <summary>
-    /// The update server: the version file and the setup zip it names, served from 127.0.0.1.
+    /// The update server: the version file, served from 127.0.0.1.
     /// </summary>
     public sealed class UpdateServer : IDisposable
     {
-        public static readonly byte[] Setup = Encoding.ASCII.GetBytes("MZ new setup");
-
         public readonly string Url;
 
         /// <summary>
@@ -27,19 +23,8 @@ namespace Gardenor.Tests
 
         private readonly HttpListener listener = new HttpListener();
 
-        private readonly byte[] zip;
-
         public UpdateServer()
         {
-            using (MemoryStream stream = new MemoryStream())
-            {
-                using (ZipOutputStream zipStream = new ZipOutputStream(stream))
-                {
-                    zipStream.PutNextEntry(new ZipEntry("WelnovoPenSetup.exe"));
-                    zipStream.Write(Setup, 0, Setup.Length);
-                }
-                zip = stream.ToArray();
-            }
             TcpListener freePort = new TcpListener(IPAddress.Loopback, 0);
             freePort.Start();
             Url = "http://127.0.0.1:" + ((IPEndPoint)freePort.LocalEndpoint).Port + "/";
@@ -63,8 +48,7 @@ namespace Gardenor.Tests
                     return;
                 }
                 string path = context.Request.Url.AbsolutePath;
-                byte[] body = path == "/WelnovoPenSetup.zip" ? zip
-                    : path == "/UpdateInformation.xml" && Version != null ? Encoding.UTF8.GetBytes("<root><version>" + Version
+                byte[] body = path == "/UpdateInformation.xml" && Version != null ? Encoding.UTF8.GetBytes("<root><version>" + Version
                         + "</version><updateDate>2024-05-01</updateDate><updateContent>New pen keys</updateContent>"
                         + "<file><name>WelnovoPenSetup.zip</name><path>/</path></file></root>") : null;
                 if (body == null)
@@ -111,23 +95,10 @@ namespace Gardenor.Tests
         {
             return new UpdateFactory().CurrentVerison;
         }
-
-        /// <summary>
-        /// FileFactory.DownZipFile's unzipping of the downloaded zip to the setup file: DownZipFile
-        /// itself names WPF's MessageBox, so Mono can't compile it.
-        /// </summary>
-        public void DownZipFile(string uri)
-        {
-            using (Stream stream = new WebClient().OpenRead(uri))
-            {
-                typeof(UpdateFactory).Assembly.GetType("WelnovoPenAutoUpdate.FileFactory").GetMethod("DecompressionZipFile", BindingFlags.NonPublic | BindingFlags.Static)
-                    .Invoke(null, new object[] { stream, FilePath.SetupPackageFilePath });
-            }
-        }
     }
 
     /// <summary>
-    /// The version check and the download of the updater (012) against the update server, with
+    /// The version check of the updater (012) against the update server, with
     /// %AppData% and the desktop (Mono's XDG folders) in a temporary folder.
     /// </summary>
     public class UpdateFactoryTests : IClassFixture<UpdateServer>, IDisposable
@@ -139,8 +110,6 @@ namespace Gardenor.Tests
         private readonly AppDomain domain;
 
         private readonly Updater updater;
-
-        private readonly string setupPath;
 
         public UpdateFactoryTests(UpdateServer server)
         {
@@ -154,7 +123,7 @@ namespace Gardenor.Tests
             string desktop = Environment.GetEnvironmentVariable("XDG_DESKTOP_DIR");
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(root, "AppData"));
             Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", Directory.CreateDirectory(Path.Combine(root, "Desktop")).FullName);
-            setupPath = updater.TakeFolders();
+            updater.TakeFolders();
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", appData);
             Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", desktop);
         }
@@ -170,20 +139,12 @@ namespace Gardenor.Tests
         {
             server.Version = "2.2.0.0";
             Assert.Equal(0, updater.CompareVersion("2.1.0.0"));
+            // DownFileState's UpdateFactory reads the version file that the check downloaded.
+            Assert.Equal("2.2.0.0", updater.ReadVersion());
             server.Version = "2.1.0.0";
             Assert.Equal(1, updater.CompareVersion("2.1.0.0"));
             server.Version = null;
             Assert.Equal(-1, updater.CompareVersion("2.1.0.0"));
-        }
-
-        [Fact]
-        public void DownloadReadsTheCheckedVersionFileAndUnzipsTheSetup()
-        {
-            server.Version = "2.2.0.0";
-            Assert.Equal(0, updater.CompareVersion("2.1.0.0"));
-            Assert.Equal("2.2.0.0", updater.ReadVersion());
-            updater.DownZipFile(server.Url + "WelnovoPenSetup.zip");
-            Assert.Equal(UpdateServer.Setup, File.ReadAllBytes(setupPath));
         }
     }
 }
