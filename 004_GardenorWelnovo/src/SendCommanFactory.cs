@@ -505,7 +505,7 @@ namespace Gardenor.Welnovo
                 return color;
             }
 
-            bool ret = await IsCorrectResultAsync(hidDevice, "038300", "068301");
+            bool ret = await IsCorrectResultAsync(hidDevice, "068301", "068301");
             if (ret)
             {
                 lock (LockObj)
@@ -591,7 +591,7 @@ namespace Gardenor.Welnovo
             byte[] userBytes = Encoding.UTF8.GetBytes(serialNumber);
             foreach (var by in userBytes)
             {
-                order.Append(by.ToString("X2"));
+                order.Append(Convert.ToString(by, 16));
             }
 
             ret = await IsCorrectResultAsync(hidDevice, order.ToString(), "030301");
@@ -922,8 +922,9 @@ namespace Gardenor.Welnovo
         }
 
         /// <summary>
-        /// Sends one command and compares the reply from byte 1 on with the expected code, e.g. a
-        /// reply starting 03 04 81 01 matches "048101". It returns false when there is no reply.
+        /// Sends one command and compares reply bytes 1 to 3 with the expected code. Hex characters
+        /// 2 to 7 are those three bytes, e.g. a reply starting 03 04 81 01 gives "048101". It
+        /// returns false when there is no reply.
         /// </summary>
         private static async Task<bool> IsCorrectResultAsync(HidDevice hidDevice, string order, string result)
         {
@@ -938,7 +939,7 @@ namespace Gardenor.Welnovo
 
             // BytesToString emits uppercase hex, so expected codes must be written in uppercase,
             // e.g. "0B8701" and not "0b8701".
-            string backResult = sendResult.Substring(2, result.Length);
+            string backResult = sendResult.Substring(2, 6);
             if (backResult != result)
             {
                 return false;

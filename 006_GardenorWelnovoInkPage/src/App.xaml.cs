@@ -1,5 +1,4 @@
 using System.Windows;
-using WelnovoTipComponent;
 
 namespace Gardenor.Welnovo.InkPage
 {
@@ -14,20 +13,12 @@ namespace Gardenor.Welnovo.InkPage
         public static MainWindow HomeWindow { get; private set; }
 
         /// <summary>
-        /// 启动: MainWindow builds the canvas, the menu and the colour panel, and starts the pen kit.
+        /// Start: MainWindow builds the canvas, the menu and the colour panel, and starts the pen kit.
         /// </summary>
         private void Application_Startup(object sender, StartupEventArgs e)
         {
             HomeWindow = new MainWindow();
             HomeWindow.Show();
-        }
-
-        /// <summary>
-        /// The pen kit that MainWindow started is stopped when the program ends.
-        /// </summary>
-        private void Application_Exit(object sender, ExitEventArgs e)
-        {
-            WelnovoHidDevice.AppStop();
         }
     }
 }

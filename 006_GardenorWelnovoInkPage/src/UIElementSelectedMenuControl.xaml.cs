@@ -7,7 +7,7 @@ namespace Gardenor.Welnovo.InkPage
     /// </summary>
     public partial class UIElementSelectedMenuControl : UserControl
     {
-        UIElementSelectedMenuViewModel viewModel;
+        StrokesSelectedMenuViewModel viewModel;
 
         public UIElementSelectedMenuControl()
         {
@@ -15,7 +15,7 @@ namespace Gardenor.Welnovo.InkPage
 
             // DataContext is read right after InitializeComponent, so viewModel is null unless the
             // XAML or a style set it by then.
-            viewModel = this.DataContext as UIElementSelectedMenuViewModel;
+            viewModel = this.DataContext as StrokesSelectedMenuViewModel;
         }
     }
 }

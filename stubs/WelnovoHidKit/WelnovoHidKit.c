@@ -38,58 +38,43 @@ typedef void (*DataReceivedNotify)(void *handle, uint8_t *data, int length);
 static struct
 {
     uint8_t connected[1], type[1], battery[1], userId[10], version[4], dongleVersion[4];
-    uint8_t coefficient[1], pressure[4], pressureCalibration[4], charging[1], sensorId[1];
-    uint8_t nibColor[3], buttons[14], serial[17], dongleSerial[17], whitelist[8], sectors[2][16];
+    uint8_t coefficient[1], pressure[4], buttons[14], serial[17], dongleSerial[17], whitelist[8];
+    uint8_t sectors[2][16];
 } pen;
 
-static uint8_t acknowledged[1] = { 1 };
-
-/* code, reply length, reply code, data (NULL: only acknowledged), size, write (1: parameters are stored). */
+/* code, reply length, data (NULL: only acknowledged), size, write (1: parameters are stored). */
 static const struct Command
 {
-    uint8_t code, replyLength, replyCode;
+    uint8_t code, replyLength;
     uint8_t *data;
     uint8_t size, write;
 } commands[] =
 {
-    { 0x81, 0x04, 0x81, pen.connected, 1, 0 },
-    { 0x82, 0x04, 0x82, pen.type, 1, 0 },
-    { 0x85, 0x04, 0x85, pen.battery, 1, 0 },
-    { 0x86, 0x0D, 0x86, pen.userId, 10, 0 },
-    { 0xC6, 0x03, 0xC6, pen.userId, 10, 1 },
-    { 0x05, 0x07, 0x05, pen.version, 4, 0 },
-    { 0x80, 0x07, 0x80, pen.dongleVersion, 4, 0 },
-    { 0x39, 0x04, 0x39, pen.coefficient, 1, 0 },
-    { 0x38, 0x03, 0x38, pen.coefficient, 1, 1 },
-    { 0x07, 0x07, 0x07, pen.pressure, 4, 0 },
-    { 0x08, 0x07, 0x08, pen.pressureCalibration, 4, 0 },
-    { 0x15, 0x04, 0x15, pen.charging, 1, 0 },
-    { 0x14, 0x04, 0x14, pen.sensorId, 1, 0 },
-    { 0x83, 0x06, 0x83, pen.nibColor, 3, 0 },
-    { 0xC3, 0x03, 0x87, pen.nibColor, 3, 1 },
-    { 0x35, 0x11, 0x35, pen.buttons, 14, 0 },
-    { 0x36, 0x03, 0x36, pen.buttons, 14, 1 },
-    { 0x04, 0x14, 0x04, pen.serial, 17, 0 },
-    { 0x03, 0x03, 0x03, pen.serial, 17, 1 },
-    { 0x88, 0x14, 0x88, pen.dongleSerial, 17, 0 },
-    { 0xC8, 0x03, 0xC8, pen.dongleSerial, 17, 1 },
-    { 0x87, 0x0B, 0x87, pen.whitelist, 8, 0 },
-    { 0xC7, 0x03, 0xC7, pen.whitelist, 7, 1 },
-    { 0xA4, 0x03, 0xA4, NULL, 0, 0 },
-    { 0xF2, 0x13, 0xF2, NULL, 16, 0 },
-    { 0xF1, 0x03, 0xF1, NULL, 16, 1 },
-    { 0x0E, 0x03, 0x0E, acknowledged, 1, 0 },
-    { 0x0F, 0x03, 0x0F, acknowledged, 1, 0 },
-    { 0x10, 0x03, 0x10, acknowledged, 1, 0 },
-    { 0x11, 0x03, 0x11, acknowledged, 1, 0 },
-    { 0x18, 0x03, 0x18, acknowledged, 1, 0 },
-    { 0x02, 0x03, 0x02, NULL, 0, 0 },
-    { 0x0A, 0x03, 0x0A, NULL, 0, 0 },
-    { 0x0C, 0x03, 0x0C, NULL, 0, 0 },
-    { 0x21, 0x03, 0x21, NULL, 0, 0 },
-    { 0xA1, 0x03, 0xA1, NULL, 0, 0 },
-    { 0xA2, 0x03, 0xA2, NULL, 0, 0 },
-    { 0xA3, 0x03, 0xA3, NULL, 0, 0 },
+    { 0x81, 0x04, pen.connected, 1, 0 },
+    { 0x82, 0x04, pen.type, 1, 0 },
+    { 0x85, 0x04, pen.battery, 1, 0 },
+    { 0x86, 0x0D, pen.userId, 10, 0 },
+    { 0xC6, 0x03, pen.userId, 10, 1 },
+    { 0x05, 0x07, pen.version, 4, 0 },
+    { 0x80, 0x07, pen.dongleVersion, 4, 0 },
+    { 0x39, 0x04, pen.coefficient, 1, 0 },
+    { 0x38, 0x03, pen.coefficient, 1, 1 },
+    { 0x07, 0x07, pen.pressure, 4, 0 },
+    { 0x35, 0x11, pen.buttons, 14, 0 },
+    { 0x36, 0x03, pen.buttons, 14, 1 },
+    { 0x04, 0x14, pen.serial, 17, 0 },
+    { 0x88, 0x14, pen.dongleSerial, 17, 0 },
+    { 0xC8, 0x03, pen.dongleSerial, 17, 1 },
+    { 0x87, 0x0B, pen.whitelist, 8, 0 },
+    { 0xC7, 0x03, pen.whitelist, 7, 1 },
+    { 0xA4, 0x03, NULL, 0, 0 },
+    { 0xF2, 0x13, NULL, 16, 0 },
+    { 0xF1, 0x03, NULL, 16, 1 },
+    { 0x02, 0x03, NULL, 0, 0 },
+    { 0x0C, 0x03, NULL, 0, 0 },
+    { 0xA1, 0x03, NULL, 0, 0 },
+    { 0xA2, 0x03, NULL, 0, 0 },
+    { 0xA3, 0x03, NULL, 0, 0 },
 };
 
 static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
@@ -277,7 +262,6 @@ static void Answer(uint8_t *buf, int length)
         return;
     }
     buf[1] = c->replyLength;
-    buf[2] = c->replyCode;
     buf[3] = 0x01;
     if (code == 0xA4)
     {
@@ -308,7 +292,6 @@ static void Reset(void)
     memcpy(pen.version, (uint8_t[4]) { 1, 0, 1, 0 }, 4);
     memcpy(pen.dongleVersion, (uint8_t[4]) { 1, 0, 1, 0 }, 4);
     pen.coefficient[0] = 9;
-    pen.sensorId[0] = 0x6A;
     pen.buttons[0] = 0x3A;
     memset(pen.sectors, 0xFF, sizeof pen.sectors);
 }

@@ -190,7 +190,7 @@ namespace Windows.Devices.Bluetooth.Advertisement
     {
         public ushort CompanyId { get; set; }
 
-        public IBuffer Data { get; set; } = new ByteBuffer(new byte[0]);
+        public IBuffer Data { get; set; }
     }
 
     public sealed class BluetoothLEAdvertisement
@@ -301,8 +301,8 @@ namespace Windows.Devices.Bluetooth.Advertisement
         }
 
         /// <summary>
-        /// Every manufacturer data section of the filter must be present with its company id and
-        /// data prefix, and the signal must be in range.
+        /// Every manufacturer data section of the filter must be present with its company id, and
+        /// the signal must be in range.
         /// </summary>
         private bool Passes(BluetoothLEAdvertisementReceivedEventArgs args)
         {
@@ -310,8 +310,7 @@ namespace Windows.Devices.Bluetooth.Advertisement
             {
                 return false;
             }
-            return AdvertisementFilter.Advertisement.ManufacturerData.All(f => args.Advertisement.ManufacturerData.Any(d =>
-                d.CompanyId == f.CompanyId && ((ByteBuffer)d.Data).Bytes.Take(((ByteBuffer)f.Data).Bytes.Length).SequenceEqual(((ByteBuffer)f.Data).Bytes)));
+            return AdvertisementFilter.Advertisement.ManufacturerData.All(f => args.Advertisement.ManufacturerData.Any(d => d.CompanyId == f.CompanyId));
         }
     }
 }
