@@ -12,7 +12,7 @@ namespace Gardenor.Welnovo.InkPage
 {
     public class QRCodeViewModel : NotifyPropertyChanged
     {
-        private Visibility visibility;
+        private Visibility visibility = Visibility.Hidden;
 
         /// <summary>
         /// Frees the GDI bitmap handle created by GetHbitmap, which the garbage collector does not
@@ -34,7 +34,7 @@ namespace Gardenor.Welnovo.InkPage
                 OnPropertyChanged("Visibility");
                 // Hiding the QR code deletes the saved page image at SaveManager.ImagePath. The
                 // constructor sets Hidden, but the equality guard skips it because the field
-                // already defaults to Hidden, so construction does not delete the file.
+                // starts at Hidden, so construction does not delete the file.
                 if (Visibility.Hidden == visibility)
                 {
                     System.IO.File.Delete(SaveManager.ImagePath);
@@ -68,7 +68,11 @@ namespace Gardenor.Welnovo.InkPage
                 Options = encodingOptions
             };
 
-            System.IntPtr hBitmap = barcodeWriter.Write(content).GetHbitmap();
+            System.IntPtr hBitmap;
+            using (System.Drawing.Bitmap bitmap = barcodeWriter.Write(content))
+            {
+                hBitmap = bitmap.GetHbitmap();
+            }
             BitmapSource bitmapSource =
                 Imaging.CreateBitmapSourceFromHBitmap(hBitmap, System.IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
             // The BitmapSource has already copied the pixels, so the handle can be freed before
