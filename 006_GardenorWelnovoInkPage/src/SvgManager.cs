@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
@@ -75,7 +76,7 @@ namespace Gardenor.Welnovo.InkPage
             // area 1040 and canvas 2000 give (1040 - 60) / 2000 = 0.49. Width uses the same factor
             // to keep the aspect ratio.
             double yScale = (SystemParameters.WorkArea.Height - 60d) / inkCanvas.ActualHeight;
-            gXmlElement.SetAttribute("transform", $"matrix({yScale}, 0, 0, {yScale}, 0, 0)");
+            gXmlElement.SetAttribute("transform", FormattableString.Invariant($"matrix({yScale}, 0, 0, {yScale}, 0, 0)"));
             rootNode.AppendChild(gXmlElement);
 
             //增加背景
@@ -109,7 +110,7 @@ namespace Gardenor.Welnovo.InkPage
             string strokeColor = ColorToString(stroke.DrawingAttributes.Color);
             // The outlined geometry turns the pen's width and tip shape into a closed area, so the
             // path is filled rather than drawn as a centreline.
-            Svg.Pathing.SvgPathSegmentList svgPathSegmentList = Svg.SvgPathBuilder.Parse(stroke.GetGeometry(stroke.DrawingAttributes).GetOutlinedPathGeometry().ToString());
+            Svg.Pathing.SvgPathSegmentList svgPathSegmentList = Svg.SvgPathBuilder.Parse(stroke.GetGeometry(stroke.DrawingAttributes).GetOutlinedPathGeometry().ToString(CultureInfo.InvariantCulture));
             strokeNode.SetAttribute("d", svgPathSegmentList.ToString());
             strokeNode.SetAttribute("style", "fill:" + strokeColor + ";stroke:" + strokeColor + ";");//设置内部和边框的颜色相同
             gXmlElement.AppendChild(strokeNode);
@@ -124,12 +125,12 @@ namespace Gardenor.Welnovo.InkPage
             XmlElement gNode = xmlDocument.CreateElement("g");
             // Left and Top are NaN when the attached InkCanvas position was never set, which would
             // write NaN into the transform.
-            gNode.SetAttribute("transform", $"matrix(1, 0, 0, 1, {inkPageImage.Left}, {inkPageImage.Top})");
+            gNode.SetAttribute("transform", FormattableString.Invariant($"matrix(1, 0, 0, 1, {inkPageImage.Left}, {inkPageImage.Top})"));
 
             XmlElement imageNode = xmlDocument.CreateElement("image");
             imageNode.SetAttribute("href", "http://www.w3.org/1999/xlink", "data:image/png;base64," + GetImageToBase64String(inkPageImage));
-            imageNode.SetAttribute("width", $"{inkPageImage.Width}px");
-            imageNode.SetAttribute("height", $"{inkPageImage.Height}px");
+            imageNode.SetAttribute("width", FormattableString.Invariant($"{inkPageImage.Width}px"));
+            imageNode.SetAttribute("height", FormattableString.Invariant($"{inkPageImage.Height}px"));
 
             gNode.AppendChild(imageNode);
             gXmlElement.AppendChild(gNode);
@@ -146,8 +147,8 @@ namespace Gardenor.Welnovo.InkPage
             XmlElement strokeNode = xmlDocument.CreateElement("rect");
             string strokeColor = InkColorToString(brush);
 
-            strokeNode.SetAttribute("width", width.ToString());
-            strokeNode.SetAttribute("height", height.ToString());
+            strokeNode.SetAttribute("width", width.ToString(CultureInfo.InvariantCulture));
+            strokeNode.SetAttribute("height", height.ToString(CultureInfo.InvariantCulture));
             strokeNode.SetAttribute("fill", strokeColor);
 
             gXmlElement.AppendChild(strokeNode);
