@@ -73,7 +73,10 @@ namespace Gardenor.Welnovo.InkPage
                     lineWidth = LineWidth; 
                     // Vertical lines start at x = 0 and step by lineWidth, so squared mode gets
                     // lines at 0, 60, 120 and so on.
-                    DrawLine(inkCanvas, 0, lineWidth, Orientation.Vertical);
+                    if (isActual)
+                        DrawLine(inkCanvas, 0, lineWidth, Orientation.Vertical);
+                    else
+                        DrawLine(inkCanvas, 0, lineWidth, Orientation.Vertical, false);
                     break;
                 case GriddingType.None:
                    
