@@ -21,7 +21,8 @@ namespace Gardenor.Welnovo.InkPage
             {
                 Orientation = System.Windows.Controls.Orientation.Horizontal,
                 HorizontalAlignment = System.Windows.HorizontalAlignment.Center,
-                VerticalAlignment = System.Windows.VerticalAlignment.Bottom
+                VerticalAlignment = System.Windows.VerticalAlignment.Bottom,
+                SubMenuLocation = System.Windows.Controls.Primitives.PlacementMode.Top
             };
             WhitePenBackground = Common.SelectedBackgroundColor;
             // The saved menu location applies only once the canvas view model exists; otherwise
@@ -268,6 +269,7 @@ namespace Gardenor.Welnovo.InkPage
                 case MenuLocation.Top:
                     {
                         VerticalAlignment = System.Windows.VerticalAlignment.Top;
+                        PlacementMode = System.Windows.Controls.Primitives.PlacementMode.Bottom;
                         break;
                     }
                 case MenuLocation.Left:
@@ -275,7 +277,7 @@ namespace Gardenor.Welnovo.InkPage
                         Orientation = System.Windows.Controls.Orientation.Vertical;
                         HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
                         VerticalAlignment = System.Windows.VerticalAlignment.Center;
-                        PlacementMode = System.Windows.Controls.Primitives.PlacementMode.Left;
+                        PlacementMode = System.Windows.Controls.Primitives.PlacementMode.Right;
                         break;
                     }
                 case MenuLocation.Right:
@@ -283,8 +285,7 @@ namespace Gardenor.Welnovo.InkPage
                         Orientation = System.Windows.Controls.Orientation.Vertical;
                         HorizontalAlignment = System.Windows.HorizontalAlignment.Right;
                         VerticalAlignment = System.Windows.VerticalAlignment.Center;
-                        // The right-hand toolbar also opens submenus to the left, the same as the
-                        // left-hand one.
+                        // The right-hand toolbar opens submenus to the left, towards the screen.
                         PlacementMode = System.Windows.Controls.Primitives.PlacementMode.Left;
                         break;
                     }
