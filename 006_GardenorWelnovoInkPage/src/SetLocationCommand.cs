@@ -32,7 +32,7 @@ namespace Gardenor.Welnovo.InkPage
                 this.menuViewModel.Orientation = Orientation.Horizontal;
                 this.menuViewModel.HorizontalAlignment = System.Windows.HorizontalAlignment.Center;
                 this.menuViewModel.VerticalAlignment = System.Windows.VerticalAlignment.Top;
-                this.menuViewModel.PlacementMode = PlacementMode.Top;
+                this.menuViewModel.PlacementMode = PlacementMode.Bottom;
                 location = MenuLocation.Top;
             }
             else if (locationString == MenuLocation.Bottom.ToString())
@@ -40,7 +40,7 @@ namespace Gardenor.Welnovo.InkPage
                 this.menuViewModel.Orientation = Orientation.Horizontal;
                 this.menuViewModel.HorizontalAlignment = System.Windows.HorizontalAlignment.Center;
                 this.menuViewModel.VerticalAlignment = System.Windows.VerticalAlignment.Bottom;
-                // Top and Bottom both use PlacementMode.Top.
+                // The bottom toolbar opens its submenus upward.
                 this.menuViewModel.PlacementMode = PlacementMode.Top;
             }
             else if (locationString == MenuLocation.Left.ToString())
@@ -48,7 +48,7 @@ namespace Gardenor.Welnovo.InkPage
                 this.menuViewModel.Orientation = Orientation.Vertical;
                 this.menuViewModel.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
                 this.menuViewModel.VerticalAlignment = System.Windows.VerticalAlignment.Center;
-                this.menuViewModel.PlacementMode = PlacementMode.Left;
+                this.menuViewModel.PlacementMode = PlacementMode.Right;
                 location = MenuLocation.Left;
             }
             else if (locationString == MenuLocation.Right.ToString())
