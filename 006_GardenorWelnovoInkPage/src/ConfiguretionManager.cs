@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Windows;
 using System.Xml;
@@ -129,12 +130,12 @@ namespace Gardenor.Welnovo.InkPage
 
             WriteValue(MenuLocationNodeName, configuretionModel.MenuLocation.ToString());
 
-            // Stored as "x,y"; under a culture with a comma decimal separator, a value like 1,5
-            // adds extra commas and PointFromString falls back to 0,0.
-            string inkLocation = string.Format("{0},{1}", configuretionModel.InkCanvasLocation.X, configuretionModel.InkCanvasLocation.Y);
+            // Stored as "x,y" in the invariant culture, which PointFromString reads back, so a
+            // comma decimal separator adds no extra commas.
+            string inkLocation = string.Format(CultureInfo.InvariantCulture, "{0},{1}", configuretionModel.InkCanvasLocation.X, configuretionModel.InkCanvasLocation.Y);
             WriteValue(InkCanvasLocationNodeName, inkLocation);
 
-            string screenshotLocation = string.Format("{0},{1}", configuretionModel.ScreenshotHintLocation.X, configuretionModel.ScreenshotHintLocation.Y);
+            string screenshotLocation = string.Format(CultureInfo.InvariantCulture, "{0},{1}", configuretionModel.ScreenshotHintLocation.X, configuretionModel.ScreenshotHintLocation.Y);
             WriteValue(ScreenshotHintNodeName, screenshotLocation);
 
             xDocument.Save(ConfigureFilePath);

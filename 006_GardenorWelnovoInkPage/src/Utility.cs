@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows.Media;
 using System.Windows.Controls;
 using System.Windows;
@@ -193,8 +194,8 @@ namespace Gardenor.Welnovo.InkPage
             return mode;
         }
         /// <summary>
-        /// Needs exactly two comma-separated parts; anything else, or a part that does not parse,
-        /// gives 0 for that part or the whole point.
+        /// Needs exactly two comma-separated parts in the invariant culture; anything else, or a
+        /// part that does not parse, gives 0 for that part or the whole point.
         /// </summary>
         internal static Point PointFromString(string value)
         {
@@ -209,13 +210,13 @@ namespace Gardenor.Welnovo.InkPage
             if (point_array.Length == 2)
             {
                 double xValue;
-                if (!double.TryParse(point_array[0], out xValue))
+                if (!double.TryParse(point_array[0], NumberStyles.Float, CultureInfo.InvariantCulture, out xValue))
                 {
                     xValue = 0;
                 }
 
                 double yValue;
-                if (!double.TryParse(point_array[1], out yValue))
+                if (!double.TryParse(point_array[1], NumberStyles.Float, CultureInfo.InvariantCulture, out yValue))
                 {
                     yValue = 0;
                 }
