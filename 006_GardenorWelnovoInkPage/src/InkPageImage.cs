@@ -33,7 +33,7 @@ namespace Gardenor.Welnovo.InkPage
             // Canvas.GetLeft/GetTop return NaN for an unpositioned element; an empty Rect then
             // makes every hit test fail.
             if (double.IsNaN(Left) || double.IsInfinity(Left) || double.IsNaN(Top) || double.IsInfinity(Top))
-                return new Rect();
+                return Rect.Empty;
             return new Rect(Left, Top, Width, Height);
         }
 
@@ -46,10 +46,10 @@ namespace Gardenor.Welnovo.InkPage
             {
                 Left = 0;
             }
-            else if (Right > Common.ScreenWidth)
+            else if (Left + Width * matrix.M11 > Common.ScreenWidth)
             {
-                // Keeps the right edge on screen, using the width from before this call's scaling.
-                Left = Common.ScreenWidth - Width;
+                // Keeps the right edge on screen, using the width after this call's scaling.
+                Left = Common.ScreenWidth - Width * matrix.M11;
             }
 
             // Top is clamped only at zero; no lower bound is applied.
