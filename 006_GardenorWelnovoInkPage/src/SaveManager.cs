@@ -67,7 +67,7 @@ namespace Gardenor.Welnovo.InkPage
             {
                 InitialDirectory = "D:\\",
                 Filter = format.ToUpper() + " file| *." + format,
-                FileName = System.DateTime.Now.ToString("yyyyMMddhhmmss")
+                FileName = System.DateTime.Now.ToString("yyyyMMddHHmmss")
             };
 
             if (dialog.ShowDialog() != of.DialogResult.Cancel)
