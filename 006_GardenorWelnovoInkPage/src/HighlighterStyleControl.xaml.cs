@@ -11,12 +11,13 @@ namespace Gardenor.Welnovo.InkPage
     public partial class HighlighterStyleControl : UserControl
     {
         /// <summary>
-        /// Static event subscription; the control stays referenced after unload.
+        /// The static event is subscribed while the control is loaded, so an unloaded control is
+        /// not kept referenced.
         /// </summary>
         public HighlighterStyleControl()
         {
             this.InitializeComponent();
-            TemplateChangedEvent.TemplateChanged += TemplateChangedEvent_TemplateChanged;
+            this.Unloaded += UserControl_Unloaded;
         }
 
         /// <summary>
@@ -29,6 +30,7 @@ namespace Gardenor.Welnovo.InkPage
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            TemplateChangedEvent.TemplateChanged += TemplateChangedEvent_TemplateChanged;
             if (InkCanvasControl.ViewModel != null)
             {
                 var highlighter = InkCanvasControl.ViewModel.ConfiguretionModel.Highlighter;
@@ -38,6 +40,11 @@ namespace Gardenor.Welnovo.InkPage
                 }
                 
             }
+        }
+
+        private void UserControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            TemplateChangedEvent.TemplateChanged -= TemplateChangedEvent_TemplateChanged;
         }
 
         /// <summary>

@@ -15,9 +15,9 @@ namespace Gardenor.Welnovo.InkPage
 	    public WhiteBoardPenStyleControl()
         {
             InitializeComponent();
-            // The handler is attached to a static event and never removed, so the event keeps this
-            // control alive.
-            TemplateChangedEvent.TemplateChanged += TemplateChangedEvent_TemplateChanged;
+            // The handler is attached to the static event at Loaded and removed at Unloaded, so
+            // the event does not keep an unloaded control alive.
+            Unloaded += UserControl_Unloaded;
         }
 
         /// <summary>
@@ -35,6 +35,7 @@ namespace Gardenor.Welnovo.InkPage
         /// </summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            TemplateChangedEvent.TemplateChanged += TemplateChangedEvent_TemplateChanged;
             // ViewModel is null if no InkCanvasControl has been built yet, and then the buttons
             // keep their templates from XAML.
             if (InkCanvasControl.ViewModel != null)
@@ -45,6 +46,11 @@ namespace Gardenor.Welnovo.InkPage
                     TemplateChange(whiteBoardPen.Color, whiteBoardPen.Size);
                 }
             }
+        }
+
+        private void UserControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            TemplateChangedEvent.TemplateChanged -= TemplateChangedEvent_TemplateChanged;
         }
 
 	    /// <summary>
