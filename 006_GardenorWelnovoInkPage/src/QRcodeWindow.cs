@@ -17,8 +17,8 @@ namespace Gardenor.Welnovo.InkPage
             // on every upload completion.
             ViewModel = DataContext as QRCodeViewModel;
             noticeLabel.Content = this.FindResource("QRCodeNotice").ToString();
-            // Subscribes through a static event, so this window stays referenced after it closes
-            // unless the handler is removed.
+            // Subscribes through a static event; OnClosed removes the handler, so a closed window
+            // is not kept referenced.
             SaveControlToQRCode.ImageUploadComplete += SaveControlToQRCode_ImageUploadComplete;
 
 
@@ -35,6 +35,15 @@ namespace Gardenor.Welnovo.InkPage
             // 150 by 150 matches the size of the Image element in the XAML.
             var qrcodeImage = ViewModel.CreateQRCode(url, 150, 150);
             qRcodeImage.Source = qrcodeImage;
+        }
+
+        /// <summary>
+        /// A closed window is not shown again, so its handler leaves the static event here.
+        /// </summary>
+        protected override void OnClosed(System.EventArgs e)
+        {
+            SaveControlToQRCode.ImageUploadComplete -= SaveControlToQRCode_ImageUploadComplete;
+            base.OnClosed(e);
         }
         
 
