@@ -63,12 +63,12 @@ namespace Gardenor.Welnovo.InkPage
         {
             InkPageInkCanvas inkCanvas = uIElement as InkPageInkCanvas;
 
-            // An empty canvas leaves the document without a root, so Save then writes no usable
+            CreateSvg();
+
+            // An empty canvas leaves the document with only its root, so Save writes an empty
             // SVG.
             if (inkCanvas.Strokes.Count == 0 && inkCanvas.Children.Count == 0)
                 return;
-
-            CreateSvg();
 
             //新增<g>节点 
             gXmlElement = xmlDocument.CreateElement("g");
