@@ -62,8 +62,7 @@ namespace Gardenor.WpsPlugin.EvleNo
 
             // Returns false when the key is absent; if the key exists but has no "Path" value,
             // ToString on null throws instead.
-            var reg2 = Registry.LocalMachine;
-            reg2 = reg2.OpenSubKey(keyStr);
+            using var reg2 = Registry.LocalMachine.OpenSubKey(keyStr);
 
             if (reg2 == null)
             {
@@ -89,8 +88,7 @@ namespace Gardenor.WpsPlugin.EvleNo
             // existing key throws rather than returning empty.
             var productVesion = "";
 
-            var reg2 = Registry.LocalMachine;
-            reg2 = reg2.OpenSubKey(keyStr);
+            using var reg2 = Registry.LocalMachine.OpenSubKey(keyStr);
 
             if (reg2 == null)
             {

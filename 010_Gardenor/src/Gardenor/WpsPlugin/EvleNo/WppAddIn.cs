@@ -65,8 +65,7 @@ namespace Gardenor.WpsPlugin.EvleNo
         {
             var productVesion = "";
 
-            var reg2 = Registry.LocalMachine;
-            reg2 = reg2.OpenSubKey(keyStr);
+            using var reg2 = Registry.LocalMachine.OpenSubKey(keyStr);
 
             if (reg2 == null)
             {
