@@ -96,7 +96,8 @@ namespace Gardenor.WpsPlugin.BribeRia {
 
                 });
             } catch (Exception e) {
-                Hide();
+                // This runs on the channel's thread, so the window is hidden on its own thread.
+                Dispatcher.Invoke(() => Hide());
                 MessageBox.Show(e.ToString());
             }
         }
@@ -110,8 +111,10 @@ namespace Gardenor.WpsPlugin.BribeRia {
                     }
                 }
 
-                // Ink stored from a previous show is discarded before the new show starts.
+                // Ink stored or left on the canvas from a previous show is discarded before the new
+                // show starts.
                 strokesDictionary.Clear();
+                defaultInkCanvas.Strokes.Clear();
                 Show();
 
             });
