@@ -27,6 +27,11 @@ namespace Gardenor.WpsPlugin.Common
             return InkInfomations.TryGetValue(slideIndex, out var inkInfomation) ? inkInfomation : new InkInfomation();
         }
 
+        public static void Remove(int slideIndex)
+        {
+            InkInfomations.Remove(slideIndex);
+        }
+
         public static void Clear()
         {
             InkInfomations.Clear();

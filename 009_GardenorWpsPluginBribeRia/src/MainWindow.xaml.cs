@@ -305,7 +305,10 @@ namespace Gardenor.WpsPlugin.BribeRia {
         }
 
         void SaveInkToPng(int index) {
+            // A slide whose ink was all erased keeps nothing saved earlier in the show.
             if (defaultInkCanvas.Strokes.Count <= 0) {
+                strokesDictionary.Remove(index);
+                InkInfomationCollection.Remove(index);
                 return;
             }
 
