@@ -153,7 +153,7 @@ namespace WelnovoPenAutoUpdate
                 return false;
             }
             File.Delete(file);
-            return false;
+            return true;
         }
 
         /// <summary>
@@ -176,7 +176,7 @@ namespace WelnovoPenAutoUpdate
         /// 解压缩文件
         /// </summary>
         /// <param name="stream">压缩数据流</param>
-        /// <param name="targetPath">目标文件</param>
+        /// <param name="targetPath">目标文件，各文件按其名解压到它所在的目录</param>
         private static void DecompressionZipFile(Stream stream, string targetPath)
         {
             if (stream == null)
@@ -193,7 +193,7 @@ namespace WelnovoPenAutoUpdate
                     }
                     string directoryName = Path.GetFileName(item.Name);
                     byte[] datas = new byte[2048];
-                    using (FileStream fs = File.Create(targetPath))
+                    using (FileStream fs = File.Create(Path.Combine(Path.GetDirectoryName(targetPath), directoryName)))
                     {
                         int count;
                         while ((count = zis.Read(datas, 0, datas.Length)) > 0)

@@ -3,7 +3,9 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Reflection;
 using System.Threading.Tasks;
+using ICSharpCode.SharpZipLib.Zip;
 using WelnovoPenAutoUpdate;
 using Xunit;
 
@@ -145,6 +147,30 @@ namespace Gardenor.Tests
             Assert.Equal(1, updater.CompareVersion("2.1.0.0"));
             server.Version = null;
             Assert.Equal(-1, updater.CompareVersion("2.1.0.0"));
+        }
+
+        /// <summary>
+        /// The unzip step of the setup download (DownZipFile itself names WPF's MessageBox, so it does
+        /// not load under Mono): each entry of the zip keeps its own name beside the setup.
+        /// </summary>
+        [Fact]
+        public void DownloadedZipKeepsEachEntry()
+        {
+            MemoryStream zip = new MemoryStream();
+            using (ZipOutputStream zos = new ZipOutputStream(zip) { IsStreamOwner = false })
+            {
+                foreach (string name in new[] { "WelnovoPenSetup.exe", "ReadMe.txt" })
+                {
+                    zos.PutNextEntry(new ZipEntry(name));
+                    byte[] data = Encoding.UTF8.GetBytes("content of " + name);
+                    zos.Write(data, 0, data.Length);
+                }
+            }
+            zip.Position = 0;
+            typeof(UpdateFactory).Assembly.GetType("WelnovoPenAutoUpdate.FileFactory").GetMethod("DecompressionZipFile", BindingFlags.NonPublic | BindingFlags.Static)
+                .Invoke(null, new object[] { zip, Path.Combine(root, "WelnovoPenSetup.exe") });
+            Assert.Equal("content of WelnovoPenSetup.exe", File.ReadAllText(Path.Combine(root, "WelnovoPenSetup.exe")));
+            Assert.Equal("content of ReadMe.txt", File.ReadAllText(Path.Combine(root, "ReadMe.txt")));
         }
     }
 }
