@@ -32,10 +32,15 @@ namespace WelnovoPenAutoUpdate
         {
             if (InternetGetConnectedState(0, 0))
             {
-                timer.Change(-1, -1);
-                timer.Dispose();
-                context.State = new DownFileState();
-                context.Request();
+                // 只有取到定时器的那次触发继续：首次触发可能早于构造函数给 timer 赋值，触发也可能重叠
+                Timer tickTimer = Interlocked.Exchange(ref timer, null);
+                if (tickTimer != null)
+                {
+                    tickTimer.Change(-1, -1);
+                    tickTimer.Dispose();
+                    context.State = new DownFileState();
+                    context.Request();
+                }
             }
 
         }

@@ -42,52 +42,56 @@ namespace WelnovoPenAutoUpdate
         /// </summary>
         private void Timer_Tick(object state)
         {
-            stringBuilder.Clear();
-            stringBuilder.Append(status);
-            switch (context.UpdateState)
+            // 界面线程忙时触发会重叠，共用的 stringBuilder 须一次只由一个触发使用
+            lock (stringBuilder)
             {
-                case UpdateStatus.NoStart:
-                    stringBuilder.Append(FindResourceValue("Compare"));
-                    break;
-                case UpdateStatus.DownFile:
-                    stringBuilder.Append(FindResourceValue("Download"));
-                    break;
-                case UpdateStatus.Unintalling:
-                    stringBuilder.Append(FindResourceValue("Delete"));
-                    break;
-                case UpdateStatus.Uninstalled:
-                    stringBuilder.Append(FindResourceValue("DeleteComplete"));
-                    break;
-                case UpdateStatus.Installing:
-                    stringBuilder.Append(FindResourceValue("Installing"));
-                    isStartSetup = true;
-                    Dispatcher.Invoke(Close);
-                    break;
-                case UpdateStatus.Cancel:
-                    isStartSetup = true;
-                    timer.Dispose();
-                    Dispatcher.Invoke(Close);
-                    break;
-                case UpdateStatus.Disconnected:
-                    stringBuilder.Append(FindResourceValue("InternetDisconnected"));
-                    isStartSetup = true;
-                    break;
-            }
-            Dispatcher.Invoke(() =>
-            {
-                StatusLabel.Content = stringBuilder.ToString();
-                if (context.UpdateState != UpdateStatus.Disconnected)
+                stringBuilder.Clear();
+                stringBuilder.Append(status);
+                switch (context.UpdateState)
                 {
-                    if (UpdateProcessBar.Value <= 60)
-                    {
-                        UpdateProcessBar.Value += 5;
-                    }
-                    else
-                    {
-                        UpdateProcessBar.Value = 10;
-                    }
+                    case UpdateStatus.NoStart:
+                        stringBuilder.Append(FindResourceValue("Compare"));
+                        break;
+                    case UpdateStatus.DownFile:
+                        stringBuilder.Append(FindResourceValue("Download"));
+                        break;
+                    case UpdateStatus.Unintalling:
+                        stringBuilder.Append(FindResourceValue("Delete"));
+                        break;
+                    case UpdateStatus.Uninstalled:
+                        stringBuilder.Append(FindResourceValue("DeleteComplete"));
+                        break;
+                    case UpdateStatus.Installing:
+                        stringBuilder.Append(FindResourceValue("Installing"));
+                        isStartSetup = true;
+                        Dispatcher.Invoke(Close);
+                        break;
+                    case UpdateStatus.Cancel:
+                        isStartSetup = true;
+                        timer.Dispose();
+                        Dispatcher.Invoke(Close);
+                        break;
+                    case UpdateStatus.Disconnected:
+                        stringBuilder.Append(FindResourceValue("InternetDisconnected"));
+                        isStartSetup = true;
+                        break;
                 }
-            });
+                Dispatcher.Invoke(() =>
+                {
+                    StatusLabel.Content = stringBuilder.ToString();
+                    if (context.UpdateState != UpdateStatus.Disconnected)
+                    {
+                        if (UpdateProcessBar.Value <= 60)
+                        {
+                            UpdateProcessBar.Value += 5;
+                        }
+                        else
+                        {
+                            UpdateProcessBar.Value = 10;
+                        }
+                    }
+                });
+            }
         }
 
         /// <summary>

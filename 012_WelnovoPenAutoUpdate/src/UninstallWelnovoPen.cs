@@ -61,8 +61,10 @@ namespace WelnovoPenAutoUpdate
                     Verb = @"runas"
                 };
 
-                Process.Start(process).WaitForExit();
-                return true;
+                Process uninstaller = Process.Start(process);
+                uninstaller.WaitForExit();
+                // msiexec: 0 成功，1641/3010 成功并需重启，1605 旧版本本未安装
+                return uninstaller.ExitCode == 0 || uninstaller.ExitCode == 1641 || uninstaller.ExitCode == 3010 || uninstaller.ExitCode == 1605;
             }
             catch (System.ComponentModel.Win32Exception ex)
             {
