@@ -89,31 +89,36 @@ namespace Gardenor.Welnovo.CommonComponent
             string lastValue = "0";
             // Reads the local machine's hive through the remote API with an empty machine name; if
             // the NDP key is missing, OpenSubKey returns null and the loop throws.
-            using (RegistryKey registryKey = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, "").OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP\"))
+            using (RegistryKey baseKey = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, ""))
+            using (RegistryKey registryKey = baseKey.OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP\"))
             {
                 foreach (string subKeyName in registryKey.GetSubKeyNames())
                 {
                     if (subKeyName.StartsWith("v"))
                     {
-                        RegistryKey services = registryKey.OpenSubKey(subKeyName);
-                        string tmp = (string)services.GetValue("Version", "");
-                        // Ordinal string comparison, not numeric: "4.8" sorts above "4.10" because
-                        // '8' > '1'.
-                        if (string.Compare(tmp, lastValue) > 0)
+                        using (RegistryKey services = registryKey.OpenSubKey(subKeyName))
                         {
-                            lastValue = tmp;
-                        }
-                        // Keys such as v4 keep no Version of their own, so their Client/Full child
-                        // keys are scanned instead.
-                        if (tmp == "")
-                        {
-                            foreach (string name in services.GetSubKeyNames())
+                            string tmp = (string)services.GetValue("Version", "");
+                            // Ordinal string comparison, not numeric: "4.8" sorts above "4.10" because
+                            // '8' > '1'.
+                            if (string.Compare(tmp, lastValue) > 0)
                             {
-                                RegistryKey builds = services.OpenSubKey(name);
-                                tmp = (string)builds.GetValue("Version", "");
-                                if (string.Compare(tmp, lastValue) > 0)
+                                lastValue = tmp;
+                            }
+                            // Keys such as v4 keep no Version of their own, so their Client/Full child
+                            // keys are scanned instead.
+                            if (tmp == "")
+                            {
+                                foreach (string name in services.GetSubKeyNames())
                                 {
-                                    lastValue = tmp;
+                                    using (RegistryKey builds = services.OpenSubKey(name))
+                                    {
+                                        tmp = (string)builds.GetValue("Version", "");
+                                        if (string.Compare(tmp, lastValue) > 0)
+                                        {
+                                            lastValue = tmp;
+                                        }
+                                    }
                                 }
                             }
                         }
@@ -131,9 +136,11 @@ namespace Gardenor.Welnovo.CommonComponent
         private static string[] GetSystemVersion()
         {
             string[] version = new string[2];
-            RegistryKey rKey = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows NT\CurrentVersion");
-            version[0] = rKey.GetValue("ProductName").ToString().Split(' ')[1];
-            version[1] = rKey.GetValue("CurrentBuildNumber").ToString();
+            using (RegistryKey rKey = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows NT\CurrentVersion"))
+            {
+                version[0] = rKey.GetValue("ProductName").ToString().Split(' ')[1];
+                version[1] = rKey.GetValue("CurrentBuildNumber").ToString();
+            }
             return version;
         }
     }

@@ -50,8 +50,9 @@ namespace Gardenor.Welnovo.CommonComponent
         {
             Process process = Process.Start(GetProcessStartInfo(fileName, arguments));
             // Blocks the calling thread with no timeout; calling from the UI thread freezes it
-            // until the child exits.
-            process.WaitForExit();
+            // until the child exits. A shell start that an already running application handles
+            // returns no process, and there is nothing to wait for.
+            process?.WaitForExit();
         }
         /// <summary>
         /// 关闭进程

@@ -121,16 +121,19 @@ namespace Gardenor.Welnovo.CommonComponent
         /// </summary>
         public static void DeleteRegistryKey()
         {
-            RegistryKey registryKey= DefaultRegistryKey.OpenSubKey("WelnovoPen", true);
-            foreach (string subKeyName in registryKey.GetSubKeyNames())
+            using (RegistryKey registryKey= DefaultRegistryKey.OpenSubKey("WelnovoPen", true))
             {
-                RegistryKey subKey = registryKey.OpenSubKey(subKeyName, true);
-
-                foreach (string valueName in subKey.GetValueNames())
+                foreach (string subKeyName in registryKey.GetSubKeyNames())
                 {
-                    subKey.DeleteValue(valueName);
+                    using (RegistryKey subKey = registryKey.OpenSubKey(subKeyName, true))
+                    {
+                        foreach (string valueName in subKey.GetValueNames())
+                        {
+                            subKey.DeleteValue(valueName);
+                        }
+                    }
+                    registryKey.DeleteSubKeyTree(subKeyName);
                 }
-                registryKey.DeleteSubKeyTree(subKeyName);
             }
             // DeleteSubKey only succeeds once all child keys have been removed, which the loop
             // above does.
@@ -143,11 +146,11 @@ namespace Gardenor.Welnovo.CommonComponent
         private static object GetValue(string name)
         {
             // Like InkPath, reading creates the WelnovoPen\InkPage keys when they are missing.
-            RegistryKey rootKey = RegistryManager.DefaultRegistryKey.CreateSubKey(WelnovoPenKeyName);
             object value = "";
+            using (RegistryKey rootKey = RegistryManager.DefaultRegistryKey.CreateSubKey(WelnovoPenKeyName))
             using (RegistryKey registryKeyEx = rootKey.CreateSubKey(InkPageKeyName))
+            using (RegistryKey subKey = registryKeyEx.OpenSubKey(RegistryManager.RegistryKeyGuid))
             {
-                RegistryKey subKey = registryKeyEx.OpenSubKey(RegistryManager.RegistryKeyGuid);
                 if (subKey != null)
                 {
                     // ToString on a missing value throws, so an existing Guid subkey must already
@@ -156,21 +159,19 @@ namespace Gardenor.Welnovo.CommonComponent
                 }
                 
             }
-            rootKey.Close();
             return value;
         }
 
         private static void SetValue(string name, object keyValue)
         {
-            RegistryKey rootKey = RegistryManager.DefaultRegistryKey.CreateSubKey(WelnovoPenKeyName);
+            using (RegistryKey rootKey = RegistryManager.DefaultRegistryKey.CreateSubKey(WelnovoPenKeyName))
             using (RegistryKey registryKeyEx = rootKey.CreateSubKey(InkPageKeyName))
+            // Opens writable but does not create; if CreateRegistryKey has not run, subKey is
+            // null and the call throws.
+            using (RegistryKey subKey = registryKeyEx.OpenSubKey(RegistryManager.RegistryKeyGuid, true))
             {
-                // Opens writable but does not create; if CreateRegistryKey has not run, subKey is
-                // null and the call throws.
-                RegistryKey subKey = registryKeyEx.OpenSubKey(RegistryManager.RegistryKeyGuid, true);
                 subKey.SetValue(name, keyValue);
             }
-            rootKey.Close();
         }
     }
 }

@@ -50,10 +50,10 @@ namespace Gardenor.Welnovo.CommonComponent
         public const int DI_NEEDREBOOT = 256;
 
         /// <summary>
-        /// This import is taken from user32, not kernel32; Marshal.GetLastWin32Error is the usual
-        /// way to read errors set by the SetLastError imports here.
+        /// Taken from kernel32; Marshal.GetLastWin32Error is the usual way to read errors set by the
+        /// SetLastError imports here.
         /// </summary>
-        [DllImport(User32DllName, SetLastError = true)]
+        [DllImport("kernel32.dll", SetLastError = true)]
         public static extern uint GetLastError();
 
         [DllImport(User32DllName, SetLastError = true)]
@@ -92,7 +92,7 @@ namespace Gardenor.Welnovo.CommonComponent
         [DllImport(SetupApiDllName, SetLastError = true)]
         public static extern bool SetupDiCallClassInstaller(uint InstallFunction, IntPtr DeviceInfoSet, ref SP_DEVINFO_DATA DeviceInfoData);
 
-        [DllImport(SetupApiDllName, SetLastError = true)]
+        [DllImport(SetupApiDllName, CharSet = CharSet.Auto, SetLastError = true)]
         public static extern bool SetupDiGetDeviceInstallParams(IntPtr hDevInfo, ref SP_DEVINFO_DATA DeviceInfoData, ref SP_DEVINSTALL_PARAMS DeviceInstallParams);
     }
 
