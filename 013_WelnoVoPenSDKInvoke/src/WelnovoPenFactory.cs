@@ -33,11 +33,12 @@ namespace WelnoVoPenSDKInvoke
         /// <summary>
         /// 保存用户配置
         /// </summary>
-        public static void SaveUserPreference(ulong bluetoothAddress, UserPreference userPreference)
+        /// <returns>whether the pen took the preference; false for a pen that is not connected</returns>
+        public static bool SaveUserPreference(ulong bluetoothAddress, UserPreference userPreference)
         {
             // Persists the preference, unlike SetUserPreference, which only changes the copy held
             // in memory.
-            WelnovoPenUserPreferenceFactory.Set(bluetoothAddress, userPreference);
+            return WelnovoPenUserPreferenceFactory.Set(bluetoothAddress, userPreference);
         }
 
         /// <summary>

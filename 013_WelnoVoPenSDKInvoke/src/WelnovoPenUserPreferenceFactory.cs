@@ -32,9 +32,9 @@ namespace WelnoVoPenSDKInvoke
         internal static bool Set(ulong bluetoothAddress, UserPreference userPreference)
         {
             bool ret = false;
-            // The task is not awaited, so ret is normally still false when returned; the write
-            // continues in the background.
-            Task.Run(async () => { ret = await SetUserPreferenceAsync(bluetoothAddress, userPreference); });
+            // The write runs on a pool thread and is waited for, so ret holds its result and a
+            // caller's synchronization context cannot block it.
+            Task.Run(async () => { ret = await SetUserPreferenceAsync(bluetoothAddress, userPreference); }).Wait();
             return ret;
         }
 
@@ -44,12 +44,19 @@ namespace WelnoVoPenSDKInvoke
         /// <param name="pen">ペンの情報</param>
         private static async void GetUserPreferenceAsync(WelnovoPen pen)
         {
-            var preference = await GetUserPreferenceFromWelnovoPenAsync(pen);
+            UserPreference? preference = null;
+            try
+            {
+                preference = await GetUserPreferenceFromWelnovoPenAsync(pen);
+            }
+            catch (Exception)
+            {
+            }
             var userPreference = new UserPreference();
             if (!preference.HasValue)
             {
-                // An unreadable or invalid reply stores an initialized default, so every pen read
-                // always gets an entry.
+                // A read that throws, or an unreadable or invalid reply, stores an initialized
+                // default, so every pen read always gets an entry.
                 userPreference = userPreference.Initlize();
             }
             else
@@ -68,6 +75,7 @@ namespace WelnoVoPenSDKInvoke
         private static async Task<bool> SetUserPreferenceAsync(ulong bluetoothAddress, UserPreference userPreference)
         {
             var pen = WelnovoPenDictonary.GetWelnovoPen(bluetoothAddress);
+            if (pen == null) return false;
 
             // The checksum covers the motion setting bytes from index 2, skipping the two
             // CheckCode bytes, and must be set before the struct is stored and serialized.
@@ -80,11 +88,9 @@ namespace WelnoVoPenSDKInvoke
             if (!ret)
             {
                 var retButton = await WriteCustomDataAsync(pen, userPreference);
-                if (!retButton) return retButton;
+                return retButton;
             }
 
-            // Even when the fallback write succeeds this still returns false, the result of the
-            // first attempt.
             return ret;
         }
 

@@ -168,15 +168,24 @@ namespace Gardenor.Tests.Sdk
                 WaitForPreference(sdk);
                 var preference = (UserPreference)sdk.Host.Run(a => WelnovoPenFactory.GetUserPreference((ulong)a[0]), SdkRun.Address);
                 preference.ShortcutKeySingleClick.data = new byte[] { 1, 6 };
-                sdk.Host.Run(a =>
-                {
-                    WelnovoPenFactory.SaveUserPreference((ulong)a[0], (UserPreference)a[1]);
-                    return null;
-                }, SdkRun.Address, preference);
+                Assert.Equal(true, sdk.Host.Run(a => WelnovoPenFactory.SaveUserPreference((ulong)a[0], (UserPreference)a[1]), SdkRun.Address, preference));
                 Assert.True(SpinWait.SpinUntil(() => sdk.Commands.Any(c => c.StartsWith("14 F1 00 02")), 5000));
                 var stored = Preference(0);
                 Assert.Equal(new byte[] { 0x3A, (byte)stored.Take(12).Sum(b => b) }.Concat(stored),
                     (byte[])sdk.Host.Run(a => WelnovoPenDictonary.GetWelnovoPen((ulong)a[0]).ReadNewCustomDataAsync().Result, SdkRun.Address));
+            }
+        }
+
+        [Fact]
+        public void WelnovoPenFactoryReportsAPreferenceSavedInTheOlderLayoutWhenThePenRefusesTheNewOne()
+        {
+            using (var sdk = new SdkRun(new[] { "refuse 36" }))
+            {
+                sdk.Host.Start();
+                WaitForPreference(sdk);
+                var preference = (UserPreference)sdk.Host.Run(a => WelnovoPenFactory.GetUserPreference((ulong)a[0]), SdkRun.Address);
+                Assert.Equal(true, sdk.Host.Run(a => WelnovoPenFactory.SaveUserPreference((ulong)a[0], (UserPreference)a[1]), SdkRun.Address, preference));
+                Assert.Contains(sdk.Commands, c => c.StartsWith("14 F1 00 01"));
             }
         }
 
