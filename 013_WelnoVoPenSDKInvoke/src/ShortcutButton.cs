@@ -59,12 +59,15 @@ namespace WelnoVoPenSDKInvoke
                 buttonData[0] = 0x08;
                 buttonData[1] = 0x6E;
 
-                // Looks up by address; if no entry matches, a fresh UserPreference is returned,
-                // and its data array may be null here.
+                // Looks up by address; if no entry matches, a fresh UserPreference with a null
+                // data array is returned, and nothing is stored.
                 UserPreference sPen = UserPreferenceDictonary.GetUserPreferenceFromAddress(pen.Address);
-                sPen.ShortcutKeyDoubleClick.data[0] = buttonData[0];
-                sPen.ShortcutKeyDoubleClick.data[1] = buttonData[1];
-                UserPreferenceDictonary.AddUserPreference(pen, sPen);
+                if (sPen.ShortcutKeyDoubleClick.data != null)
+                {
+                    sPen.ShortcutKeyDoubleClick.data[0] = buttonData[0];
+                    sPen.ShortcutKeyDoubleClick.data[1] = buttonData[1];
+                    UserPreferenceDictonary.AddUserPreference(pen, sPen);
+                }
             }
 
             keys = GetHIDKeys(buttonData);
