@@ -158,6 +158,9 @@ namespace WelnoVoPenSDKInvoke
                         return;
                     }
                 }                
+                // Set under the same lock as the check, so an arrival on another thread cannot
+                // pass the check before this connect starts.
+                isConnecting = true;
             }
 
             //创建Pen
@@ -415,8 +418,7 @@ namespace WelnoVoPenSDKInvoke
             {
                 lock (lockObject)
                 {
-                    // The flag is set under the same lock the arrival handler checks, so a second
-                    // arrival cannot start another connect.
+                    // The arrival handler has set the flag already, under this same lock.
                     isConnecting = true;
                     connectTimerCount = 1;
                     connectTimer.Enabled = true;
@@ -428,9 +430,9 @@ namespace WelnoVoPenSDKInvoke
                     GetWelnovoPenData(pen);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                System.Console.WriteLine(string.Format("设备连接失败：{0}", ex));
             }
             finally
             {
@@ -574,14 +576,17 @@ namespace WelnoVoPenSDKInvoke
 
         private void ConnectTimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
-            if (connectTimerCount > 0)
+            lock (lockObject)
             {
-                connectTimerCount++;
-                // The count starts at 1 when connecting, so the reset happens on the second 5 s
-                // tick, about 10 s after the connect began.
-                if (connectTimerCount > 2)
+                if (connectTimerCount > 0)
                 {
-                    ResetConnectStatus();
+                    connectTimerCount++;
+                    // The count starts at 1 when connecting, so the reset happens on the second 5 s
+                    // tick, about 10 s after the connect began.
+                    if (connectTimerCount > 2)
+                    {
+                        ResetConnectStatus();
+                    }
                 }
             }
         }
@@ -591,8 +596,7 @@ namespace WelnoVoPenSDKInvoke
         /// </summary>
         private void ResetConnectStatus()
         {
-            // Callers in this class hold lockObject when they call this, except the timer
-            // callback.
+            // Callers in this class hold lockObject when they call this.
             isConnecting = false;
             connectTimerCount = 0;
             connectTimer.Enabled = false;
