@@ -14,9 +14,9 @@ namespace WelnoVoPenSDKInvoke
 
         public static Dictionary<WelnovoPen, UserPreference>.KeyCollection Keys
         {
-            // Returns the live key view; the lock only covers fetching it, so enumerating it while
-            // another thread adds or removes can throw.
-            get { lock (lockObject) { return userPreferenceDictionary.Keys; } }
+            // Returns the keys of a copy taken under the lock, so enumerating them is safe while
+            // another thread adds or removes.
+            get { lock (lockObject) { return new Dictionary<WelnovoPen, UserPreference>(userPreferenceDictionary).Keys; } }
         }
 
         public static int Count
@@ -64,10 +64,12 @@ namespace WelnoVoPenSDKInvoke
         /// <returns>取得したSkizzePenのユーザー設定情報</returns>
         public static UserPreference? GetUserPreference(WelnovoPen welnovoPen)
         {
-            // Reads without taking lockObject, unlike the add and remove paths.
-            if (userPreferenceDictionary.Count <= 0) return null;
-            if (!userPreferenceDictionary.ContainsKey(welnovoPen)) return null;
-            return userPreferenceDictionary[welnovoPen];
+            lock (lockObject)
+            {
+                if (userPreferenceDictionary.Count <= 0) return null;
+                if (!userPreferenceDictionary.ContainsKey(welnovoPen)) return null;
+                return userPreferenceDictionary[welnovoPen];
+            }
         }
 
         /// <summary>
@@ -81,15 +83,18 @@ namespace WelnoVoPenSDKInvoke
             // callers cannot tell "not found" from an empty preference.
             UserPreference userPreference = new UserPreference();
 
-            if (userPreferenceDictionary.Count <= 0) return userPreference;
-
-            // Linear search over pens by address; the first match wins.
-            foreach (WelnovoPen pen in userPreferenceDictionary.Keys)
+            lock (lockObject)
             {
-                if (pen.Address == address)
+                if (userPreferenceDictionary.Count <= 0) return userPreference;
+
+                // Linear search over pens by address; the first match wins.
+                foreach (WelnovoPen pen in userPreferenceDictionary.Keys)
                 {
-                    userPreference = userPreferenceDictionary[pen];
-                    break;
+                    if (pen.Address == address)
+                    {
+                        userPreference = userPreferenceDictionary[pen];
+                        break;
+                    }
                 }
             }
             return userPreference;
@@ -116,14 +121,17 @@ namespace WelnoVoPenSDKInvoke
         /// <returns>判定結果、存在すればTrue 存在しなければFalseを返す。</returns>
         public static bool IsExistUserPreferenceFromAddress(ulong address)
         {
-            // Short-circuits when no preferences are stored before the pen lookup.
-            if (userPreferenceDictionary.Keys.Count <= 0) return false;
+            lock (lockObject)
+            {
+                // Short-circuits when no preferences are stored before the pen lookup.
+                if (userPreferenceDictionary.Keys.Count <= 0) return false;
 
-            WelnovoPen pen = WelnovoPenDictonary.GetWelnovoPen(address);
-            if (pen == null) return false;
-            if (!userPreferenceDictionary.ContainsKey(pen)) return false;
+                WelnovoPen pen = WelnovoPenDictonary.GetWelnovoPen(address);
+                if (pen == null) return false;
+                if (!userPreferenceDictionary.ContainsKey(pen)) return false;
 
-            return true;
+                return true;
+            }
         }
     }    // class_end
 }

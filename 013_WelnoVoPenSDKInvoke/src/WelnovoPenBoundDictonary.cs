@@ -18,8 +18,9 @@ namespace WelnoVoPenSDKInvoke
         /// </summary>
         public static Dictionary<ulong, string>.KeyCollection Keys
         {
-            // Live key view; enumerating it outside the lock races with Add and Remove.
-            get { lock (lockObject) { return boundPenDictionary.Keys; } }
+            // Keys of a copy taken under the lock, so enumerating them cannot race with Add and
+            // Remove.
+            get { lock (lockObject) { return new Dictionary<ulong, string>(boundPenDictionary).Keys; } }
         }
 
         /// <summary>

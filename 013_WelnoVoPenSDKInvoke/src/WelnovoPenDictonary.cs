@@ -38,9 +38,9 @@ namespace WelnoVoPenSDKInvoke
             {
                 lock (lockObject)
                 {
-                    // Returns the live key collection, which is read after the lock has been
-                    // released.
-                    return welnovoPenDictionary.Keys;
+                    // Returns the keys of a copy taken under the lock, so a caller can read them
+                    // after the lock has been released.
+                    return new Dictionary<ulong, WelnovoPen>(welnovoPenDictionary).Keys;
                 }
             }
         }

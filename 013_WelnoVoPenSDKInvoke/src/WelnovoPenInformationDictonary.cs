@@ -5,12 +5,13 @@ using System.Collections.Generic;
 namespace WelnoVoPenSDKInvoke
 {
     /// <summary>
-    /// Unlike the other per-pen tables, this one takes no lock.
+    /// Like the other per-pen tables, this one is guarded by a lock.
     /// </summary>
     internal class WelnovoPenInformationDictonary
     {
 
         private static readonly Dictionary<WelnovoPen, PenInformation> penInformationDictionary = new Dictionary<WelnovoPen, PenInformation>();
+        private static readonly object lockObject = new object();
 
         /// <summary>
         /// 添加Pen的信息
@@ -19,13 +20,16 @@ namespace WelnoVoPenSDKInvoke
         /// <param name="penInformation"></param>
         public static void AddPenInformation(WelnovoPen welnovoPen, PenInformation penInformation)
         {
-            if (!penInformationDictionary.ContainsKey(welnovoPen))
+            lock (lockObject)
             {
-                penInformationDictionary.Add(welnovoPen, penInformation);
-            }
-            else
-            {
-                penInformationDictionary[welnovoPen] = penInformation;
+                if (!penInformationDictionary.ContainsKey(welnovoPen))
+                {
+                    penInformationDictionary.Add(welnovoPen, penInformation);
+                }
+                else
+                {
+                    penInformationDictionary[welnovoPen] = penInformation;
+                }
             }
         }
 
@@ -35,9 +39,12 @@ namespace WelnoVoPenSDKInvoke
         /// <param name="welnovoPen"></param>
         public static void RemovePenInformation(WelnovoPen welnovoPen)
         {
-            if (penInformationDictionary.ContainsKey(welnovoPen))
+            lock (lockObject)
             {
-                penInformationDictionary.Remove(welnovoPen);
+                if (penInformationDictionary.ContainsKey(welnovoPen))
+                {
+                    penInformationDictionary.Remove(welnovoPen);
+                }
             }
         }
 
@@ -50,14 +57,17 @@ namespace WelnoVoPenSDKInvoke
         {
             // A pen that is not present gets a new PenInformation rather than null.
             PenInformation ret = new PenInformation();
-            if (penInformationDictionary.Count < 0)
+            lock (lockObject)
             {
-                return ret;
-            }
+                if (penInformationDictionary.Count < 0)
+                {
+                    return ret;
+                }
 
-            if (penInformationDictionary.ContainsKey(welnovoPen))
-            {
-                ret = penInformationDictionary[welnovoPen];
+                if (penInformationDictionary.ContainsKey(welnovoPen))
+                {
+                    ret = penInformationDictionary[welnovoPen];
+                }
             }
 
             return ret;
@@ -70,14 +80,17 @@ namespace WelnoVoPenSDKInvoke
         /// <returns></returns>
         public static bool IsExistWelnovoPen(WelnovoPen welnovoPen)
         {
-            if (penInformationDictionary.Count < 0)
+            lock (lockObject)
             {
-                return false;
-            }
+                if (penInformationDictionary.Count < 0)
+                {
+                    return false;
+                }
 
-            if (!penInformationDictionary.ContainsKey(welnovoPen))
-            {
-                return false;
+                if (!penInformationDictionary.ContainsKey(welnovoPen))
+                {
+                    return false;
+                }
             }
 
             return true;
