@@ -42,6 +42,10 @@ namespace WelnoVoPenSDKInvoke
         /// 時間計測タイマ
         /// </summary>
         protected Timer timer = null;
+        /// <summary>
+        /// Guards the counters and the timer between the report thread and the timer callback.
+        /// </summary>
+        protected readonly object lockObject = new object();
 
         protected WelnovoPen welnovoPen = null;
 

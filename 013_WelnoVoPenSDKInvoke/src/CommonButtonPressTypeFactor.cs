@@ -33,62 +33,65 @@ namespace WelnoVoPenSDKInvoke
         /// <returns>戻り値が操作結果状態値ある</returns>
         internal KeyOperationTypes GetButtonClickType(ButtonFlags flag)
         {
-            KeyOperationTypes Type = KeyOperationTypes.None;
-            // Each report with the button bit set counts as one down tick.
-            if ((flag & buttonFlags) != 0)
+            lock (lockObject)
             {
-                TimerStop();
-                downCount++;
-                // LongPressDown is returned once per press; isLongPress blocks repeats until
-                // release.
-                if (downCount >= longPressSpanTick)
+                KeyOperationTypes Type = KeyOperationTypes.None;
+                // Each report with the button bit set counts as one down tick.
+                if ((flag & buttonFlags) != 0)
                 {
-                    if (isLongPress == false)
-                    {
-                        Type = KeyOperationTypes.LongPressDown;
-                        isLongPress = true;
-                    }
-                }
-            }
-            else
-            {
-                // A release counts only after at least one down report.
-                if (downCount != 0)
-                {
+                    TimerStop();
+                    downCount++;
+                    // LongPressDown is returned once per press; isLongPress blocks repeats until
+                    // release.
                     if (downCount >= longPressSpanTick)
                     {
-                        isLongPress = false;
-                        Type = KeyOperationTypes.LongPressUp;
-                    }
-                    else if (downCount < singleClickSpanTick)
-                    {
-                        TimerStop();
-                        if (isClick)
+                        if (isLongPress == false)
                         {
-                            // A second short press while the wait timer runs gives DoubleClick
-                            // instead of two clicks.
-                            Type = KeyOperationTypes.DoubleClick;
-                        }
-                        else
-                        {
-                            upCount = 1;
-                            isClick = true;
-                            // The first short press starts the timer that counts ticks until the
-                            // double-click window closes.
-                            timer = new Timer(new TimerCallback(TimerProc), null, 0, ClickSpanUnit);
+                            Type = KeyOperationTypes.LongPressDown;
+                            isLongPress = true;
                         }
                     }
-                    downCount = 0;
                 }
+                else
+                {
+                    // A release counts only after at least one down report.
+                    if (downCount != 0)
+                    {
+                        if (downCount >= longPressSpanTick)
+                        {
+                            isLongPress = false;
+                            Type = KeyOperationTypes.LongPressUp;
+                        }
+                        else if (downCount < singleClickSpanTick)
+                        {
+                            TimerStop();
+                            if (isClick)
+                            {
+                                // A second short press while the wait timer runs gives DoubleClick
+                                // instead of two clicks.
+                                Type = KeyOperationTypes.DoubleClick;
+                            }
+                            else
+                            {
+                                upCount = 1;
+                                isClick = true;
+                                // The first short press starts the timer that counts ticks until the
+                                // double-click window closes.
+                                timer = new Timer(new TimerCallback(TimerProc), null, 0, ClickSpanUnit);
+                            }
+                        }
+                        downCount = 0;
+                    }
+                }
+                // LongPressDown keeps the counters, since the matching LongPressUp needs downCount.
+                if (Type != KeyOperationTypes.None && Type != KeyOperationTypes.LongPressDown)
+                {
+                    downCount = 0;
+                    upCount = 0;
+                    isClick = false;
+                }
+                return Type;
             }
-            // LongPressDown keeps the counters, since the matching LongPressUp needs downCount.
-            if (Type != KeyOperationTypes.None && Type != KeyOperationTypes.LongPressDown)
-            {
-                downCount = 0;
-                upCount = 0;
-                isClick = false;
-            }
-            return Type;
         }
         /// <summary>
         /// シングルクリックイベントを検出し、シングルクリックイベントフラヴを終了処理を行う
@@ -96,23 +99,26 @@ namespace WelnoVoPenSDKInvoke
         /// <param name="state"></param>
         protected override void TimerProc(object state)
         {
-            if (upCount > 0)
+            lock (lockObject)
             {
-                upCount++;
-                // With a doubleClickSpanTick of 30 the window closes after about 29 ticks, roughly
-                // 232 ms.
-                if (upCount >= doubleClickSpanTick)
+                if (upCount > 0)
                 {
-                    downCount = 0;
-                    upCount = 0;
-                    isClick = false;
-                    singleClickType = KeyOperationTypes.Click;
-                    if (this.SingleClickEvent != null)
+                    upCount++;
+                    // With a doubleClickSpanTick of 30 the window closes after about 29 ticks, roughly
+                    // 232 ms.
+                    if (upCount >= doubleClickSpanTick)
                     {
+                        downCount = 0;
+                        upCount = 0;
+                        isClick = false;
+                        singleClickType = KeyOperationTypes.Click;
+                        if (this.SingleClickEvent != null)
+                        {
                         
-                        // The timer is stopped only when a handler is attached.
-                        SingleClickEvent(welnovoPen);
-                        TimerStop();
+                            // The timer is stopped only when a handler is attached.
+                            SingleClickEvent(welnovoPen);
+                            TimerStop();
+                        }
                     }
                 }
             }

@@ -31,101 +31,104 @@ namespace WelnoVoPenSDKInvoke
         /// <returns></returns>
         public KeyOperationTypes GetMotionPressType(MotionData motionData)
         {
-            KeyOperationTypes Type = KeyOperationTypes.None;
-            if ((motionData.ButtonFlags & buttonFlags) != 0)
+            lock (lockObject)
             {
-                /// <summary>マウス操作機能状態を取得する</summary>
-                skyMouseStatus = WelnovoPenFactory.GetSkyMouseStatus(welnovoPen.Address);
-                TimerStop();
-                downCount++;
-                if (downCount >= longPressSpanTick)
+                KeyOperationTypes Type = KeyOperationTypes.None;
+                if ((motionData.ButtonFlags & buttonFlags) != 0)
                 {
-                    // In mouse mode a click followed by a hold starts a drag, which gives
-                    // LongPressExtensionDown instead of a long press.
-                    if (isDrag == false && isLongPress == false)
+                    /// <summary>マウス操作機能状態を取得する</summary>
+                    skyMouseStatus = WelnovoPenFactory.GetSkyMouseStatus(welnovoPen.Address);
+                    TimerStop();
+                    downCount++;
+                    if (downCount >= longPressSpanTick)
                     {
-                        if (skyMouseStatus == SkyMouseTypes.Mouse)
+                        // In mouse mode a click followed by a hold starts a drag, which gives
+                        // LongPressExtensionDown instead of a long press.
+                        if (isDrag == false && isLongPress == false)
                         {
-                            if (isClick == true && isDrag == false)
+                            if (skyMouseStatus == SkyMouseTypes.Mouse)
                             {
-                                Type = KeyOperationTypes.LongPressExtensionDown;
-                                isDrag = true;
-                                // Returning early skips the counter reset, so downCount is kept
-                                // for the matching release.
-                                return Type;
+                                if (isClick == true && isDrag == false)
+                                {
+                                    Type = KeyOperationTypes.LongPressExtensionDown;
+                                    isDrag = true;
+                                    // Returning early skips the counter reset, so downCount is kept
+                                    // for the matching release.
+                                    return Type;
+                                }
                             }
-                        }
-                        if (isLongPress == false)
-                        {
-                            Type = KeyOperationTypes.LongPressDown;
-                            isLongPress = true;
+                            if (isLongPress == false)
+                            {
+                                Type = KeyOperationTypes.LongPressDown;
+                                isLongPress = true;
+                            }
                         }
                     }
                 }
-            }
-            else
-            {
-                if (downCount != 0)
+                else
                 {
-                    if (downCount >= longPressSpanTick)
+                    if (downCount != 0)
                     {
-                        // The release type matches the down type: a drag ends with ExtensionUp.
-                        if (isDrag == true)
+                        if (downCount >= longPressSpanTick)
                         {
-                            Type = KeyOperationTypes.LongPressExtensionUp;
-                        }
-                        else
-                        {
-                            Type = KeyOperationTypes.LongPressUp;
-                        }
-                        isDrag = false;
-                        isLongPress = false;
-                    }
-                    else
-                    {
-                        if (downCount < singleClickSpanTick)
-                        {
-                            TimerStop();
-                            if (isClick)
+                            // The release type matches the down type: a drag ends with ExtensionUp.
+                            if (isDrag == true)
                             {
-                                Type = KeyOperationTypes.DoubleClick;
+                                Type = KeyOperationTypes.LongPressExtensionUp;
                             }
                             else
                             {
-                                upCount = 1;
-                                // The report is kept so the delayed single-click event from the
-                                // timer can pass it on.
-                                MEData = motionData;
-                                isClick = true;
-                                /// <summary>モードがマウスモードの間、クリック・シングル・クリックは非表示</summary>
-                                if (skyMouseStatus == SkyMouseTypes.Mouse)
+                                Type = KeyOperationTypes.LongPressUp;
+                            }
+                            isDrag = false;
+                            isLongPress = false;
+                        }
+                        else
+                        {
+                            if (downCount < singleClickSpanTick)
+                            {
+                                TimerStop();
+                                if (isClick)
                                 {
-
+                                    Type = KeyOperationTypes.DoubleClick;
                                 }
                                 else
                                 {
-                                    // Outside mouse mode the click is raised at once, and a later
-                                    // second click still gives DoubleClick.
-                                    if (SingleClickEvent != null)
+                                    upCount = 1;
+                                    // The report is kept so the delayed single-click event from the
+                                    // timer can pass it on.
+                                    MEData = motionData;
+                                    isClick = true;
+                                    /// <summary>モードがマウスモードの間、クリック・シングル・クリックは非表示</summary>
+                                    if (skyMouseStatus == SkyMouseTypes.Mouse)
                                     {
-                                        SingleClickEvent(welnovoPen, MEData, skyMouseStatus);
+
                                     }
+                                    else
+                                    {
+                                        // Outside mouse mode the click is raised at once, and a later
+                                        // second click still gives DoubleClick.
+                                        if (SingleClickEvent != null)
+                                        {
+                                            SingleClickEvent(welnovoPen, MEData, skyMouseStatus);
+                                        }
+                                    }
+                                    timer = new Timer(new TimerCallback(TimerProc), null, 0, ClickSpanUnit);
                                 }
-                                timer = new Timer(new TimerCallback(TimerProc), null, 0, ClickSpanUnit);
                             }
+                            downCount = 0;
                         }
-                        downCount = 0;
                     }
                 }
+                // Both down types keep their counters until release.
+                if (Type != KeyOperationTypes.None && Type != KeyOperationTypes.LongPressDown && Type != KeyOperationTypes.LongPressExtensionDown)
+                {
+                    downCount = 0;
+                    upCount = 0;
+                    isClick = false;
+                }
+                return Type;
             }
-            // Both down types keep their counters until release.
-            if (Type != KeyOperationTypes.None && Type != KeyOperationTypes.LongPressDown && Type != KeyOperationTypes.LongPressExtensionDown)
-            {
-                downCount = 0;
-                upCount = 0;
-                isClick = false;
-            }
-            return Type;
         }
         /// <summary>
         /// ポインター通知のイベント
@@ -133,26 +136,29 @@ namespace WelnoVoPenSDKInvoke
         /// <param name="state"></param>
         protected override void TimerProc(object state)
         {
-            if (upCount > 0)
+            lock (lockObject)
             {
-                upCount++;
-                if (upCount >= doubleClickSpanTick)
+                if (upCount > 0)
                 {
-                    downCount = 0;
-                    upCount = 0;
-                    isClick = false;
-                    singleClickType = KeyOperationTypes.Click;
-                    /// <summary>デフォルトモードの状態を取得する。</summary>
-                    if (skyMouseStatus == SkyMouseTypes.Mouse)
+                    upCount++;
+                    if (upCount >= doubleClickSpanTick)
                     {
-                        if (SingleClickEvent != null)
+                        downCount = 0;
+                        upCount = 0;
+                        isClick = false;
+                        singleClickType = KeyOperationTypes.Click;
+                        /// <summary>デフォルトモードの状態を取得する。</summary>
+                        if (skyMouseStatus == SkyMouseTypes.Mouse)
                         {
-                            SingleClickEvent(welnovoPen, MEData, skyMouseStatus);
+                            if (SingleClickEvent != null)
+                            {
+                                SingleClickEvent(welnovoPen, MEData, skyMouseStatus);
+                            }
                         }
+                        // Unlike the shortcut detector, the timer is always stopped here whether or
+                        // not a handler is attached.
+                        TimerStop();
                     }
-                    // Unlike the shortcut detector, the timer is always stopped here whether or
-                    // not a handler is attached.
-                    TimerStop();
                 }
             }
         }
