@@ -16,6 +16,10 @@ namespace Gardenor.Welnovo.InkPage
         /// 执行方法。
         /// </summary>
         protected Action<object> execute;
+        /// <summary>
+        /// The result of the last CanExecute query; a missing canExecute means enabled.
+        /// </summary>
+        private bool lastCanExecute = true;
 
         /// <summary>
         /// 创建一个 <see cref="CustomCommand"/>的一个实例。
@@ -61,9 +65,13 @@ namespace Gardenor.Welnovo.InkPage
             // A missing canExecute means the command is always enabled.
             bool result = (canExecute == null) || canExecute();
 
-            // CanExecuteChanged fires on every CanExecute query; a handler that calls CanExecute
-            // again will recurse.
-            this.CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+            // CanExecuteChanged fires only when the result differs from the last query, so a
+            // handler that calls CanExecute again gets the same result and does not recurse.
+            if (result != this.lastCanExecute)
+            {
+                this.lastCanExecute = result;
+                this.CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+            }
 
             return result;
         }

@@ -7,7 +7,8 @@ namespace Gardenor.Tests.InkPage
 {
     /// <summary>
     /// The screenshot window reads pen points with GetPointerPenInfo, which writes a Win32
-    /// POINTER_PEN_INFO into the struct passed by ref: its layout must be the native one.
+    /// POINTER_PEN_INFO into the struct passed by ref: its layout and its flag bits must be the
+    /// native ones.
     /// </summary>
     public class PointerPenInfoTests
     {
@@ -19,6 +20,9 @@ namespace Gardenor.Tests.InkPage
 
             Assert.Equal(is64Bit ? 96 : 88, Marshal.OffsetOf(penInfo, "penFlags").ToInt32());
             Assert.Equal(is64Bit ? 120 : 112, Marshal.SizeOf(penInfo));
+
+            Type pointerFlags = penInfo.Assembly.GetType("Gardenor.Welnovo.InkPage.PointerFlags");
+            Assert.Equal(0x2000 | 0x4000 | 0x8000, (int)Enum.Parse(pointerFlags, "PRIMARY, CONFIDENCE, CANCELLED"));
         }
     }
 }

@@ -96,5 +96,29 @@ namespace Gardenor.Tests.InkPage
             Assert.Equal("undo s0", log[log.Count - 1]);
             Assert.DoesNotContain("undo b", log);
         }
+
+        /// <summary>
+        /// A bound button re-queries CanExecute from its CanExecuteChanged handler, so the event
+        /// may come only when the answer changes.
+        /// </summary>
+        [Fact]
+        public void CustomCommandRaisesCanExecuteChangedOnlyWhenTheAnswerChanges()
+        {
+            bool enabled = true;
+            int raised = 0;
+            var command = new CustomCommand(parameter => { }, () => enabled);
+            command.CanExecuteChanged += (sender, e) =>
+            {
+                if (++raised < 10)
+                {
+                    command.CanExecute(null);
+                }
+            };
+
+            Assert.True(command.CanExecute(null));
+            enabled = false;
+            Assert.False(command.CanExecute(null));
+            Assert.Equal(1, raised);
+        }
     }
 }
