@@ -124,13 +124,13 @@ namespace Gardenor.Welnovo.InkPage
         }
 
         /// <summary>
-        /// The element list is stored only if it is a List&lt;UIElement&gt;; any other sequence
-        /// leaves SelectionUIElments null, and later reads of its Count then throw.
+        /// A List&lt;UIElement&gt; is stored as it is; any other sequence is copied into a new
+        /// list.
         /// </summary>
         public void Select(StrokeCollection strokes, IEnumerable<UIElement> uIElements)
         {
             SelectionStrokes = strokes;
-            SelectionUIElments = uIElements as List<UIElement>;
+            SelectionUIElments = uIElements as List<UIElement> ?? uIElements.ToList();
             CreateSelectionRect(GetSelectionRect(strokes, uIElements));
             this.OnSelectionChanging(new InkPageInkCanvasSelectionChangingEventArgs(strokes, uIElements));
         }
@@ -159,8 +159,7 @@ namespace Gardenor.Welnovo.InkPage
 
         /// <summary>
         /// Takes the union of the stroke bounds and the bounds of each InkPageImage. Non-image
-        /// elements are ignored, and the element list must be a List&lt;UIElement&gt; or the cast
-        /// further down throws.
+        /// elements are ignored.
         /// </summary>
         public Rect GetSelectionRect(StrokeCollection strokes, IEnumerable<UIElement> uIElements)
         {
@@ -200,15 +199,17 @@ namespace Gardenor.Welnovo.InkPage
                     {
                         top = image.Top;
                     }
-                    width = (right > image.Right ? right : image.Right) - left;
-                    height = (bottom > image.Bottom ? bottom : image.Bottom) - top;
+                    right = right > image.Right ? right : image.Right;
+                    bottom = bottom > image.Bottom ? bottom : image.Bottom;
+                    width = right - left;
+                    height = bottom - top;
                 }
             }
             // A single image with no strokes uses that image's own rect directly. This throws if
             // that element is not an InkPageImage.
-            if ((uIElements as List<UIElement>).Count == 1 && strokes.Count <= 0)
+            if (uIElements.Count() == 1 && strokes.Count <= 0)
             {
-                InkPageImage image = (uIElements as List<UIElement>)[0] as InkPageImage;
+                InkPageImage image = uIElements.First() as InkPageImage;
                 left = image.Left;
                 top = image.Top;
                 width = image.Width;
@@ -291,14 +292,14 @@ namespace Gardenor.Welnovo.InkPage
             oldRect = GetSelectionRect(SelectionStrokes, SelectionUIElments);
         }
         /// <summary>
-        /// Moves the images by the drag delta. The strokes are moved inside UpdateSelectionRect,
-        /// which may clamp the position to the screen, so images and strokes can end up apart at
-        /// the edges.
+        /// Moves the strokes by the drag delta inside UpdateSelectionRect, which may clamp the
+        /// position to the screen, and then the images to the same clamped position.
         /// </summary>
         private void ActiveTransLateThumb_DragDelta(object sender, DragDeltaEventArgs e)
         {
             Rect rect = GetSelectionRect(SelectionStrokes, SelectionUIElments);
             Rect newRect = new Rect(rect.X + e.HorizontalChange, rect.Y + e.VerticalChange, rect.Width, rect.Height);
+            UpdateSelectionRect(rect, ref newRect);
             foreach (var uIElment in SelectionUIElments)
             {
                 if (uIElment is InkPageImage)
@@ -308,7 +309,6 @@ namespace Gardenor.Welnovo.InkPage
                 }
             }
 
-            UpdateSelectionRect(rect, newRect);
 
             // Selecting the same collections again rebuilds the rectangle and thumbs around the
             // new bounds and raises SelectionChanging.
@@ -434,9 +434,10 @@ namespace Gardenor.Welnovo.InkPage
         }
         /// <summary>
         /// Keeps the moved rect inside x from 0 to Common.ScreenWidth and y of 0 or more, then
-        /// applies the resulting move to the selected strokes. There is no bottom limit.
+        /// applies the resulting move to the selected strokes and gives the kept rect back in
+        /// finalRect. There is no bottom limit.
         /// </summary>
-        private void UpdateSelectionRect(Rect sourceRect, Rect finalRect)
+        private void UpdateSelectionRect(Rect sourceRect, ref Rect finalRect)
         {
             if (finalRect.X < 0)
             {
@@ -682,6 +683,7 @@ namespace Gardenor.Welnovo.InkPage
                 this.IsManipulationEnabled = false;
                 Rect rect = GetSelectionRect(SelectionStrokes, SelectionUIElments);
                 Rect newRect = new Rect(rect.X + (dowingPoint.X - downPoint.X), rect.Y + (dowingPoint.Y - downPoint.Y), rect.Width, rect.Height);
+                UpdateSelectionRect(rect, ref newRect);
                 foreach (var uIElment in SelectionUIElments)
                 {
                     if (uIElment is InkPageImage)
@@ -690,7 +692,6 @@ namespace Gardenor.Welnovo.InkPage
                         (uIElment as InkPageImage).Transform(matrix);
                     }
                 }
-                UpdateSelectionRect(rect, newRect);
                 Select(SelectionStrokes, SelectionUIElments);
 
                 this.OnSelectionMoving(new InkPageInkCanvasSelectionEditingEventArgs(rect, newRect));
@@ -708,12 +709,13 @@ namespace Gardenor.Welnovo.InkPage
 
             longPressTimer.Stop();
             counter = 0;
+            bool moved = isMove;
             isMove = false;
 
-            // An empty selection raises no SelectionMoved. Otherwise oldRect is whatever the last
-            // long press or drag start recorded.
+            // Only a long press, which records oldRect, moves the selection by touch; a tap or an
+            // empty selection raises no SelectionMoved.
             newRect = GetSelectionRect(SelectionStrokes, SelectionUIElments);
-            if (newRect.X == 0 && newRect.Y == 0 && newRect.Width == 0 && newRect.Height == 0)
+            if (!moved || (newRect.X == 0 && newRect.Y == 0 && newRect.Width == 0 && newRect.Height == 0))
             {
                 return;
             }
