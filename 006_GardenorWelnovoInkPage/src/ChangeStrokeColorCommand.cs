@@ -54,9 +54,9 @@ namespace Gardenor.Welnovo.InkPage
             //正常情况下,会进入这个分支
             if (!isUndo)
             {
-                // This holds the canvas's selection collection itself, not a snapshot of its
-                // strokes.
-                this.currentStrokes = this.inkPageInkCanvas.SelectionStrokes;
+                // A snapshot of the selected strokes, so a later change of the selection leaves
+                // the strokes that Uodo restores as they are.
+                this.currentStrokes = new StrokeCollection(this.inkPageInkCanvas.SelectionStrokes);
             }
             else //Undo情况下会使用这个分枝,以恢复被已经changestorkecolor后的stroke
             {
@@ -66,10 +66,10 @@ namespace Gardenor.Welnovo.InkPage
             }
 
             //更改stroke颜色
+            // Only this run's colours are kept, in stroke order, so Uodo restores by index.
+            this.previousColors.Clear();
             foreach (var eachStroke in this.currentStrokes)
             {
-                // Colours are appended in stroke order and never cleared, so Uodo restores by
-                // index from the start of the list.
                 this.previousColors.Add(eachStroke.DrawingAttributes.Color);
                 eachStroke.DrawingAttributes.Color = textColor;
             }
