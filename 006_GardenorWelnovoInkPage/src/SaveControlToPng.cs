@@ -44,12 +44,6 @@ namespace Gardenor.Welnovo.InkPage
                 }
 
                
-                // Content above zero is clamped to the top edge, so the shift below never pushes
-                // it down further than TranslateSize.
-                if (boundsTop < 0)
-                {
-                    boundsTop = 0;
-                }
                 // An empty stroke collection gives Rect.Empty, whose Bottom is negative infinity;
                 // this falls back to a full default page.
                 if (boundsBottom < 0)
@@ -65,8 +59,8 @@ namespace Gardenor.Welnovo.InkPage
                 }
 
                
-                // Moves the topmost content to TranslateSize from the top, e.g. boundsTop 0 gives
-                // a shift of 50, boundsTop 300 gives -250.
+                // Moves the topmost content to TranslateSize from the top, e.g. boundsTop -100
+                // gives a shift of 150, boundsTop 300 gives -250.
                 var translateHeight = TranslateSize - boundsTop;
 
                 
@@ -77,7 +71,7 @@ namespace Gardenor.Welnovo.InkPage
                     saveHeight = (int)height + ExptendSize;
                     matrix.Translate(0, translateHeight);
                 }
-                else if (boundsBottom > DefaultSaveHeight)
+                else if (boundsBottom > DefaultSaveHeight || boundsTop < 0)
                 {
                     matrix.Translate(0, translateHeight);
                 }
@@ -103,8 +97,8 @@ namespace Gardenor.Welnovo.InkPage
                         {
                             var image = item as InkPageImage;
                             // Images get the same vertical shift as the strokes so both stay
-                            // aligned; when no shift applied this still adds translateHeight.
-                            var rec = new Rect(image.Left, image.Top + translateHeight, image.Width, image.Height);
+                            // aligned.
+                            var rec = new Rect(image.Left, image.Top + matrix.OffsetY, image.Width, image.Height);
                             drawingContext.DrawImage(image.Source, rec);
                         }
                     }
@@ -131,6 +125,7 @@ namespace Gardenor.Welnovo.InkPage
             catch (Exception ex)
             {
                 Console.WriteLine(ex.ToString());
+                MessageBox.Show(ex.ToString(), App.HomeWindow.FindResource("Notice").ToString());
             }
         }
     }
