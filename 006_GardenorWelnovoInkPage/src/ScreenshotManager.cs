@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Interop;
@@ -11,6 +12,13 @@ namespace Gardenor.Welnovo.InkPage
 {
     public class ScreenshotManager
     {
+        /// <summary>
+        /// Frees the GDI bitmap handle created by GetHbitmap, which the garbage collector does not
+        /// release.
+        /// </summary>
+        [DllImport("gdi32")]
+        private static extern int DeleteObject(IntPtr o);
+
         #region 
         /// <summary>
         /// 全屏截图
@@ -39,10 +47,19 @@ namespace Gardenor.Welnovo.InkPage
 
             // WPF units are multiplied by the DPI factors to get device pixels; e.g. 100 units at
             // factor 1.5 gives 150 pixels. Truncation can lose up to one pixel.
-            var screenBitmap = GetScreenBitmap((int)(x * Common.DPIX), (int)(y * Common.DPIY), (int)(width * Common.DPIX), (int)(height * Common.DPIY));
-            // Empty rect copies the whole bitmap. The HBITMAP from GetHbitmap is a GDI handle not
-            // released here.
-            return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(screenBitmap.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            using (var screenBitmap = GetScreenBitmap((int)(x * Common.DPIX), (int)(y * Common.DPIY), (int)(width * Common.DPIX), (int)(height * Common.DPIY)))
+            {
+                // A size that truncates to no pixel gives no bitmap.
+                if (screenBitmap == null)
+                    return null;
+
+                // Empty rect copies the whole bitmap. The BitmapSource has copied the pixels, so
+                // the GDI handle from GetHbitmap is freed before returning.
+                IntPtr hBitmap = screenBitmap.GetHbitmap();
+                BitmapSource bitmapSource = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                DeleteObject(hBitmap);
+                return bitmapSource;
+            }
         }
 
         /// <summary>
