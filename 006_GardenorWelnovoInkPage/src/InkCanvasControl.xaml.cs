@@ -56,7 +56,8 @@ namespace Gardenor.Welnovo.InkPage
                 }
                 catch (System.IO.IOException)
                 {
-
+                    // A saved picture that is gone leaves no copy, so Loaded shows no stale one.
+                    System.IO.File.Delete(imagePath);
                 }
 
             }
@@ -87,6 +88,11 @@ namespace Gardenor.Welnovo.InkPage
             {
                 ImageInformation imageInformation = SaveImageConfigure.ReadImageNode(i);
                 string imagePath = string.Format("{0}{1}.png", Common.TemporaryImagePath, i);
+                // A picture whose copy failed in the constructor is left out.
+                if (!System.IO.File.Exists(imagePath))
+                {
+                    continue;
+                }
 
                 InkPageImage image = new InkPageImage()
                 {
