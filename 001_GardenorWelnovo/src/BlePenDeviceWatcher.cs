@@ -70,9 +70,12 @@ namespace Gardenor.Welnovo
             {
                 System.Diagnostics.Debug.WriteLine($"BluetoothLEAdvertisementWatcher stopped - restart.");
                 // Waits briefly before restarting; this blocks the thread raising the Stopped
-                // event for 300 ms.
+                // event for 300 ms, and a Stop called meanwhile keeps the watcher stopped.
                 System.Threading.Thread.Sleep(300);
-                bluetoothLEAdvertisementWatcher.Start();
+                if (startWatcher)
+                {
+                    bluetoothLEAdvertisementWatcher.Start();
+                }
             }
         }
 
@@ -89,7 +92,8 @@ namespace Gardenor.Welnovo
                 try
                 {
                     // The payload is three single-byte fields followed by UserIDLength bytes of
-                    // member id; a shorter payload makes a read throw.
+                    // member id; a shorter payload makes a read throw, and the advertisement is
+                    // passed over.
                     dataReader.ByteOrder = Windows.Storage.Streams.ByteOrder.LittleEndian;
                     // // ReadByte - device type
                     dataReader.ReadByte();
@@ -105,10 +109,9 @@ namespace Gardenor.Welnovo
                     receivedPenEvent?.Invoke(this, new ReceivedPenEventArgs(args.BluetoothAddress, userId, args.RawSignalStrengthInDBm, RawDataTypes.BLE));
 
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    // Rethrowing this way resets the exception's stack trace to this line.
-                    throw ex;
+                    // Not a pen's advertisement; thrown from this handler it would end the process.
                 }
             }
         }

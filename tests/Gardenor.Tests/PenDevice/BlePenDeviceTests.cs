@@ -69,6 +69,26 @@ namespace Gardenor.Tests.PenDevice
         }
 
         [Fact]
+        public void AdvertisementTooShortForAMemberIdIsPassedOver()
+        {
+            File.WriteAllLines(input, new[] { "adv A4C138000006 -60 2621 01 00 01 41",
+                "adv A4C138000007 -60 2621 01 00 01 41 42 43 FF FF FF FF FF FF FF" });
+            var found = new List<ulong>();
+            var watcher = new BlePenDeviceWatcher();
+            watcher.ReceivedPenEvent += (sender, args) => { lock (found) found.Add(args.Address); };
+            watcher.Start(ApplicationTypes.Window);
+            try
+            {
+                Assert.True(SpinWait.SpinUntil(() => { lock (found) return found.Count > 0; }, 5000));
+                lock (found) Assert.Equal(new[] { 0xA4C138000007UL }, found);
+            }
+            finally
+            {
+                watcher.Stop();
+            }
+        }
+
+        [Fact]
         public async Task PenKeepsTheIdItIsGiven()
         {
             var args = Find("A4C138000003");
