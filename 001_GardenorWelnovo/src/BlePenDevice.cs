@@ -346,11 +346,13 @@ namespace Gardenor.Welnovo
             return await IsCorrectResultAsync(PenOrder.GetCalibrateSensorStatus, PenResultOrder.GetCalibrateSensorStatus);
         }
         /// <summary>
-        /// Getting charge-in status; true when the pen answers, as through the receiver
+        /// Getting charge-in status; true when the pen answers that it is charging (data byte 1),
+        /// as through the receiver
         /// </summary>
         public async Task<bool> GetChargeInStatusAsync()
         {
-            return await IsCorrectResultAsync(PenOrder.GetChargeInStatus, PenResultOrder.GetChargeInStatus);
+            byte[] reply = await SendCommandAsync(PenOrder.GetChargeInStatus, PenResultOrder.GetChargeInStatus);
+            return reply != null && reply[FirstDataIndex] == 1;
         }
         /// <summary>
         /// Getting pressure calibration parameters, the data bytes as hex

@@ -24,11 +24,14 @@ namespace Gardenor.Welnovo
         public override async Task<bool> ConnectAsync(ulong address)
         {
             // The address must come from the watcher's list; an address the watcher never issued
-            // leaves any earlier device in place, or null, so the connect fails instead of
-            // throwing.
+            // leaves any earlier device in place, and the connect fails instead of throwing.
             if (HidPenDeviceWatcher.HidDevicesList.ContainsKey(address))
             {
                 ConnectedHidDevice = HidPenDeviceWatcher.HidDevicesList[address];
+            }
+            else
+            {
+                return false;
             }
 
             bool ret = false;
@@ -279,10 +282,12 @@ namespace Gardenor.Welnovo
         /// <param name="data"></param>
         private void TipDataNotify(byte[] data)
         {
-            // Returns null when the report is shorter than the struct, and the cast then hands a
-            // default struct to handlers.
-            var t = (RawTipData)BytesToStruct(data, 2, typeof(RawTipData));
-            rawTipEvent?.Invoke(this, t);
+            // BytesToStruct returns null when the report is shorter than the struct, and the
+            // report is then dropped.
+            if (BytesToStruct(data, 2, typeof(RawTipData)) is RawTipData t)
+            {
+                rawTipEvent?.Invoke(this, t);
+            }
         }
         /// <summary>
         /// Getting motion notification data
@@ -290,8 +295,10 @@ namespace Gardenor.Welnovo
         /// <param name="data"></param>
         private void MotionNotify(byte[] data)
         {
-            var m = (RawMotionExtensionData)BytesToStruct(data, 2, typeof(RawMotionExtensionData));
-            rawMotionEvent?.Invoke(this, m);
+            if (BytesToStruct(data, 2, typeof(RawMotionExtensionData)) is RawMotionExtensionData m)
+            {
+                rawMotionEvent?.Invoke(this, m);
+            }
         }
         /// <summary>
         /// Pen connection status notification,
@@ -369,10 +376,9 @@ namespace Gardenor.Welnovo
             object structure = new object();
             int size = Marshal.SizeOf(type);
 
-            // The check compares the struct size with the whole array without taking the start
-            // index into account, so a report that is too short after index 2 makes Marshal.Copy
-            // throw instead of returning null.
-            if (size > bytes.Length)
+            // The struct must fit in the bytes from the start index on; a shorter report gives
+            // null.
+            if (size > bytes.Length - index)
             {
                 return null;
             }

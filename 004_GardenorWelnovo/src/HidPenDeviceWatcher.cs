@@ -35,11 +35,10 @@ namespace Gardenor.Welnovo
         static Dictionary<ulong, HidDevice> hidDeviceList = null;
 
         /// <summary>
-        /// Pen device watcher initialize event
+        /// Pen device watcher; Start subscribes it to the arrivals and Stop unsubscribes it
         /// </summary>
         public HidPenDeviceWatcher()
         {
-            HidDevice.WelnovoHidDeviceArrival += HidDevice_WelnovoHidDeviceArrival;
         }
         /// <summary>
         /// Getting pen devices by location detection
@@ -95,6 +94,9 @@ namespace Gardenor.Welnovo
         /// <param name="applicationType"></param>
         public override void Start(ApplicationTypes applicationType)
         {
+            // Removing first keeps a second Start from handling each arrival twice.
+            HidDevice.WelnovoHidDeviceArrival -= HidDevice_WelnovoHidDeviceArrival;
+            HidDevice.WelnovoHidDeviceArrival += HidDevice_WelnovoHidDeviceArrival;
             HidDevice.NativeKitInitialize((ApplicationType)applicationType);
         }
         /// <summary>
@@ -119,6 +121,7 @@ namespace Gardenor.Welnovo
 
             // Cleanup comes after the resets because they still need the library to send commands.
             HidDevice.NativeKitCleanup();
+            HidDevice.WelnovoHidDeviceArrival -= HidDevice_WelnovoHidDeviceArrival;
         }
         /// <summary>
         /// Getting HID divice address from HID device list

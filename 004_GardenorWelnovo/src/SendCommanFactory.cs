@@ -11,8 +11,8 @@ namespace Gardenor.Welnovo
 {
     /// <summary>
     /// Builds vendor commands for the pen and its receiver from hex strings, sends them, and checks
-    /// the reply code. Every reply lands in the shared ResultDataBytes buffer, so payload reads
-    /// happen under LockObj right after the matching send.
+    /// the reply code. A reply whose payload is read is copied into the caller's own buffer, so
+    /// commands sent at the same time from several threads keep their replies apart.
     /// </summary>
     public static class SendCommanFactory
     {
@@ -24,11 +24,12 @@ namespace Gardenor.Welnovo
                 return ret;
             }
 
-            ret = await IsCorrectResultAsync(hidDevice, "038100", "048101");
+            byte[] resultDataBytes = new byte[OrderLenght];
+            ret = await IsCorrectResultAsync(hidDevice, "038100", "048101", resultDataBytes);
             lock (LockObj)
             {
                 // Connected only when the call succeeded and data byte 4 equals 1.
-                if (ret && ResultDataBytes[4] == 1)
+                if (ret && resultDataBytes[4] == 1)
                 {
                     return true;
                 }
@@ -47,12 +48,13 @@ namespace Gardenor.Welnovo
                 return penType;
             }
 
-            var ret = await IsCorrectResultAsync(hidDevice, "038200", "048201");
+            byte[] resultDataBytes = new byte[OrderLenght];
+            var ret = await IsCorrectResultAsync(hidDevice, "038200", "048201", resultDataBytes);
             if (ret)
             {
                 lock (LockObj)
                 {
-                    penType = (PenTypes)ResultDataBytes[FirstDataIndex];
+                    penType = (PenTypes)resultDataBytes[FirstDataIndex];
                 }
             }
 
@@ -70,12 +72,13 @@ namespace Gardenor.Welnovo
                 return battery;
             }
 
-            var ret = await IsCorrectResultAsync(hidDevice, "038500", "048501");
+            byte[] resultDataBytes = new byte[OrderLenght];
+            var ret = await IsCorrectResultAsync(hidDevice, "038500", "048501", resultDataBytes);
             if (ret)
             {
                 lock (LockObj)
                 {
-                    battery = ResultDataBytes[FirstDataIndex];
+                    battery = resultDataBytes[FirstDataIndex];
                 }
             }
 
@@ -90,14 +93,15 @@ namespace Gardenor.Welnovo
                 return id;
             }
 
-            bool ret = await IsCorrectResultAsync(hidDevice, "038600", "0D8601");
+            byte[] resultDataBytes = new byte[OrderLenght];
+            bool ret = await IsCorrectResultAsync(hidDevice, "038600", "0D8601", resultDataBytes);
             if (ret)
             {
                 const byte FirstDataIndex = 4;
                 byte[] idBytes = new byte[WelnovoPenInformation.UserIDLength];
                 lock (LockObj)
                 {
-                    Array.Copy(ResultDataBytes, FirstDataIndex, idBytes, 0, idBytes.Length);
+                    Array.Copy(resultDataBytes, FirstDataIndex, idBytes, 0, idBytes.Length);
                 }
 
                 // The fixed-length field is cut at the first NUL, so only the stored ID is
@@ -141,16 +145,17 @@ namespace Gardenor.Welnovo
                 return version;
             }
 
-            bool ret = await IsCorrectResultAsync(hidDevice, "030500", "070501");
+            byte[] resultDataBytes = new byte[OrderLenght];
+            bool ret = await IsCorrectResultAsync(hidDevice, "030500", "070501", resultDataBytes);
             if (ret)
             {
                 lock (LockObj)
                 {
                     // Bytes 6 and 7 form a little-endian number, e.g. 01 02 34 12 gives
                     // "1.2.4660".
-                    int tmp = ResultDataBytes[FirstDataIndex + 2] + ResultDataBytes[FirstDataIndex + 3] * 256;
-                    version = ResultDataBytes[FirstDataIndex].ToString() + "." +
-                        ResultDataBytes[FirstDataIndex + 1].ToString() + "." + tmp.ToString();
+                    int tmp = resultDataBytes[FirstDataIndex + 2] + resultDataBytes[FirstDataIndex + 3] * 256;
+                    version = resultDataBytes[FirstDataIndex].ToString() + "." +
+                        resultDataBytes[FirstDataIndex + 1].ToString() + "." + tmp.ToString();
                 }
             }
 
@@ -162,14 +167,15 @@ namespace Gardenor.Welnovo
             const byte FirstDataIndex = 4;
 
             float cofficient = -1.0f;
-            var ret = await IsCorrectResultAsync(hidDevice, "033900", "043901");
+            byte[] resultDataBytes = new byte[OrderLenght];
+            var ret = await IsCorrectResultAsync(hidDevice, "033900", "043901", resultDataBytes);
             if (ret)
             {
                 lock (LockObj)
                 {
                     // The raw step maps as (raw+1)/10, e.g. raw 9 gives 1.0. It returns -1 when
                     // the read fails.
-                    cofficient = (ResultDataBytes[FirstDataIndex] + 1) / 10.0f;
+                    cofficient = (resultDataBytes[FirstDataIndex] + 1) / 10.0f;
                 }
             }
 
@@ -234,12 +240,13 @@ namespace Gardenor.Welnovo
 
             string command = "04F200";
             command += (sectorIndex + 1).ToString("X2");
-            bool ret = await IsCorrectResultAsync(hidDevice, command, "13F201");
+            byte[] resultDataBytes = new byte[OrderLenght];
+            bool ret = await IsCorrectResultAsync(hidDevice, command, "13F201", resultDataBytes);
             if (ret)
             {
                 // Sector data begins at reply byte 4, after the report byte and the three-byte
                 // reply code.
-                Array.Copy(ResultDataBytes, 4, datas, 0, datas.Length);
+                Array.Copy(resultDataBytes, 4, datas, 0, datas.Length);
             }
 
             return datas;
@@ -444,14 +451,15 @@ namespace Gardenor.Welnovo
                 return pressure;
             }
 
-            bool ret = await IsCorrectResultAsync(hidDevice, "030700", "070701");
+            byte[] resultDataBytes = new byte[OrderLenght];
+            bool ret = await IsCorrectResultAsync(hidDevice, "030700", "070701", resultDataBytes);
             if (ret)
             {
                 lock (LockObj)
                 {
                     // Unlike the version fields, these two bytes are big-endian, e.g. 01 2C gives
                     // 300.
-                    pressure = (ResultDataBytes[FirstDataIndex + 2] << 8) + ResultDataBytes[FirstDataIndex + 3];
+                    pressure = (resultDataBytes[FirstDataIndex + 2] << 8) + resultDataBytes[FirstDataIndex + 3];
                 }
             }
 
@@ -490,8 +498,10 @@ namespace Gardenor.Welnovo
                 return ret;
             }
 
-            ret = await IsCorrectResultAsync(hidDevice, "031500", "041501");
-            return ret;
+            byte[] resultDataBytes = new byte[OrderLenght];
+            ret = await IsCorrectResultAsync(hidDevice, "031500", "041501", resultDataBytes);
+            // Charging only when the pen answers and its data byte 4 equals 1.
+            return ret && resultDataBytes[4] == 1;
         }
 
         public static async Task<Color> GetNibLightColorAsync(HidDevice hidDevice)
@@ -505,14 +515,15 @@ namespace Gardenor.Welnovo
                 return color;
             }
 
-            bool ret = await IsCorrectResultAsync(hidDevice, "068301", "068301");
+            byte[] resultDataBytes = new byte[OrderLenght];
+            bool ret = await IsCorrectResultAsync(hidDevice, "038300", "068301", resultDataBytes);
             if (ret)
             {
                 lock (LockObj)
                 {
-                    int r = ResultDataBytes[FirstDataIndex + 0];
-                    int g = ResultDataBytes[FirstDataIndex + 1];
-                    int b = ResultDataBytes[FirstDataIndex + 2];
+                    int r = resultDataBytes[FirstDataIndex + 0];
+                    int g = resultDataBytes[FirstDataIndex + 1];
+                    int b = resultDataBytes[FirstDataIndex + 2];
                     color = Color.FromArgb(r, g, b);
                 }
             }
@@ -533,7 +544,7 @@ namespace Gardenor.Welnovo
             order.Append(color.R.ToString("X2"));
             order.Append(color.G.ToString("X2"));
             order.Append(color.B.ToString("X2"));
-            ret = await IsCorrectResultAsync(hidDevice, order.ToString(), "038701");
+            ret = await IsCorrectResultAsync(hidDevice, order.ToString(), "03C301");
 
             return ret;
         }
@@ -564,13 +575,14 @@ namespace Gardenor.Welnovo
                 return parameter;
             }
 
-            bool ret = await IsCorrectResultAsync(hidDevice, "030800", "070801");
+            byte[] resultDataBytes = new byte[OrderLenght];
+            bool ret = await IsCorrectResultAsync(hidDevice, "030800", "070801", resultDataBytes);
             if (ret)
             {
                 lock (LockObj)
                 {
                     // Characters 8 to 15 are the four data bytes starting at byte 4.
-                    parameter = BytesToString(ResultDataBytes).Substring(8, 8);
+                    parameter = BytesToString(resultDataBytes).Substring(8, 8);
                 }
             }
 
@@ -606,7 +618,8 @@ namespace Gardenor.Welnovo
                 return serialNumber;
             }
 
-            bool ret = await IsCorrectResultAsync(hidDevice, "030400", "140401");
+            byte[] resultDataBytes = new byte[OrderLenght];
+            bool ret = await IsCorrectResultAsync(hidDevice, "030400", "140401", resultDataBytes);
             if (ret)
             {
                 // All 17 bytes are decoded, so any padding NULs stay in the returned string.
@@ -614,7 +627,7 @@ namespace Gardenor.Welnovo
                 const byte FirstDataIndex = 4;
                 lock (LockObj)
                 {
-                    Array.Copy(ResultDataBytes, FirstDataIndex, serialNumberBytes, 0, serialNumberBytes.Length);
+                    Array.Copy(resultDataBytes, FirstDataIndex, serialNumberBytes, 0, serialNumberBytes.Length);
                 }
 
                 serialNumber = Encoding.UTF8.GetString(serialNumberBytes);
@@ -660,7 +673,8 @@ namespace Gardenor.Welnovo
                 return dongleVersion;
             }
 
-            var ret = await IsCorrectResultAsync(hidDevice, "038000", "078001");
+            byte[] resultDataBytes = new byte[OrderLenght];
+            var ret = await IsCorrectResultAsync(hidDevice, "038000", "078001", resultDataBytes);
             if (!ret)
             {
                 return dongleVersion;
@@ -670,9 +684,9 @@ namespace Gardenor.Welnovo
             {
                 // Same layout as the pen version: major.minor.build with the build number
                 // little-endian.
-                int tmp = ResultDataBytes[FirstDataIndex + 2] + ResultDataBytes[FirstDataIndex + 3] * 256;
-                dongleVersion = ResultDataBytes[FirstDataIndex].ToString() + "." +
-                    ResultDataBytes[FirstDataIndex + 1].ToString() + "." + tmp.ToString();
+                int tmp = resultDataBytes[FirstDataIndex + 2] + resultDataBytes[FirstDataIndex + 3] * 256;
+                dongleVersion = resultDataBytes[FirstDataIndex].ToString() + "." +
+                    resultDataBytes[FirstDataIndex + 1].ToString() + "." + tmp.ToString();
             }
 
             return dongleVersion;
@@ -707,14 +721,15 @@ namespace Gardenor.Welnovo
                 return dongleSerialNumber;
             }
 
-            bool ret = await IsCorrectResultAsync(hidDevice, "038800", "148801");
+            byte[] resultDataBytes = new byte[OrderLenght];
+            bool ret = await IsCorrectResultAsync(hidDevice, "038800", "148801", resultDataBytes);
             if (ret)
             {
                 byte[] serialNumberBytes = new byte[17];
                 const byte FirstDataIndex = 4;
                 lock (LockObj)
                 {
-                    Array.Copy(ResultDataBytes, FirstDataIndex, serialNumberBytes, 0, serialNumberBytes.Length);
+                    Array.Copy(resultDataBytes, FirstDataIndex, serialNumberBytes, 0, serialNumberBytes.Length);
                 }
 
                 dongleSerialNumber = Encoding.UTF8.GetString(serialNumberBytes);
@@ -780,7 +795,6 @@ namespace Gardenor.Welnovo
         }
 
         static readonly int OrderLenght = WelnovoPenInformation.SendCommandLength;
-        static byte[] ResultDataBytes = new byte[OrderLenght];
         static readonly object LockObj = new object();
 
         #region Internal method
@@ -853,13 +867,14 @@ namespace Gardenor.Welnovo
                 return data;
             }
 
-            bool ret = await IsCorrectResultAsync(hidDevice, "033500", "113501");
+            byte[] resultDataBytes = new byte[OrderLenght];
+            bool ret = await IsCorrectResultAsync(hidDevice, "033500", "113501", resultDataBytes);
             if (ret)
             {
                 lock (LockObj)
                 {
                     // Characters 8 to 35 are reply bytes 4 to 17, the 14-byte button block.
-                    data = BytesToString(ResultDataBytes).Substring(8, 28);
+                    data = BytesToString(resultDataBytes).Substring(8, 28);
                 }
             }
 
@@ -876,12 +891,13 @@ namespace Gardenor.Welnovo
                 return buttonDatas;
             }
 
-            bool ret = await IsCorrectResultAsync(hidDevice, "033500", "113501");
+            byte[] resultDataBytes = new byte[OrderLenght];
+            bool ret = await IsCorrectResultAsync(hidDevice, "033500", "113501", resultDataBytes);
             if (ret)
             {
                 lock (LockObj)
                 {
-                    Array.Copy(ResultDataBytes, FirstDataIndex, buttonDatas, 0, buttonDatas.Length);
+                    Array.Copy(resultDataBytes, FirstDataIndex, buttonDatas, 0, buttonDatas.Length);
                 }
             }
 
@@ -924,14 +940,13 @@ namespace Gardenor.Welnovo
         /// <summary>
         /// Sends one command and compares reply bytes 1 to 3 with the expected code. Hex characters
         /// 2 to 7 are those three bytes, e.g. a reply starting 03 04 81 01 gives "048101". It
-        /// returns false when there is no reply.
+        /// returns false when there is no reply. A matching reply is copied into resultDataBytes
+        /// when the caller gives one, so callers only index it after a true result.
         /// </summary>
-        private static async Task<bool> IsCorrectResultAsync(HidDevice hidDevice, string order, string result)
+        private static async Task<bool> IsCorrectResultAsync(HidDevice hidDevice, string order, string result, byte[] resultDataBytes = null)
         {
-            // This replaces the shared buffer, not just its contents. A failed send leaves it null
-            // until the next send, which is why callers only index it after a true result.
-            ResultDataBytes = await SendVenderCommandAsync(hidDevice, order);
-            string sendResult = BytesToString(ResultDataBytes);
+            byte[] reply = await SendVenderCommandAsync(hidDevice, order);
+            string sendResult = BytesToString(reply);
             if (string.IsNullOrEmpty(sendResult))
             {
                 return false;
@@ -945,6 +960,10 @@ namespace Gardenor.Welnovo
                 return false;
             }
 
+            if (resultDataBytes != null)
+            {
+                Array.Copy(reply, resultDataBytes, reply.Length);
+            }
             return true;
         }
 
@@ -956,7 +975,8 @@ namespace Gardenor.Welnovo
                 return ret;
             }
 
-            ret = await IsCorrectResultAsync(hidDevice, order, result);
+            byte[] resultDataBytes = new byte[OrderLenght];
+            ret = await IsCorrectResultAsync(hidDevice, order, result, resultDataBytes);
             if (ret)
             {
                 ret = false;
@@ -964,7 +984,7 @@ namespace Gardenor.Welnovo
                 {
                     // An acknowledged reply still counts as success only when data byte 4 equals
                     // 1.
-                    if (ResultDataBytes[4] == 1)
+                    if (resultDataBytes[4] == 1)
                     {
                         ret = true;
                     }

@@ -16,7 +16,8 @@
  * Each vendor command the receiver takes is appended as one hex line (its length byte on) to the
  * file named by WELNOVO_HIDKIT_LOG, when that is set.
  *
- * The pen starts with user id "PEN-0001", battery 100, version 1.0.1 and no stored preference.
+ * The pen starts with user id "PEN-0001", battery 100, version 1.0.1, no stored preference, its
+ * nib light off and not charging.
  *
  * Vendor command (26-byte buffer): [0]=03, [1]=length, [2]=command, [3]=00, parameters from [4].
  * The reply is written into the same buffer: [1]=length, [2]=command, [3]=01, payload from [4].
@@ -39,6 +40,7 @@ static struct
 {
     uint8_t connected[1], type[1], battery[1], userId[10], version[4], dongleVersion[4];
     uint8_t coefficient[1], pressure[4], buttons[14], serial[17], dongleSerial[17], whitelist[8];
+    uint8_t nibColor[3], charging[1];
     uint8_t sectors[2][16];
 } pen;
 
@@ -63,6 +65,10 @@ static const struct Command
     { 0x35, 0x11, pen.buttons, 14, 0 },
     { 0x36, 0x03, pen.buttons, 14, 1 },
     { 0x04, 0x14, pen.serial, 17, 0 },
+    { 0x03, 0x03, pen.serial, 17, 1 },
+    { 0x83, 0x06, pen.nibColor, 3, 0 },
+    { 0xC3, 0x03, pen.nibColor, 3, 1 },
+    { 0x15, 0x04, pen.charging, 1, 0 },
     { 0x88, 0x14, pen.dongleSerial, 17, 0 },
     { 0xC8, 0x03, pen.dongleSerial, 17, 1 },
     { 0x87, 0x0B, pen.whitelist, 8, 0 },
@@ -78,6 +84,7 @@ static const struct Command
 };
 
 static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
+static pthread_mutex_t exchange = PTHREAD_MUTEX_INITIALIZER;
 static pthread_cond_t stopped = PTHREAD_COND_INITIALIZER;
 static pthread_t feeder;
 static int arrived, feeding, present;
@@ -437,9 +444,13 @@ BOOL GetVendorCommand(void *handle, uint8_t *buf, int length)
     return ok;
 }
 
+/* Command and reply are one exchange: another thread's command does not come between them. */
 BOOL SendVendorCommand(void *handle, uint8_t *buf, int length, int retryCount, int delay)
 {
-    return SetVendorCommand(handle, buf, length) && GetVendorCommand(handle, buf, length);
+    pthread_mutex_lock(&exchange);
+    BOOL ok = SetVendorCommand(handle, buf, length) && GetVendorCommand(handle, buf, length);
+    pthread_mutex_unlock(&exchange);
+    return ok;
 }
 
 BOOL EnableHidRawData(void *handle, int rawDataType, BOOL enabled)
