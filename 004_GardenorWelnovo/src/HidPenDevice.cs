@@ -472,6 +472,15 @@ namespace Gardenor.Welnovo
             return await SendCommanFactory.GetPenSerialNumberAsync(ConnectedHidDevice);
         }
         /// <summary>
+        /// Setting pen serial number
+        /// </summary>
+        /// <param name="serialNumber"></param>
+        /// <returns>if successful set this, it will return ture</returns>
+        public async Task<bool> WritePenSerialNumberAsync(string serialNumber)
+        {
+            return await SendCommanFactory.SetPenSerialNumberAsync(ConnectedHidDevice, serialNumber);
+        }
+        /// <summary>
         /// The receiver has no command for the upgraded custom data layout.
         /// </summary>
         public override Task<byte[]> ReadNewCustomDataUpgradeAsync()

@@ -11,8 +11,8 @@ namespace Gardenor.Welnovo
     public sealed class DeviceService
     {
         /// <summary>
-        /// Every read of Default closes and reopens the device through Start, so caching the
-        /// instance avoids reopening the handle on each access.
+        /// A read of Default opens the device through Start only while it is not open, so callers
+        /// sharing the open handle are not disturbed.
         /// </summary>
         public static DeviceService Default
         {
@@ -22,7 +22,10 @@ namespace Gardenor.Welnovo
                 {
                     deviceService = new DeviceService();
                 }
-                Start();
+                if (PenDev == IntPtr.Zero)
+                {
+                    Start();
+                }
                 return deviceService;
             }
         }
@@ -116,11 +119,15 @@ namespace Gardenor.Welnovo
             }
 
             // Each normal key goes out as its own report with the shared modifier byte. If only
-            // modifiers were mapped, the loop runs zero times and the modifier is never pressed.
+            // modifiers were mapped, one report presses the modifiers alone.
             keyboardReport.Input.KeyboardInput.ModifierKeys.KeyByte = keys.Modifier;
             for (int i = 0; i < keys.Normal.Count; i++)
             {
                 keyboardReport.Input.KeyboardInput.KEY = keys.Normal[i];
+                SendKeyboardToDriver(keyboardReport);
+            }
+            if (keys.Normal.Count == 0 && keys.Modifier != 0)
+            {
                 SendKeyboardToDriver(keyboardReport);
             }
             // The release report clears both the modifier byte and the key, which lifts everything

@@ -189,11 +189,12 @@ namespace Gardenor.Welnovo
             {
                 if (penDevice != null)
                 {
-                    // The cached value changes only when the device confirms the write. The cast
-                    // throws InvalidCastException for any device that is not a BlePenDevice.
+                    // The cached value changes only when the device confirms the write, through
+                    // the receiver or over Bluetooth.
                     Task.Run(async () =>
                     {
-                        if (await ((BlePenDevice)penDevice).WritePenSerialNumberAsync(value))
+                        if (penDevice is HidPenDevice ? await ((HidPenDevice)penDevice).WritePenSerialNumberAsync(value)
+                            : await ((BlePenDevice)penDevice).WritePenSerialNumberAsync(value))
                         {
                             penSerialNumber = value;
                         }
@@ -825,13 +826,12 @@ namespace Gardenor.Welnovo
                 return customDatas;
             }
             byte[] data = new byte[eachLength];
-            // Every sector is read, whatever the requested length. Array.Copy throws if the
-            // sectors hold more than length bytes or if a sector returns more than eachLength
-            // bytes.
-            for (int i = 0; i < count; i++)
+            // Only the sectors that hold the requested length are read, and the last one only up
+            // to that length. Array.Copy throws if a sector returns more than eachLength bytes.
+            for (int i = 0; i < count && i * eachLength < length; i++)
             {
                 data = await penDevice.GetCustomDataSectorAsync(i);
-                Array.Copy(data, 0, customDatas, i* eachLength, data.Length);
+                Array.Copy(data, 0, customDatas, i* eachLength, Math.Min(data.Length, length - i * eachLength));
             }
             return customDatas;
         }
@@ -877,7 +877,8 @@ namespace Gardenor.Welnovo
             {
                 return false;
             }
-            if (customData.Length > WelnovoPenInformation.CustomDataSectorCount * WelnovoPenInformation.CustomDataSectorLength)
+            // An empty array has nothing to write and fails, as a too long one does.
+            if (customData.Length == 0 || customData.Length > WelnovoPenInformation.CustomDataSectorCount * WelnovoPenInformation.CustomDataSectorLength)
             {
                 return false;
             }
@@ -902,7 +903,7 @@ namespace Gardenor.Welnovo
             }
             int index = count - 1;
             // The last sector gets only the leftover bytes, or a full sector when the length
-            // divides evenly. An empty array gives count 0, and index -1 makes Array.Copy throw.
+            // divides evenly.
             int length = customData.Length % WelnovoPenInformation.CustomDataSectorLength == 0 ? WelnovoPenInformation.CustomDataSectorLength : customData.Length % WelnovoPenInformation.CustomDataSectorLength;
             byte[] value=new byte[length];
             Array.Copy(customData, index * WelnovoPenInformation.CustomDataSectorLength,value, 0, length);
@@ -1002,19 +1003,19 @@ namespace Gardenor.Welnovo
             {
                 if (string.IsNullOrEmpty(dongleSerialNumber))
                 {
-                    if (penDevice == null)
+                    // Only USB receiver devices support the dongle members; a Bluetooth pen has
+                    // no receiver, and gets the empty default.
+                    if (penDevice == null || !(penDevice is HidPenDevice))
                     {
                         return dongleSerialNumber;
                     }
-                    // The cast throws for Bluetooth devices. Only USB receiver devices support the
-                    // dongle members.
                     Task.Run(async () => dongleSerialNumber = await ((HidPenDevice)penDevice).GetDongleSerialNumberAsync()).Wait();//Wait asynchronously
                 }
                 return dongleSerialNumber;
             }
             set
             {
-                if (penDevice == null)
+                if (penDevice == null || !(penDevice is HidPenDevice))
                 {
                     return;
                 }
@@ -1036,7 +1037,7 @@ namespace Gardenor.Welnovo
             {
                 if (string.IsNullOrEmpty(dongleVersion))
                 {
-                    if (penDevice == null)
+                    if (penDevice == null || !(penDevice is HidPenDevice))
                     {
                         return dongleVersion;
                     }

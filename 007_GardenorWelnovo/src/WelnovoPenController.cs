@@ -171,11 +171,14 @@ namespace Gardenor.Welnovo
         /// <returns></returns>
         private string[] GetSystemVersion()
         {
-            RegistryKey registryKey = Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Windows NT\\CurrentVersion");
-            // Takes the second word of ProductName as the major version, for example "Windows 10
-            // Pro" gives "10". A name with one word throws IndexOutOfRangeException, and a missing
-            // key or value throws NullReferenceException.
-            return new string[2] { registryKey.GetValue("ProductName").ToString().Split(' ')[1], registryKey.GetValue("CurrentBuildNumber").ToString() }; ;
+            using (RegistryKey registryKey = Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Windows NT\\CurrentVersion"))
+            {
+                // Takes the second word of ProductName as the major version, for example
+                // "Windows 10 Pro" gives "10". A name with one word throws
+                // IndexOutOfRangeException, and a missing key or value throws
+                // NullReferenceException.
+                return new string[2] { registryKey.GetValue("ProductName").ToString().Split(' ')[1], registryKey.GetValue("CurrentBuildNumber").ToString() }; ;
+            }
         }
         /// <summary>
         /// 判定是否是需要的系统

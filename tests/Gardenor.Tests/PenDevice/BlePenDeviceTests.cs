@@ -69,6 +69,15 @@ namespace Gardenor.Tests.PenDevice
         }
 
         [Fact]
+        public async Task PenNotChargingAndWithoutReceiverAnswersSo()
+        {
+            var pen = Create(Find("A4C138000005"));
+            Assert.True(await pen.ConnectAsync());
+            Assert.False(pen.GetChargeInStatus());
+            Assert.Equal((string.Empty, string.Empty), (pen.DongleSerialNumber, pen.DongleVersion));
+        }
+
+        [Fact]
         public void AdvertisementTooShortForAMemberIdIsPassedOver()
         {
             File.WriteAllLines(input, new[] { "adv A4C138000006 -60 2621 01 00 01 41",

@@ -52,21 +52,24 @@ namespace Gardenor.Tests.PenDevice
         }
 
         [Fact]
-        public async Task IdAndCustomDataAreWrittenAndReadBack()
+        public async Task IdSerialNumberAndCustomDataAreWrittenAndReadBack()
         {
             var arrival = Receiver.Arrive();
             var pen = WelnovoPenController.Default.CreateWelnovoPen(arrival);
             Assert.True(await pen.ConnectAsync());
             pen.ID = "ALICE";
+            pen.PenSerialNumber = "SN-0001";
             var data = Enumerable.Range(1, 32).Select(i => (byte)i).ToArray();
             Assert.True(await pen.WriteCustomDataAsync(data));
             Assert.Equal(data, await pen.ReadCustomDataAsync(32));
+            Assert.Equal(data.Take(20), await pen.ReadCustomDataAsync(20));
             Assert.True(await pen.WriteNewCustomDataAsync(data.Take(28).ToArray()));
             Assert.Equal(new byte[] { 0x3A, 78 }.Concat(data.Take(28)), await pen.ReadNewCustomDataAsync());
 
             var again = WelnovoPenController.Default.CreateWelnovoPen(arrival);
             Assert.True(await again.ConnectAsync());
             Assert.Equal("ALICE", again.ID);
+            Assert.Equal("SN-0001", again.PenSerialNumber.TrimEnd('\0'));
         }
 
         [Fact]
@@ -97,6 +100,27 @@ namespace Gardenor.Tests.PenDevice
             Assert.True(service.SendHIDKey(new[] { HIDKeys.LWin, HIDKeys.F20 }, true));
             Assert.True(service.SendMouse(1, 5, 0xFB));
             Assert.Equal(new[] { "keyboard 08 6F", "keyboard 00 00", "mouse 01 05 FB 00" }, File.ReadAllLines(driver));
+        }
+
+        [Fact]
+        public void ReportsReachTheDriverWhileAnotherCallerTakesTheService()
+        {
+            var service = DeviceService.Default;
+            var started = new ManualResetEventSlim();
+            var done = new CancellationTokenSource();
+            var taking = Task.Run(() =>
+            {
+                started.Set();
+                while (!done.IsCancellationRequested)
+                {
+                    _ = DeviceService.Default;
+                }
+            });
+            started.Wait();
+            var sent = Enumerable.Range(0, 2000).Count(i => service.SendMouse(0, 1, 1));
+            done.Cancel();
+            taking.Wait();
+            Assert.Equal((2000, 2000), (sent, File.ReadAllLines(driver).Length));
         }
 
         [Fact]
