@@ -418,8 +418,6 @@ namespace WelnoVoPenSDKInvoke
             {
                 lock (lockObject)
                 {
-                    // The arrival handler has set the flag already, under this same lock.
-                    isConnecting = true;
                     connectTimerCount = 1;
                     connectTimer.Enabled = true;
                     connectTimer.Start();

@@ -31,11 +31,9 @@ namespace WelnoVoPenSDKInvoke
         /// <returns>書き込みが正常に終了したかどうか</returns>
         internal static bool Set(ulong bluetoothAddress, UserPreference userPreference)
         {
-            bool ret = false;
-            // The write runs on a pool thread and is waited for, so ret holds its result and a
-            // caller's synchronization context cannot block it.
-            Task.Run(async () => { ret = await SetUserPreferenceAsync(bluetoothAddress, userPreference); }).Wait();
-            return ret;
+            // The write runs on a pool thread and is waited for, so a caller's synchronization
+            // context cannot block it.
+            return Task.Run(() => SetUserPreferenceAsync(bluetoothAddress, userPreference)).Result;
         }
 
         /// <summary>
