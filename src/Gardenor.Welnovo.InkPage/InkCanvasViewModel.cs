@@ -206,19 +206,19 @@ namespace Gardenor.Welnovo.InkPage
             }
             // Right-aligns the menu with the selection. Example: a selection from x=300 to x=500
             // with a 150-wide menu puts the menu at x=350.
-            var menuCrix = (selectionRect.Left + selectionRect.Width) - UIElementSelectedMenuControl.Width;
+            var menuLeft = (selectionRect.Left + selectionRect.Width) - UIElementSelectedMenuControl.Width;
             // Results at or below zero and infinities are clamped to 0; infinity can arise when
             // the selection rect is empty.
-            if (menuCrix <= 0 || double.IsInfinity(menuCrix))
-                menuCrix = 0;
-            Canvas.SetLeft(UIElementSelectedMenuControl, menuCrix);
+            if (menuLeft <= 0 || double.IsInfinity(menuLeft))
+                menuLeft = 0;
+            Canvas.SetLeft(UIElementSelectedMenuControl, menuLeft);
             // Lifts the menu 10% of the screen height above the selection and adds the vertical
             // render offset so it follows the paged canvas. Example: top 400 on a 1080 screen with
             // offset -200 gives 400-108-200 = 92.
-            double menuCriy = selectionRect.Top - 0.1 * Common.ScreenHeight + InkPageInkCanvas.RenderTransform.Value.OffsetY;
-            if (menuCriy <= 0 || double.IsInfinity(menuCriy))
-                menuCriy = 0;
-            Canvas.SetTop(UIElementSelectedMenuControl, menuCriy);
+            double menuTop = selectionRect.Top - 0.1 * Common.ScreenHeight + InkPageInkCanvas.RenderTransform.Value.OffsetY;
+            if (menuTop <= 0 || double.IsInfinity(menuTop))
+                menuTop = 0;
+            Canvas.SetTop(UIElementSelectedMenuControl, menuTop);
             // The control is reused between selections and added to the parent only once.
             if (!parentControl.Children.Contains(UIElementSelectedMenuControl))
             {
@@ -240,14 +240,14 @@ namespace Gardenor.Welnovo.InkPage
             }
             // Centres the menu over the stroke bounds. Example: bounds from x=100, width 200, with
             // a 120-wide menu gives 100+100-60 = 140.
-            var menuCrix = bounds.Left + bounds.Width / 2 - StrokesSelectedMenuControl.Width / 2;
-            if (menuCrix <= 0 || double.IsInfinity(menuCrix))
-                menuCrix = 0;
-            Canvas.SetLeft(StrokesSelectedMenuControl, menuCrix);
-            double menuCriy = bounds.Top - 0.1 * Common.ScreenHeight + InkPageInkCanvas.RenderTransform.Value.OffsetY;
-            if (menuCriy <= 0 || double.IsInfinity(menuCriy))
-                menuCriy = 0;
-            Canvas.SetTop(StrokesSelectedMenuControl, menuCriy);
+            var menuLeft = bounds.Left + bounds.Width / 2 - StrokesSelectedMenuControl.Width / 2;
+            if (menuLeft <= 0 || double.IsInfinity(menuLeft))
+                menuLeft = 0;
+            Canvas.SetLeft(StrokesSelectedMenuControl, menuLeft);
+            double menuTop = bounds.Top - 0.1 * Common.ScreenHeight + InkPageInkCanvas.RenderTransform.Value.OffsetY;
+            if (menuTop <= 0 || double.IsInfinity(menuTop))
+                menuTop = 0;
+            Canvas.SetTop(StrokesSelectedMenuControl, menuTop);
             if (!parentControl.Children.Contains(StrokesSelectedMenuControl))
             {
                 parentControl.Children.Add(StrokesSelectedMenuControl);
