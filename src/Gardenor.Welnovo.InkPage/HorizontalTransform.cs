@@ -82,15 +82,15 @@ namespace Gardenor.Welnovo.InkPage
             Matrix matrix = this.Element.RenderTransform.Value;
 
             // The leftmost allowed offset; at scale 2, 1000 wide on a 1920 screen gives -80.
-            double x = Common.ScreenWidth - this.Element.ActualWidth * matrix.M11;
+            double minOffsetX = Common.ScreenWidth - this.Element.ActualWidth * matrix.M11;
 
             if (matrix.OffsetX >= 0)
             {
                 matrix.OffsetX = 0;
             }
-            else if (matrix.OffsetX <= x)
+            else if (matrix.OffsetX <= minOffsetX)
             {
-                matrix.OffsetX = x;
+                matrix.OffsetX = minOffsetX;
             }
             this.Element.RenderTransform = new MatrixTransform(matrix);
         }
