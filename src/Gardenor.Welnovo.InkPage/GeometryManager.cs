@@ -37,7 +37,7 @@ namespace Gardenor.Welnovo.InkPage
              // may take part in undo.
              Strokes.Add(geometryStroke);
 
-             ((ICommand)new InsertStrokeCommand(InkCanvasControl.ViewModel.InkPageInkCanvas)).Execute(geometryStroke);
+             new InsertStrokeCommand(InkCanvasControl.ViewModel.InkPageInkCanvas).Execute(geometryStroke);
         }
 
         /// <summary>
