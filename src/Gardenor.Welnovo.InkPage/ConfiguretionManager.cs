@@ -192,8 +192,7 @@ namespace Gardenor.Welnovo.InkPage
 
         private static void CreateXmlFile()
         {
-            var xmlNode = xmlDocument.CreateXmlDeclaration("1.0", "utf-8", "");
-            xmlDocument.AppendChild(xmlNode);
+            xmlDocument.AppendChild(xmlDocument.CreateXmlDeclaration("1.0", "utf-8", ""));
 
             var root = xmlDocument.CreateElement(RootNodeName);
             xmlDocument.AppendChild(root);
