@@ -50,7 +50,7 @@ namespace Gardenor.Welnovo
         /// </summary>
         ButtonFlags_Tailend = 1 << 5,
         /// <summary>
-        /// The SDK's names (013) for the same buttons.
+        /// The SDK's names (WelnoVoPenSDKInvoke) for the same buttons.
         /// </summary>
         None = ButtonFlags_None,
         Eraser = ButtonFlags_Eraser,
