@@ -18,21 +18,21 @@ namespace Gardenor.Welnovo
             return (Keys)KeysParse(typeof(Keys), key);
         }
         /// <summary>
-        /// sourceType is the enum being converted into; the table maps each of its member names to
+        /// targetType is the enum being converted into; the table maps each of its member names to
         /// its value.
         /// </summary>
-        private static object KeysParse(Type sourceType, object sourceValue)
+        private static object KeysParse(Type targetType, object sourceValue)
         {
-            Array enums = Enum.GetValues(sourceType);
+            Array enums = Enum.GetValues(targetType);
             Hashtable dic = new Hashtable();
             foreach (var item in enums)
             {
-                string sourceKeyName = Enum.GetName(sourceType, item);
+                string targetKeyName = Enum.GetName(targetType, item);
                 // Enum members that share a value also share one name from GetName; this check
                 // keeps a repeated name from throwing.
-                if (!dic.ContainsKey(sourceKeyName))
+                if (!dic.ContainsKey(targetKeyName))
                 {
-                    dic.Add(sourceKeyName, item);
+                    dic.Add(targetKeyName, item);
                 }
             }
             var key = sourceValue.ToString();
