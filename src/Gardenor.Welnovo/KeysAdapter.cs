@@ -35,10 +35,9 @@ namespace Gardenor.Welnovo
                     dic.Add(targetKeyName, item);
                 }
             }
-            var key = sourceValue.ToString();
             // Returns null when the target enum has no member with that name, including combined
             // flag values such as "A, Shift". The unboxing cast in the callers then throws.
-            return dic[key];
+            return dic[sourceValue.ToString()];
         }
     }
 }
