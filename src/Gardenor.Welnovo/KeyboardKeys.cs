@@ -130,7 +130,7 @@ namespace Gardenor.Welnovo
                 }
                 else if (modifierKeys.ContainsKey(key))
                 {
-                    outKeys.Modifier |= (byte)modifierKeys[key];
+                    outKeys.Modifier |= modifierKeys[key];
                 }
             }
             return outKeys;
@@ -150,7 +150,7 @@ namespace Gardenor.Welnovo
             }
             else if (modifierKeys.ContainsKey(key))
             {
-                outKeys.Modifier |= (byte)modifierKeys[key];
+                outKeys.Modifier |= modifierKeys[key];
             }
             return outKeys;
         }
