@@ -177,7 +177,7 @@ namespace Gardenor.Welnovo
                 // "Windows 10 Pro" gives "10". A name with one word throws
                 // IndexOutOfRangeException, and a missing key or value throws
                 // NullReferenceException.
-                return new string[2] { registryKey.GetValue("ProductName").ToString().Split(' ')[1], registryKey.GetValue("CurrentBuildNumber").ToString() }; ;
+                return new string[2] { registryKey.GetValue("ProductName").ToString().Split(' ')[1], registryKey.GetValue("CurrentBuildNumber").ToString() };
             }
         }
         /// <summary>
