@@ -61,22 +61,22 @@ namespace Gardenor.Welnovo.InkPage
         {
             switch (msg)
             {
-                case 0x401:
+                case (int)CustomMessage.InkPageMessage:
                     // The external window is looked up on each message. If it is absent,
                     // PostMessage receives a zero handle.
-                    IntPtr unityHwnd = CustomMessage.FindWindow(null, "Gardenor.WpsInkWindow");
+                    IntPtr wpsInkWindowHwnd = CustomMessage.FindWindow(null, "Gardenor.WpsInkWindow");
                     if (Visibility == Visibility.Visible)
                     {
                         // A toggle while visible hides the overlay, notifies the external window,
                         // and runs CloseCommand on the canvas.
                         Hide();
-                        CustomMessage.PostMessage(unityHwnd, 1031u, IntPtr.Zero, IntPtr.Zero);
+                        CustomMessage.PostMessage(wpsInkWindowHwnd, CustomMessage.WpsInkWindowShowMessage, IntPtr.Zero, IntPtr.Zero);
                         ViewModel.Shown = false;
                         (new CloseCommand(InkCanvasControl.ViewModel) as ICommand).Execute(null);
                     }
                     else
                     {
-                        CustomMessage.PostMessage(unityHwnd, 1030u, IntPtr.Zero, IntPtr.Zero);
+                        CustomMessage.PostMessage(wpsInkWindowHwnd, CustomMessage.WpsInkWindowHideMessage, IntPtr.Zero, IntPtr.Zero);
                         // Topmost is set before Show so the overlay appears above other windows.
                         Topmost = true;
                         ViewModel.ResetDefaultStatus();
@@ -85,7 +85,7 @@ namespace Gardenor.Welnovo.InkPage
                     }
 
                     break;
-                case 1026:
+                case (int)CustomMessage.ScreenshotMessage:
                     Hide();
                     // On Windows 8 and later, an interactive screenshot window is shown at most
                     // once, while the flag is set. Older systems capture the full screen straight
@@ -94,8 +94,8 @@ namespace Gardenor.Welnovo.InkPage
                     {
                         if (!ViewModel.IsShownScreenshotWindow)
                         {
-                            IntPtr p = CustomMessage.FindWindow(null, "Gardenor.WpsInkWindow");
-                            CustomMessage.PostMessage(p, 1030u, IntPtr.Zero, IntPtr.Zero);
+                            IntPtr wpsInkWindow = CustomMessage.FindWindow(null, "Gardenor.WpsInkWindow");
+                            CustomMessage.PostMessage(wpsInkWindow, CustomMessage.WpsInkWindowHideMessage, IntPtr.Zero, IntPtr.Zero);
                             ScreenshotWindow screenshotWindow = new ScreenshotWindow();
                             screenshotWindow.Show();
                             ViewModel.IsShownScreenshotWindow = true;
@@ -109,13 +109,13 @@ namespace Gardenor.Welnovo.InkPage
                         Show();                         
                     }
                     break;
-                case 1028:
+                case (int)CustomMessage.PageUpMessage:
                     ViewModel.PageUpDrag();
                     break;
-                case 1027:
+                case (int)CustomMessage.PageDownMessage:
                     ViewModel.PageDownDrag();
                     break;
-                case 1151:
+                case (int)CustomMessage.ExitInkPageMessage:
                     // Ink is saved before closing so the next session can reload it.
                     new SaveStrokesToStream().Save(InkCanvasControl.ViewModel.Strokes);
                     Close();
