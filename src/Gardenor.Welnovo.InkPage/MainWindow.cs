@@ -72,7 +72,7 @@ namespace Gardenor.Welnovo.InkPage
                         Hide();
                         CustomMessage.PostMessage(wpsInkWindowHwnd, CustomMessage.WpsInkWindowShowMessage, IntPtr.Zero, IntPtr.Zero);
                         ViewModel.Shown = false;
-                        (new CloseCommand(InkCanvasControl.ViewModel) as ICommand).Execute(null);
+                        new CloseCommand(InkCanvasControl.ViewModel).Execute(null);
                     }
                     else
                     {
@@ -105,7 +105,7 @@ namespace Gardenor.Welnovo.InkPage
                     {
                         // The window is hidden above, so the capture excludes the overlay itself.
                         var screenshot = ScreenshotManager.FullScreenshot();
-                        (new ScreenshotCommand(InkCanvasControl.ViewModel) as ICommand).Execute(screenshot);
+                        new ScreenshotCommand(InkCanvasControl.ViewModel).Execute(screenshot);
                         Show();                         
                     }
                     break;
@@ -170,7 +170,7 @@ namespace Gardenor.Welnovo.InkPage
             else
             {
                 var screenshot = ScreenshotManager.FullScreenshot();
-                (new ScreenshotCommand(InkCanvasControl.ViewModel) as ICommand).Execute(screenshot);
+                new ScreenshotCommand(InkCanvasControl.ViewModel).Execute(screenshot);
                 Show();
             }
         }

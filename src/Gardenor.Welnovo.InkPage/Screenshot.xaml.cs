@@ -117,7 +117,7 @@ namespace Gardenor.Welnovo.InkPage {
             this.Hide();
             BitmapSource bs = ScreenshotManager.FullScreenshot();
 
-            ((ICommand)new ScreenshotCommand(InkCanvasControl.ViewModel)).Execute(bs);
+            new ScreenshotCommand(InkCanvasControl.ViewModel).Execute(bs);
             CloseWindow();
         }
 
@@ -131,7 +131,7 @@ namespace Gardenor.Welnovo.InkPage {
         /// <param name="sender"></param>
         /// <param name="e"></param>
         private void SureButton_Click(object sender, RoutedEventArgs e) {
-            ((ICommand)new ScreenshotCommand(InkCanvasControl.ViewModel)).Execute(snapImage.Source);
+            new ScreenshotCommand(InkCanvasControl.ViewModel).Execute(snapImage.Source);
             CloseWindow();
         }
 
