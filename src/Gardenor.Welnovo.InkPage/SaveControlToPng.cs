@@ -111,7 +111,7 @@ namespace Gardenor.Welnovo.InkPage
                     }
                 }
                 // 96 DPI makes one device-independent unit one pixel.
-                var bitmap = new RenderTargetBitmap(DefaultSaveWidth, saveHeight, 96, 96, PixelFormats.Pbgra32);
+                var bitmap = new RenderTargetBitmap(DefaultSaveWidth, saveHeight, Common.DefaultDPI, Common.DefaultDPI, PixelFormats.Pbgra32);
                 bitmap.Render(drawingVisual);
 
                
