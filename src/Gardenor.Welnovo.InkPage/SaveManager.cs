@@ -1,7 +1,7 @@
 using System.IO;
 using System.Windows.Controls;
 using System.Windows.Ink;
-using of = System.Windows.Forms;
+using WinForms = System.Windows.Forms;
 using System.Windows;
 
 namespace Gardenor.Welnovo.InkPage
@@ -14,7 +14,7 @@ namespace Gardenor.Welnovo.InkPage
         public static readonly string ImagePath = Path.Combine(ConfiguretionManager.DefalutConfigurePath, "Recode.png");
         
 
-        SaveStrokesToStream ssts = new SaveStrokesToStream();
+        SaveStrokesToStream saveStrokesToStream = new SaveStrokesToStream();
         public SaveType SaveType { get; set; }
 
         /// <summary>
@@ -50,11 +50,11 @@ namespace Gardenor.Welnovo.InkPage
 
         public void Save(StrokeCollection strokes)
         {
-            ssts.Save(strokes);
+            saveStrokesToStream.Save(strokes);
         }
         public StrokeCollection StrokesFromStream()
         {
-            return ssts.StrokesFromStrokes();
+            return saveStrokesToStream.StrokesFromStream();
         }
 
         /// <summary>
@@ -63,14 +63,14 @@ namespace Gardenor.Welnovo.InkPage
         /// </summary>
         private string ShowSaveFileDialog(string format)
         {
-            var dialog = new of.SaveFileDialog
+            var dialog = new WinForms.SaveFileDialog
             {
                 InitialDirectory = "D:\\",
                 Filter = format.ToUpper() + " file| *." + format,
                 FileName = System.DateTime.Now.ToString("yyyyMMddHHmmss")
             };
 
-            if (dialog.ShowDialog() != of.DialogResult.Cancel)
+            if (dialog.ShowDialog() != WinForms.DialogResult.Cancel)
                 return dialog.FileName;
             return "";
         }

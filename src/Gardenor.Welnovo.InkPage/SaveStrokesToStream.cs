@@ -27,7 +27,7 @@ namespace Gardenor.Welnovo.InkPage
         /// Returns an empty collection when the file is missing or zero length, so callers never
         /// receive null.
         /// </summary>
-        public StrokeCollection StrokesFromStrokes()
+        public StrokeCollection StrokesFromStream()
         {
             StrokeCollection strokes = new StrokeCollection();
             if (File.Exists(InkFilePath))
