@@ -16,15 +16,15 @@ namespace Gardenor.Welnovo.InkPage
             // Parameter must not be null, because ToString is called on it directly.
             var newColor = Common.ColorFromString(parameter.ToString());
 
-            // oldPen is the same object that gets updated next, not a snapshot, so it carries the
+            // pen is the same object that gets updated next, not a snapshot, so it carries the
             // new color.
-            var oldPen = inkCanvasViewModel.HighlighterPen;
+            var pen = inkCanvasViewModel.HighlighterPen;
                               
             inkCanvasViewModel.HighlighterPen.Color = newColor;
             // Also written to the configuration model, so the color persists with the settings.
             inkCanvasViewModel.ConfiguretionModel.Highlighter.Color = newColor;
-            inkCanvasViewModel.DrawingAttributes = DrawingAttributesFactory.Initialize(oldPen);
-            TemplateChangedEvent.OnTemplateChanged(this, new TemplateChangedEventArgs(oldPen));
+            inkCanvasViewModel.DrawingAttributes = DrawingAttributesFactory.Initialize(pen);
+            TemplateChangedEvent.OnTemplateChanged(this, new TemplateChangedEventArgs(pen));
         }
     }
 }

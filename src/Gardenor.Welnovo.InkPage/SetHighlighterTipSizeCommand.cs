@@ -19,13 +19,13 @@ namespace Gardenor.Welnovo.InkPage
             
             // This is a reference to the live pen. After the assignment below, it holds the new
             // size.
-            var oldPen = inkCanvasViewModel.HighlighterPen;
+            var pen = inkCanvasViewModel.HighlighterPen;
 
             inkCanvasViewModel.HighlighterPen.Size = width;
             // The configuration copy is kept in step so the size is persisted.
             inkCanvasViewModel.ConfiguretionModel.Highlighter.Size = width;
-            inkCanvasViewModel.DrawingAttributes = DrawingAttributesFactory.Initialize(oldPen);
-            TemplateChangedEvent.OnTemplateChanged(this, new TemplateChangedEventArgs(oldPen));
+            inkCanvasViewModel.DrawingAttributes = DrawingAttributesFactory.Initialize(pen);
+            TemplateChangedEvent.OnTemplateChanged(this, new TemplateChangedEventArgs(pen));
         }
     }
 }

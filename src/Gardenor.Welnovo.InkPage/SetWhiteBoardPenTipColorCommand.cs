@@ -17,16 +17,16 @@ namespace Gardenor.Welnovo.InkPage
         {
             var tipColor = Common.ColorFromString(parameter.ToString());
 
-            // previousPen refers to the same object being modified, so it already holds the new
+            // pen refers to the same object being modified, so it already holds the new
             // colour.
-            var previousPen = inkCanvasViewModel.WhiteBoardPen;
+            var pen = inkCanvasViewModel.WhiteBoardPen;
 
             inkCanvasViewModel.WhiteBoardPen.Color = tipColor;
             // The configuration copy is updated too so the colour persists.
             inkCanvasViewModel.ConfiguretionModel.WhiteBoardPen.Color = tipColor;
 
-            inkCanvasViewModel.DrawingAttributes = DrawingAttributesFactory.Initialize(previousPen);
-            TemplateChangedEvent.OnTemplateChanged(this, new TemplateChangedEventArgs(previousPen));
+            inkCanvasViewModel.DrawingAttributes = DrawingAttributesFactory.Initialize(pen);
+            TemplateChangedEvent.OnTemplateChanged(this, new TemplateChangedEventArgs(pen));
         }
     }
 }
