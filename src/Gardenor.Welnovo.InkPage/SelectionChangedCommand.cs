@@ -34,8 +34,7 @@ namespace Gardenor.Welnovo.InkPage
             if (isUndo)
             {
                 // A redo moves the selection back and records its current rect for the next undo.
-                Rect rect = this.TransformRect();
-                this.oldRect = rect;
+                this.oldRect = this.TransformRect();
             }
             else
             {
