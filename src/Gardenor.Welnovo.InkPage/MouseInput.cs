@@ -50,13 +50,13 @@ namespace Gardenor.Welnovo.InkPage
         /// <param name="e">事件对象的状态</param>
         public void Move(object sender, InputEventArgs e)
         {
-            MouseEventArgs mouseButtonEventArgs = e as MouseEventArgs;
+            MouseEventArgs mouseEventArgs = e as MouseEventArgs;
 
             // Each move redraws from the stored downPoint. A move without a preceding Down starts
             // from the default (0,0).
             if (this.inkCanvasViewModel.IsInsertShape)
             {
-                this.inkCanvasViewModel.InkPageInkCanvas.GeometryManager.CompleteDrawGeometry(this.downPoint, mouseButtonEventArgs.GetPosition(this.inkCanvasViewModel.InkPageInkCanvas));
+                this.inkCanvasViewModel.InkPageInkCanvas.GeometryManager.CompleteDrawGeometry(this.downPoint, mouseEventArgs.GetPosition(this.inkCanvasViewModel.InkPageInkCanvas));
             }
         }
 

@@ -19,8 +19,8 @@ namespace Gardenor.Welnovo.InkPage
                 return;
             }
 
-            var undoCommand = UndoObjectStack.Pop();
-            command.Execute(undoCommand, true);
+            var undoObject = UndoObjectStack.Pop();
+            command.Execute(undoObject, true);
         }
     }
 }

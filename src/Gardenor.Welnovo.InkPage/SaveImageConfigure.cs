@@ -159,8 +159,8 @@ namespace Gardenor.Welnovo.InkPage
             element.InnerText = content;
             // An out-of-range index gives null and the element is silently not attached, yet the
             // file is still saved.
-            var imageNode = xmlDocument.GetElementsByTagName(parentNode)[index];
-            imageNode?.AppendChild(element);
+            var parent = xmlDocument.GetElementsByTagName(parentNode)[index];
+            parent?.AppendChild(element);
             // The document is written to disk after every node, so a failed save keeps what was
             // written so far.
             xmlDocument.Save(XmlFilePath);

@@ -144,14 +144,14 @@ namespace Gardenor.Welnovo.InkPage
         /// <param name="brush"></param>
         private void DrawBackground(double width, double height, Brush brush)
         {
-            XmlElement strokeNode = xmlDocument.CreateElement("rect");
-            string strokeColor = InkColorToString(brush);
+            XmlElement rectNode = xmlDocument.CreateElement("rect");
+            string fillColor = InkColorToString(brush);
 
-            strokeNode.SetAttribute("width", width.ToString(CultureInfo.InvariantCulture));
-            strokeNode.SetAttribute("height", height.ToString(CultureInfo.InvariantCulture));
-            strokeNode.SetAttribute("fill", strokeColor);
+            rectNode.SetAttribute("width", width.ToString(CultureInfo.InvariantCulture));
+            rectNode.SetAttribute("height", height.ToString(CultureInfo.InvariantCulture));
+            rectNode.SetAttribute("fill", fillColor);
 
-            gXmlElement.AppendChild(strokeNode);
+            gXmlElement.AppendChild(rectNode);
         }
 
         /// <summary>

@@ -61,12 +61,12 @@ namespace Gardenor.Welnovo.InkPage
             {
                 // Replacing '#' with a space and trimming only removes it at the ends; a '#' in
                 // the middle stays and fails hex parsing.
-                string temp = colorStr.Replace('#', ' ').Trim();
+                string hex = colorStr.Replace('#', ' ').Trim();
                 byte[] bytes = new byte[4];
 
                 for (int i = 0; i < 4; i++)
                 {
-                    string arg = temp.Substring(i * 2, 2);
+                    string arg = hex.Substring(i * 2, 2);
                     bytes[i] = Convert.ToByte(arg, 16);
                 }
 
