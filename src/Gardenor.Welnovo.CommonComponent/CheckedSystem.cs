@@ -98,25 +98,25 @@ namespace Gardenor.Welnovo.CommonComponent
                     {
                         using (RegistryKey services = registryKey.OpenSubKey(subKeyName))
                         {
-                            string tmp = (string)services.GetValue("Version", "");
+                            string installedVersion = (string)services.GetValue("Version", "");
                             // Ordinal string comparison, not numeric: "4.8" sorts above "4.10" because
                             // '8' > '1'.
-                            if (string.Compare(tmp, lastValue) > 0)
+                            if (string.Compare(installedVersion, lastValue) > 0)
                             {
-                                lastValue = tmp;
+                                lastValue = installedVersion;
                             }
                             // Keys such as v4 keep no Version of their own, so their Client/Full child
                             // keys are scanned instead.
-                            if (tmp == "")
+                            if (installedVersion == "")
                             {
                                 foreach (string name in services.GetSubKeyNames())
                                 {
                                     using (RegistryKey builds = services.OpenSubKey(name))
                                     {
-                                        tmp = (string)builds.GetValue("Version", "");
-                                        if (string.Compare(tmp, lastValue) > 0)
+                                        installedVersion = (string)builds.GetValue("Version", "");
+                                        if (string.Compare(installedVersion, lastValue) > 0)
                                         {
-                                            lastValue = tmp;
+                                            lastValue = installedVersion;
                                         }
                                     }
                                 }

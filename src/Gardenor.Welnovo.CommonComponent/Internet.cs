@@ -23,10 +23,10 @@ namespace Gardenor.Welnovo.CommonComponent
         {
             // Receives connection flags, not an error code; the value is ignored and only the
             // boolean result is used.
-            int errorCode = 0;
+            int connectionFlags = 0;
             // A true result means a configured connection exists, not that any remote host can be
             // reached.
-            if (!InternetGetConnectedState(ref errorCode, 0))
+            if (!InternetGetConnectedState(ref connectionFlags, 0))
             {
                 return false;
             }

@@ -60,9 +60,9 @@ namespace Gardenor.Welnovo.CommonComponent
                 // missing.
                 using (RegistryKey rootKey = RegistryManager.DefaultRegistryKey.CreateSubKey(WelnovoPenKeyName))
                 {
-                    using (RegistryKey registryKeyEx = rootKey.CreateSubKey(InkPageKeyName).CreateSubKey(ConfigKeyName))
+                    using (RegistryKey configKey = rootKey.CreateSubKey(InkPageKeyName).CreateSubKey(ConfigKeyName))
                     {
-                        object value = registryKeyEx.GetValue(InkFilePathKeyName);
+                        object value = configKey.GetValue(InkFilePathKeyName);
                         if (value != null)
                         {
                             path = value.ToString();
@@ -93,18 +93,18 @@ namespace Gardenor.Welnovo.CommonComponent
             {
                 using (RegistryKey registryKey = DefaultRegistryKey.CreateSubKey(WelnovoPenKeyName).CreateSubKey(InkPageKeyName))
                 {
-                    RegistryKey registryKeyEx = registryKey.CreateSubKey(ConfigKeyName);
+                    RegistryKey configKey = registryKey.CreateSubKey(ConfigKeyName);
                     // Always writes the default Documents path, replacing any custom InkFilePath.
-                    registryKeyEx.SetValue(InkFilePathKeyName, InkFilePath);
-                    registryKeyEx.Close();
+                    configKey.SetValue(InkFilePathKeyName, InkFilePath);
+                    configKey.Close();
 
-                    RegistryKey registryKeyEx2 = registryKey.CreateSubKey(RegistryKeyGuid);
+                    RegistryKey guidKey = registryKey.CreateSubKey(RegistryKeyGuid);
                     // Records the version of the assembly that contains this code, not of the
                     // calling executable.
-                    registryKeyEx2.SetValue(VersionKeyName, Assembly.GetExecutingAssembly().GetName().Version.ToString());
-                    registryKeyEx2.SetValue("Description", "Skizze即时书写白板");
-                    registryKeyEx2.SetValue(PathKeyName, path);
-                    registryKeyEx2.Close();
+                    guidKey.SetValue(VersionKeyName, Assembly.GetExecutingAssembly().GetName().Version.ToString());
+                    guidKey.SetValue("Description", "Skizze即时书写白板");
+                    guidKey.SetValue(PathKeyName, path);
+                    guidKey.Close();
                 }
             }
             catch (System.Exception e)
@@ -148,8 +148,8 @@ namespace Gardenor.Welnovo.CommonComponent
             // Like InkPath, reading creates the WelnovoPen\InkPage keys when they are missing.
             object value = "";
             using (RegistryKey rootKey = RegistryManager.DefaultRegistryKey.CreateSubKey(WelnovoPenKeyName))
-            using (RegistryKey registryKeyEx = rootKey.CreateSubKey(InkPageKeyName))
-            using (RegistryKey subKey = registryKeyEx.OpenSubKey(RegistryManager.RegistryKeyGuid))
+            using (RegistryKey inkPageKey = rootKey.CreateSubKey(InkPageKeyName))
+            using (RegistryKey subKey = inkPageKey.OpenSubKey(RegistryManager.RegistryKeyGuid))
             {
                 if (subKey != null)
                 {
@@ -165,10 +165,10 @@ namespace Gardenor.Welnovo.CommonComponent
         private static void SetValue(string name, object keyValue)
         {
             using (RegistryKey rootKey = RegistryManager.DefaultRegistryKey.CreateSubKey(WelnovoPenKeyName))
-            using (RegistryKey registryKeyEx = rootKey.CreateSubKey(InkPageKeyName))
+            using (RegistryKey inkPageKey = rootKey.CreateSubKey(InkPageKeyName))
             // Opens writable but does not create; if CreateRegistryKey has not run, subKey is
             // null and the call throws.
-            using (RegistryKey subKey = registryKeyEx.OpenSubKey(RegistryManager.RegistryKeyGuid, true))
+            using (RegistryKey subKey = inkPageKey.OpenSubKey(RegistryManager.RegistryKeyGuid, true))
             {
                 subKey.SetValue(name, keyValue);
             }

@@ -66,7 +66,7 @@ namespace Gardenor.Welnovo.CommonComponent
         /// The returned handle must be released with SetupDiDestroyDeviceInfoList; Flags usually
         /// includes DIGCF_DEVICEINTERFACE or similar.
         /// </summary>
-        [DllImport("setupapi.dll", CharSet = CharSet.Auto)]
+        [DllImport(SetupApiDllName, CharSet = CharSet.Auto)]
         public static extern IntPtr SetupDiGetClassDevs(ref Guid ClassGuid, [MarshalAs(UnmanagedType.LPTStr)] string Enumerator, IntPtr hwndParent, uint Flags);
 
         [DllImport(SetupApiDllName, SetLastError = true)]
