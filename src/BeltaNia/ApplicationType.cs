@@ -2,7 +2,7 @@ namespace BeltaNia
 {
     /// <summary>
     /// Passed to KitInitialize as ownerType, so the numbers are part of the native contract: Window
-    /// is 1, Service follows as 2 and the ink page (006) as 3.
+    /// is 1, Service follows as 2 and the ink page (Gardenor.Welnovo.InkPage) as 3.
     /// </summary>
     public enum ApplicationType
     {

@@ -58,10 +58,10 @@ namespace BeltaNia
         {
             // Copied into a managed array so listeners never touch the native buffer; a zero
             // length yields an empty array.
-            byte[] tmpData = new byte[dataLength];
-            Marshal.Copy(data, tmpData, 0, dataLength);
+            byte[] dataBytes = new byte[dataLength];
+            Marshal.Copy(data, dataBytes, 0, dataLength);
 
-            DataReceived?.Invoke(this, new DataReceivedEventArgs(tmpData));
+            DataReceived?.Invoke(this, new DataReceivedEventArgs(dataBytes));
         }
         private void RegisterWelnovoHidNotify(IntPtr handle)
         {

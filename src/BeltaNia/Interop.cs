@@ -9,7 +9,7 @@ namespace BeltaNia
         /// Process bitness, not OS bitness: a 32-bit process on 64-bit Windows has IntPtr.Size 4
         /// and must load the x86 helper.
         /// </summary>
-        private static bool isSys64bit = (IntPtr.Size == 8) ? true : false;
+        private static bool isProcess64bit = (IntPtr.Size == 8) ? true : false;
 
         // 32bit
         internal const string DllAssemblyName_x86 = @"x86\WelnovoHidKit.dll";
@@ -57,7 +57,7 @@ namespace BeltaNia
         {
             // Picking by bitness keeps a mismatched helper from being loaded, which would fail
             // with BadImageFormatException.
-            if (isSys64bit)
+            if (isProcess64bit)
             {
                 // The bool return is marshalled as a four-byte Win32 BOOL by default, so the
                 // helper must return int-sized truth values.
@@ -84,9 +84,9 @@ namespace BeltaNia
         // KitCleanup
         public static void KitCleanup()
         {
-            // Cleanup goes to the same helper that was initialized, since isSys64bit cannot change
+            // Cleanup goes to the same helper that was initialized, since isProcess64bit cannot change
             // within a process.
-            if (isSys64bit)
+            if (isProcess64bit)
             {
                 KitCleanup_x64();
             }
@@ -118,7 +118,7 @@ namespace BeltaNia
         // RegisterDeviceRemovedNotify
         public static bool RegisterDeviceRemovedNotify(IntPtr handle, HidDeviceRemovedNotifyHandler removedNotify)
         {
-            if (isSys64bit)
+            if (isProcess64bit)
             {
                 return RegisterDeviceRemovedNotify_x64(handle, removedNotify);
             }
@@ -146,7 +146,7 @@ namespace BeltaNia
         // UnregisterDeviceRemovedNotify
         public static void UnregisterDeviceRemovedNotify(IntPtr handle)
         {
-            if (isSys64bit)
+            if (isProcess64bit)
             {
                 UnregisterDeviceRemovedNotify_x64(handle);
             }
@@ -175,7 +175,7 @@ namespace BeltaNia
         // RegisterDeviceDataReceivedNotify
         public static bool RegisterDeviceDataReceivedNotify(IntPtr handle, HidDeviceDataReceivedNotifyHandler dataReceivedCallback)
         {
-            if (isSys64bit)
+            if (isProcess64bit)
             {
                 return RegisterDeviceDataReceivedNotify_x64(handle, dataReceivedCallback);
             }
@@ -203,7 +203,7 @@ namespace BeltaNia
         // UnregisterDeviceDataReceivedNotify
         public static void UnregisterDeviceDataReceivedNotify(IntPtr handle)
         {
-            if (isSys64bit)
+            if (isProcess64bit)
             {
                 UnregisterDeviceDataReceivedNotify_x64(handle);
             }
