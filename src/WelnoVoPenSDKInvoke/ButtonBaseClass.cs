@@ -28,11 +28,11 @@ namespace WelnoVoPenSDKInvoke
             {
                 // Both checks read keys[0] and keys[1], so keys needs at least two entries
                 // whenever the path is set and the file exists.
-                if (keys[0] == (Gardenor.Welnovo.HIDKeys)8 && keys[1] == (Gardenor.Welnovo.HIDKeys)110)
+                if (keys[0] == Gardenor.Welnovo.HIDKeys.LWin && keys[1] == Gardenor.Welnovo.HIDKeys.F19)
                 {
                     return;
                 }
-                if (keys[0] == (Gardenor.Welnovo.HIDKeys)8 && keys[1] == (Gardenor.Welnovo.HIDKeys)111)
+                if (keys[0] == Gardenor.Welnovo.HIDKeys.LWin && keys[1] == Gardenor.Welnovo.HIDKeys.F20)
                 {
                     return;
                 }

@@ -12,7 +12,7 @@ namespace WelnoVoPenSDKInvoke
             FunctionKey fks = new FunctionKey();
             fks.PageDownKey = KeyOperationTypes.Click;
             // A click always sends this fixed pair and ignores the stored page-down setting.
-            ButtonBaseClass.ButtonSingleClick(pen, fks, new HIDKeys[] { (HIDKeys)0, (HIDKeys)78 });
+            ButtonBaseClass.ButtonSingleClick(pen, fks, new HIDKeys[] { HIDKeys.None, HIDKeys.PageDown });
         }
         public static void DoubleClick(WelnovoPen pen)
         {

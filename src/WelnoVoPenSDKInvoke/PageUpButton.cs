@@ -10,7 +10,7 @@ namespace WelnoVoPenSDKInvoke
             FunctionKey fks = new FunctionKey();
             fks.PageUpKey = KeyOperationTypes.Click;
             // A click always sends this fixed pair and ignores the stored page-up setting.
-            ButtonBaseClass.ButtonSingleClick(pen, fks, new HIDKeys[] { (HIDKeys)0, (HIDKeys)75 });
+            ButtonBaseClass.ButtonSingleClick(pen, fks, new HIDKeys[] { HIDKeys.None, HIDKeys.PageUp });
         }
         public static void DoubleClick(WelnovoPen pen, byte[] buttonDatas)
         {

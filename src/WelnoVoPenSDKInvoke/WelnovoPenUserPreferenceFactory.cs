@@ -122,7 +122,7 @@ namespace WelnoVoPenSDKInvoke
             {
                 // Byte 14 must hold this CheckCode prefix; bytes 14 to 29 are the motion block.
                 if (preferenceData[14] != 0x3A) return null;
-                var motionData = new byte[16];
+                var motionData = new byte[WelnovoPenInformation.MotionCustomDataLength];
                 Array.Copy(preferenceData, 14, motionData, 0, motionData.Length);
 
                 // The checksum sums motionData from index 2, i.e. reply bytes 16 to 29, and must
