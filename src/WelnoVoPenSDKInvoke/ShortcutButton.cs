@@ -30,10 +30,10 @@ namespace WelnoVoPenSDKInvoke
                 // back so later clicks see it.
                 buttonDatas[0] = 0x08;
                 buttonDatas[1] = 0x6F;
-                var sPen = userPreference.Value;
-                sPen.ShortcutKeySingleClick.data[0] = buttonDatas[0];
-                sPen.ShortcutKeySingleClick.data[1] = buttonDatas[1];
-                UserPreferenceDictonary.AddUserPreference(pen, sPen);
+                var preference = userPreference.Value;
+                preference.ShortcutKeySingleClick.data[0] = buttonDatas[0];
+                preference.ShortcutKeySingleClick.data[1] = buttonDatas[1];
+                UserPreferenceDictonary.AddUserPreference(pen, preference);
             }
 
             keys = GetHIDKeys(buttonDatas);
@@ -61,12 +61,12 @@ namespace WelnoVoPenSDKInvoke
 
                 // Looks up by address; if no entry matches, a fresh UserPreference with a null
                 // data array is returned, and nothing is stored.
-                UserPreference sPen = UserPreferenceDictonary.GetUserPreferenceFromAddress(pen.Address);
-                if (sPen.ShortcutKeyDoubleClick.data != null)
+                UserPreference userPreference = UserPreferenceDictonary.GetUserPreferenceFromAddress(pen.Address);
+                if (userPreference.ShortcutKeyDoubleClick.data != null)
                 {
-                    sPen.ShortcutKeyDoubleClick.data[0] = buttonData[0];
-                    sPen.ShortcutKeyDoubleClick.data[1] = buttonData[1];
-                    UserPreferenceDictonary.AddUserPreference(pen, sPen);
+                    userPreference.ShortcutKeyDoubleClick.data[0] = buttonData[0];
+                    userPreference.ShortcutKeyDoubleClick.data[1] = buttonData[1];
+                    UserPreferenceDictonary.AddUserPreference(pen, userPreference);
                 }
             }
 
