@@ -86,19 +86,19 @@ namespace WelnoVoPenSDKInvoke
             userPreference.MotionKeySetting.SpotLightSetting.Alpha = 50;
             userPreference.MotionKeySetting.SpotLightSetting.Size = 50;
             userPreference.MotionKeySetting.SpotLightSetting.Reserve = 0x00;
-            var syp = Color.Yellow;
+            var magnifierColor = Color.Yellow;
             userPreference.MotionKeySetting.MagnifierSetting.Size = 50;
-            userPreference.MotionKeySetting.MagnifierSetting.B = syp.B;
-            userPreference.MotionKeySetting.MagnifierSetting.G = syp.G;
-            userPreference.MotionKeySetting.MagnifierSetting.R = syp.R;
+            userPreference.MotionKeySetting.MagnifierSetting.B = magnifierColor.B;
+            userPreference.MotionKeySetting.MagnifierSetting.G = magnifierColor.G;
+            userPreference.MotionKeySetting.MagnifierSetting.R = magnifierColor.R;
             // The color alpha is stored in the Reserve byte.
-            userPreference.MotionKeySetting.MagnifierSetting.Reserve = syp.A;
-            var srd = Color.Red;
+            userPreference.MotionKeySetting.MagnifierSetting.Reserve = magnifierColor.A;
+            var laserColor = Color.Red;
             userPreference.MotionKeySetting.LaserPenSetting.Size = 2;
-            userPreference.MotionKeySetting.LaserPenSetting.B = srd.B;
-            userPreference.MotionKeySetting.LaserPenSetting.G = srd.G;
-            userPreference.MotionKeySetting.LaserPenSetting.R = srd.R;
-            userPreference.MotionKeySetting.LaserPenSetting.Reserve = srd.A;
+            userPreference.MotionKeySetting.LaserPenSetting.B = laserColor.B;
+            userPreference.MotionKeySetting.LaserPenSetting.G = laserColor.G;
+            userPreference.MotionKeySetting.LaserPenSetting.R = laserColor.R;
+            userPreference.MotionKeySetting.LaserPenSetting.Reserve = laserColor.A;
 
             userPreference.MotionKeySetting.CurrentIndex = 3;
             return userPreference;
