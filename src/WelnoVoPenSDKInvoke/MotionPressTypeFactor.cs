@@ -97,7 +97,7 @@ namespace WelnoVoPenSDKInvoke
                                     upCount = 1;
                                     // The report is kept so the delayed single-click event from the
                                     // timer can pass it on.
-                                    MEData = motionData;
+                                    clickMotionData = motionData;
                                     isClick = true;
                                     /// <summary>モードがマウスモードの間、クリック・シングル・クリックは非表示</summary>
                                     if (skyMouseStatus == SkyMouseTypes.Mouse)
@@ -110,7 +110,7 @@ namespace WelnoVoPenSDKInvoke
                                         // second click still gives DoubleClick.
                                         if (SingleClickEvent != null)
                                         {
-                                            SingleClickEvent(welnovoPen, MEData, skyMouseStatus);
+                                            SingleClickEvent(welnovoPen, clickMotionData, skyMouseStatus);
                                         }
                                     }
                                     timer = new Timer(new TimerCallback(TimerProc), null, 0, ClickSpanUnit);
@@ -152,7 +152,7 @@ namespace WelnoVoPenSDKInvoke
                         {
                             if (SingleClickEvent != null)
                             {
-                                SingleClickEvent(welnovoPen, MEData, skyMouseStatus);
+                                SingleClickEvent(welnovoPen, clickMotionData, skyMouseStatus);
                             }
                         }
                         // Unlike the shortcut detector, the timer is always stopped here whether or
@@ -172,7 +172,7 @@ namespace WelnoVoPenSDKInvoke
         /// </summary>
         public event SingleClickEventHandler SingleClickEvent = null;
 
-        private MotionData MEData;
+        private MotionData clickMotionData;
         private SkyMouseTypes skyMouseStatus;
 
         /// <summary>
