@@ -9,10 +9,10 @@ namespace WelnoVoPenSDKInvoke
     {
         public static void Click(WelnovoPen pen)
         {
-            FunctionKey fks = new FunctionKey();
-            fks.PageDownKey = KeyOperationTypes.Click;
+            FunctionKey functionKey = new FunctionKey();
+            functionKey.PageDownKey = KeyOperationTypes.Click;
             // A click always sends this fixed pair and ignores the stored page-down setting.
-            ButtonBaseClass.ButtonSingleClick(pen, fks, new HIDKeys[] { HIDKeys.None, HIDKeys.PageDown });
+            ButtonBaseClass.ButtonSingleClick(pen, functionKey, new HIDKeys[] { HIDKeys.None, HIDKeys.PageDown });
         }
         public static void DoubleClick(WelnovoPen pen)
         {
@@ -20,20 +20,20 @@ namespace WelnoVoPenSDKInvoke
         }
         public static void LongPressDown(WelnovoPen pen, byte[] buttonDatas)
         {
-            byte[] btds = buttonDatas;
+            byte[] buttonData = buttonDatas;
             HIDKeys[] Keys=new HIDKeys[2];
 
             // A stored pair of zeros gets only byte 1 set, matching the Initlize default, and the
             // caller's array is changed too.
-            if (btds[0] == 0 && btds[1] == 0)
+            if (buttonData[0] == 0 && buttonData[1] == 0)
             {
-                btds[1] = 41;
+                buttonData[1] = 41;
                 UserPreference userPreference = UserPreferenceDictonary.GetUserPreferenceFromAddress(pen.Address);
-                userPreference.PageDownKeySetting.data[0] = btds[0];
-                userPreference.PageDownKeySetting.data[1] = btds[1];
+                userPreference.PageDownKeySetting.data[0] = buttonData[0];
+                userPreference.PageDownKeySetting.data[1] = buttonData[1];
                 UserPreferenceDictonary.AddUserPreference(pen,userPreference);
             }
-            Keys = GetHIDKeys(btds);
+            Keys = GetHIDKeys(buttonData);
             ButtonBaseClass.SendButtonData(pen,Keys, true);
         }
         

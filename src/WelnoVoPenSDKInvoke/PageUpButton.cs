@@ -7,10 +7,10 @@ namespace WelnoVoPenSDKInvoke
     {
         public static void Click(WelnovoPen pen)
         {
-            FunctionKey fks = new FunctionKey();
-            fks.PageUpKey = KeyOperationTypes.Click;
+            FunctionKey functionKey = new FunctionKey();
+            functionKey.PageUpKey = KeyOperationTypes.Click;
             // A click always sends this fixed pair and ignores the stored page-up setting.
-            ButtonBaseClass.ButtonSingleClick(pen, fks, new HIDKeys[] { HIDKeys.None, HIDKeys.PageUp });
+            ButtonBaseClass.ButtonSingleClick(pen, functionKey, new HIDKeys[] { HIDKeys.None, HIDKeys.PageUp });
         }
         public static void DoubleClick(WelnovoPen pen, byte[] buttonDatas)
         {
@@ -18,21 +18,21 @@ namespace WelnoVoPenSDKInvoke
         }
         public static void LongPressDown(WelnovoPen pen, byte[] buttonDatas)
         {
-            byte[] btds = buttonDatas;
+            byte[] buttonData = buttonDatas;
             HIDKeys[] Keys=new HIDKeys[2];
 
             // A stored pair of zeros is replaced with the default from Initlize and written back;
-            // btds is the caller's array, so it is changed too.
-            if (btds[0] == 0 && btds[1] == 0)
+            // buttonData is the caller's array, so it is changed too.
+            if (buttonData[0] == 0 && buttonData[1] == 0)
             {
-                btds[0] = 2;
-                btds[1] = 0x3e;
+                buttonData[0] = 2;
+                buttonData[1] = 0x3e;
                 UserPreference userPreference = UserPreferenceDictonary.GetUserPreferenceFromAddress(pen.Address);
-                userPreference.PageUpKeySetting.data[0] = btds[0];
-                userPreference.PageUpKeySetting.data[1] = btds[1];
+                userPreference.PageUpKeySetting.data[0] = buttonData[0];
+                userPreference.PageUpKeySetting.data[1] = buttonData[1];
                 UserPreferenceDictonary.AddUserPreference(pen,userPreference);
             }
-            Keys = GetHIDKeys(btds);
+            Keys = GetHIDKeys(buttonData);
             ButtonBaseClass.SendButtonData(pen,Keys, true);
         }
 
