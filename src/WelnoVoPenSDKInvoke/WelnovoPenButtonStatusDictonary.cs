@@ -56,7 +56,7 @@ namespace WelnoVoPenSDKInvoke
         /// </summary>
         /// <param name="welnovoPen"></param>
         /// <returns></returns>
-        public static FunctionKey GetPenInformation(WelnovoPen welnovoPen)
+        public static FunctionKey GetButtonStatus(WelnovoPen welnovoPen)
         {
             lock (lockObject)
             {
