@@ -422,8 +422,7 @@ namespace WelnoVoPenSDKInvoke
                     connectTimer.Enabled = true;
                     connectTimer.Start();
                 }
-                bool ret = await pen.ConnectAsync();
-                if (ret)
+                if (await pen.ConnectAsync())
                 {
                     GetWelnovoPenData(pen);
                 }

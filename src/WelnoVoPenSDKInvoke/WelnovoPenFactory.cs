@@ -128,10 +128,9 @@ namespace WelnoVoPenSDKInvoke
         public static SkyMouseTypes GetSkyMouseStatus(ulong bluetoothAddress)
         {
             UserPreference user = GetUserPreference(bluetoothAddress);
-            int mouseStatu = user.MotionKeySetting.CurrentIndex;
             // The stored CurrentIndex is read directly as the SkyMouseTypes value, so the two
             // numberings must stay aligned.
-            return (SkyMouseTypes)mouseStatu;
+            return (SkyMouseTypes)user.MotionKeySetting.CurrentIndex;
         }
 
         public static void SetSkyMouseStatus(ulong bluetoothAddress, SkyMouseTypes skyMouseStatus)

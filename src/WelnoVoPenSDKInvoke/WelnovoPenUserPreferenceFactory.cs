@@ -85,8 +85,7 @@ namespace WelnoVoPenSDKInvoke
             var ret = await WriteNewCustomDataAsync(pen, userPreference);
             if (!ret)
             {
-                var retButton = await WriteCustomDataAsync(pen, userPreference);
-                return retButton;
+                return await WriteCustomDataAsync(pen, userPreference);
             }
 
             return ret;
