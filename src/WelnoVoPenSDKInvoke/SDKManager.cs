@@ -300,7 +300,7 @@ namespace WelnoVoPenSDKInvoke
                         if (Math.Abs(motionData.TipCos) > 0.8)
                         {
                             PenEventNotifyManager.OnPenUpright(pen, KeyOperationTypes.DoubleClick);
-                            return; ;
+                            return;
                         }
                     }
                     // In Mouse mode the double click is sent and the method returns, so the host
@@ -317,7 +317,7 @@ namespace WelnoVoPenSDKInvoke
                         // While the pen is upright, a long press does not start cursor movement.
                         if (Math.Abs(motionData.TipCos) > 0.8)
                         {
-                            return; ;
+                            return;
                         }
                     }
                     WelnovoPenMouseMoveDictonary.AddMouseMoveStatus(pen, true);
