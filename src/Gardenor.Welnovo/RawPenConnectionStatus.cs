@@ -10,7 +10,7 @@ namespace Gardenor.Welnovo
         Plug            = 0x02,
         Unplug          = 0x03,
         /// <summary>
-        /// 004's name for a connected pen while the receiver still acts as a mouse.
+        /// The receiver pen's name for a connected pen while the receiver still acts as a mouse.
         /// </summary>
         ConnectedMouse  = Connected
     };

@@ -8,7 +8,7 @@ namespace Gardenor.Welnovo
         Window = 1 << 0,
         Service = 1 << 1,
         /// <summary>
-        /// The SDK's name (013): it owns no window, so the receiver kit is told it is a service.
+        /// The pen SDK's name: it owns no window, so the receiver kit is told it is a service.
         /// </summary>
         HID = Service,
     }
@@ -18,8 +18,8 @@ namespace Gardenor.Welnovo
         BLE = 0,
         HID = 1,
         /// <summary>
-        /// Other versions' names: 007 BluetoothWinRT and LongBolt, 004 BluetoothLEProperty and 013
-        /// Wireless; all but BluetoothWinRT are the USB receiver.
+        /// Other names: the pen facade's BluetoothWinRT and LongBolt, the receiver pen's
+        /// BluetoothLEProperty and the pen SDK's Wireless; all but BluetoothWinRT are the USB receiver.
         /// </summary>
         BluetoothWinRT = BLE,
         LongBolt = HID,
@@ -55,8 +55,8 @@ namespace Gardenor.Welnovo
 		/// </summary>
 		Both        = BLE | HID,
 		/// <summary>
-		/// 007 and 013 name the same bits: Bluetooth/BleOnly = BLE, Plug/HidOnly = HID,
-		/// AutoMatch = Both (013 passes Plug | Bluetooth and 007 compares it with AutoMatch).
+		/// The pen facade and the pen SDK name the same bits: Bluetooth/BleOnly = BLE, Plug/HidOnly = HID,
+		/// AutoMatch = Both (the pen SDK passes Plug | Bluetooth and the facade compares it with AutoMatch).
 		/// </summary>
 		Bluetooth   = BLE,
 		Plug        = HID,
@@ -70,7 +70,7 @@ namespace Gardenor.Welnovo
         Test    = 0x00,   /*!< Using for test. */
         Product = 0x01,   /*!< Using for Pen product. */
         /// <summary>
-        /// 007 and 004's names for the same two modes: writing (set by SetTestMode) and the
+        /// The pen facade's and the receiver pen's names for the same two modes: writing (set by SetTestMode) and the
         /// product's button mode, which is also the mode restored before power-off.
         /// </summary>
         WritingMode = Test,
