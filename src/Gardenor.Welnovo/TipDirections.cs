@@ -1,8 +1,5 @@
 namespace Gardenor.Welnovo
 {
-    /// <summary>
-    /// Gardenor.Welnovo.TipDirections
-    /// </summary>
     public enum TipDirections
     {
         /// <summary>

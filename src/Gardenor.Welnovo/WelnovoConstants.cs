@@ -2,7 +2,6 @@ namespace Gardenor.Welnovo
 {
     /// <summary>
     /// Hard-coded all constants for the pen.
-    /// Gardenor.Welnovo.WelnovoPenInformation
     /// </summary>
     public static class WelnovoPenInformation
     {

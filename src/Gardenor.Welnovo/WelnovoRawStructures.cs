@@ -23,7 +23,6 @@ namespace Gardenor.Welnovo
     }
 
     /// <summary>
-    /// Gardenor.Welnovo.RawTipData
     /// Tip Data Information.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
@@ -48,7 +47,6 @@ namespace Gardenor.Welnovo
     };
 
     /// <summary>
-    /// Gardenor.Welnovo.RawButtonData
     /// Button Data Information.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
@@ -62,7 +60,6 @@ namespace Gardenor.Welnovo
     };
 
     /// <summary>
-    /// Gardenor.Welnovo.RawMotionExtensionData
     /// Motion With Extension Data Infomation.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
