@@ -25,7 +25,7 @@ namespace Gardenor.Welnovo
             }
 
             byte[] resultDataBytes = new byte[OrderLenght];
-            ret = await IsCorrectResultAsync(hidDevice, "038100", "048101", resultDataBytes);
+            ret = await IsCorrectResultAsync(hidDevice, HidCommandSendData.ConnectStatus, HidCommandReceviedResult.ConnectStatus, resultDataBytes);
             lock (LockObj)
             {
                 // Connected only when the call succeeded and data byte 4 equals 1.
@@ -49,7 +49,7 @@ namespace Gardenor.Welnovo
             }
 
             byte[] resultDataBytes = new byte[OrderLenght];
-            var ret = await IsCorrectResultAsync(hidDevice, "038200", "048201", resultDataBytes);
+            var ret = await IsCorrectResultAsync(hidDevice, HidCommandSendData.GetPenType, HidCommandReceviedResult.GetPenType, resultDataBytes);
             if (ret)
             {
                 lock (LockObj)
@@ -73,7 +73,7 @@ namespace Gardenor.Welnovo
             }
 
             byte[] resultDataBytes = new byte[OrderLenght];
-            var ret = await IsCorrectResultAsync(hidDevice, "038500", "048501", resultDataBytes);
+            var ret = await IsCorrectResultAsync(hidDevice, HidCommandSendData.GetBattery, HidCommandReceviedResult.Battery, resultDataBytes);
             if (ret)
             {
                 lock (LockObj)
@@ -94,7 +94,7 @@ namespace Gardenor.Welnovo
             }
 
             byte[] resultDataBytes = new byte[OrderLenght];
-            bool ret = await IsCorrectResultAsync(hidDevice, "038600", "0D8601", resultDataBytes);
+            bool ret = await IsCorrectResultAsync(hidDevice, HidCommandSendData.ReadUserID, HidCommandReceviedResult.ReadUserID, resultDataBytes);
             if (ret)
             {
                 const byte FirstDataIndex = 4;
@@ -121,7 +121,7 @@ namespace Gardenor.Welnovo
             }
 
             StringBuilder command = new StringBuilder();
-            command.Append("0DC600");
+            command.Append(HidCommandSendData.WriteUSerID);
 
             // The trailing NUL is sent as a terminator. GetUserIdAsync splits on it when reading
             // back.
@@ -131,7 +131,7 @@ namespace Gardenor.Welnovo
                 command.Append(by.ToString("X2"));
             }
 
-            ret = await IsCorrectResultAsync(hidDevice, command.ToString(), "03C601");
+            ret = await IsCorrectResultAsync(hidDevice, command.ToString(), HidCommandReceviedResult.WriteUserID);
             return ret;
         }
 
@@ -146,7 +146,7 @@ namespace Gardenor.Welnovo
             }
 
             byte[] resultDataBytes = new byte[OrderLenght];
-            bool ret = await IsCorrectResultAsync(hidDevice, "030500", "070501", resultDataBytes);
+            bool ret = await IsCorrectResultAsync(hidDevice, PenOrder.GetVersion, PenResultOrder.GetVersion, resultDataBytes);
             if (ret)
             {
                 lock (LockObj)
@@ -168,7 +168,7 @@ namespace Gardenor.Welnovo
 
             float cofficient = -1.0f;
             byte[] resultDataBytes = new byte[OrderLenght];
-            var ret = await IsCorrectResultAsync(hidDevice, "033900", "043901", resultDataBytes);
+            var ret = await IsCorrectResultAsync(hidDevice, PenOrder.GetMouseMoveCoefficient, PenResultOrder.GetMouseMoveCoefficient, resultDataBytes);
             if (ret)
             {
                 lock (LockObj)
@@ -190,10 +190,10 @@ namespace Gardenor.Welnovo
                 return ret;
             }
 
-            string order = "043800";
+            string order = PenOrder.SetMouseMoveCoefficient;
             // This is the inverse of the read mapping, e.g. 1.0 sends "09".
             order += ((int)(value * 10) - 1).ToString("X2");
-            ret = await IsCorrectResultAsync(hidDevice, order, "033801");
+            ret = await IsCorrectResultAsync(hidDevice, order, PenResultOrder.SetMouseMoveCoefficient);
             return ret;
         }
 
@@ -211,7 +211,7 @@ namespace Gardenor.Welnovo
             }
 
             // Sectors go out 1-based, e.g. index 1 is sent as "02".
-            string order = "04F200";
+            string order = PenOrder.ReadCustomData;
             order += (sectorIndex + 1).ToString("X2");
             var resultBytes = await SendVenderCommandAsync(hidDevice, order);
             string sendResult = BytesToString(resultBytes);
@@ -221,7 +221,7 @@ namespace Gardenor.Welnovo
             }
 
             string result = sendResult.Substring(2, 6);
-            if (result == "13F201")
+            if (result == PenResultOrder.ReadCustomData)
             {
                 // Characters 8 to 39 are reply bytes 4 to 19, i.e. 16 data bytes as hex.
                 data = sendResult.Substring(8, 32);
@@ -238,10 +238,10 @@ namespace Gardenor.Welnovo
                 return datas;
             }
 
-            string command = "04F200";
+            string command = PenOrder.ReadCustomData;
             command += (sectorIndex + 1).ToString("X2");
             byte[] resultDataBytes = new byte[OrderLenght];
-            bool ret = await IsCorrectResultAsync(hidDevice, command, "13F201", resultDataBytes);
+            bool ret = await IsCorrectResultAsync(hidDevice, command, PenResultOrder.ReadCustomData, resultDataBytes);
             if (ret)
             {
                 // Sector data begins at reply byte 4, after the report byte and the three-byte
@@ -314,7 +314,7 @@ namespace Gardenor.Welnovo
             }
 
             StringBuilder command = new StringBuilder();
-            command.Append("14F100");
+            command.Append(PenOrder.WriteCustomData);
             command.Append((sectorIndex + 1).ToString("X2"));
 
             for (int i = 0; i < customData.Length; i++)
@@ -327,7 +327,7 @@ namespace Gardenor.Welnovo
                 command.Append("FF");
             }
 
-            ret = await IsCorrectResultAsync(hidDevice, command.ToString(), "03F101");
+            ret = await IsCorrectResultAsync(hidDevice, command.ToString(), PenResultOrder.WriteCustomData);
             return ret;
         }
 
@@ -377,8 +377,8 @@ namespace Gardenor.Welnovo
                 return ret;
             }
 
-            var order = "04A100" + ((byte)status).ToString("X2");
-            ret = await IsCorrectResultAsync(hidDevice, order, "03A101");
+            var order = HidCommandSendData.EnableHIDMouse + ((byte)status).ToString("X2");
+            ret = await IsCorrectResultAsync(hidDevice, order, HidCommandReceviedResult.EnableHIDMouse);
             return ret;
         }
 
@@ -390,8 +390,8 @@ namespace Gardenor.Welnovo
                 return ret;
             }
 
-            var order = "04A200" + ((byte)status).ToString("X2");
-            ret = await IsCorrectResultAsync(hidDevice, order, "03A201");
+            var order = HidCommandSendData.EnableHIDKeyboard + ((byte)status).ToString("X2");
+            ret = await IsCorrectResultAsync(hidDevice, order, HidCommandReceviedResult.EnableHIDKeyboard);
             return ret;
         }
 
@@ -403,8 +403,8 @@ namespace Gardenor.Welnovo
                 return ret;
             }
 
-            var order = "04A300" + ((byte)status).ToString("X2");
-            ret = await IsCorrectResultAsync(hidDevice, order, "03A301");
+            var order = HidCommandSendData.EnbaleHIDNib + ((byte)status).ToString("X2");
+            ret = await IsCorrectResultAsync(hidDevice, order, HidCommandReceviedResult.EnbaleHIDNib);
             return ret;
         }
 
@@ -424,7 +424,7 @@ namespace Gardenor.Welnovo
             bool ret = await SetPenModeAsync(hidDevice, PenWorkingMode.Default);
             if (ret)
             {
-                await SendVenderCommandAsync(hidDevice, "030C00");
+                await SendVenderCommandAsync(hidDevice, PenOrder.PowerOff);
             }
         }
 
@@ -436,8 +436,8 @@ namespace Gardenor.Welnovo
                 return ret;
             }
 
-            string order = "040200" + ((byte)mode).ToString("X2");
-            ret = await IsCorrectResultAsync(hidDevice, order, "030201");
+            string order = PenOrder.SetWorkMode + ((byte)mode).ToString("X2");
+            ret = await IsCorrectResultAsync(hidDevice, order, PenResultOrder.SetWorkMode);
             return ret;
         }
 
@@ -452,7 +452,7 @@ namespace Gardenor.Welnovo
             }
 
             byte[] resultDataBytes = new byte[OrderLenght];
-            bool ret = await IsCorrectResultAsync(hidDevice, "030700", "070701", resultDataBytes);
+            bool ret = await IsCorrectResultAsync(hidDevice, HidCommandSendData.GetPressure, HidCommandReceviedResult.GetPressure, resultDataBytes);
             if (ret)
             {
                 lock (LockObj)
@@ -474,7 +474,7 @@ namespace Gardenor.Welnovo
                 return ret;
             }
 
-            ret = await IsCorrectResultAsync(hidDevice, "0514000101", "0414016A");
+            ret = await IsCorrectResultAsync(hidDevice, PenOrder.GetSensor, PenResultOrder.GetSensor);
             return ret;
         }
 
@@ -486,7 +486,7 @@ namespace Gardenor.Welnovo
                 return ret;
             }
 
-            ret = await IsCorrectResultAsync(hidDevice, "032100", "032101");
+            ret = await IsCorrectResultAsync(hidDevice, PenOrder.CalibrationSensor, PenResultOrder.CalibrationSensor);
             return ret;
         }
 
@@ -499,7 +499,7 @@ namespace Gardenor.Welnovo
             }
 
             byte[] resultDataBytes = new byte[OrderLenght];
-            ret = await IsCorrectResultAsync(hidDevice, "031500", "041501", resultDataBytes);
+            ret = await IsCorrectResultAsync(hidDevice, PenOrder.GetChargeInStatus, PenResultOrder.GetChargeInStatus, resultDataBytes);
             // Charging only when the pen answers and its data byte 4 equals 1.
             return ret && resultDataBytes[4] == 1;
         }
@@ -516,7 +516,7 @@ namespace Gardenor.Welnovo
             }
 
             byte[] resultDataBytes = new byte[OrderLenght];
-            bool ret = await IsCorrectResultAsync(hidDevice, "038300", "068301", resultDataBytes);
+            bool ret = await IsCorrectResultAsync(hidDevice, PenOrder.GetPenColor, PenResultOrder.GetPenColor, resultDataBytes);
             if (ret)
             {
                 lock (LockObj)
@@ -540,7 +540,7 @@ namespace Gardenor.Welnovo
             }
 
             StringBuilder order = new StringBuilder();
-            order.Append("06C300");
+            order.Append(PenOrder.SetPenColor);
             order.Append(color.R.ToString("X2"));
             order.Append(color.G.ToString("X2"));
             order.Append(color.B.ToString("X2"));
@@ -558,11 +558,11 @@ namespace Gardenor.Welnovo
             }
 
             StringBuilder order = new StringBuilder();
-            order.Append("060A00");
+            order.Append(PenOrder.SetTipColor);
             order.Append(color.R.ToString("X2"));
             order.Append(color.G.ToString("X2"));
             order.Append(color.B.ToString("X2"));
-            ret = await IsCorrectResultAsync(hidDevice, order.ToString(), "030A01");
+            ret = await IsCorrectResultAsync(hidDevice, order.ToString(), PenResultOrder.SetTipColor);
 
             return ret;
         }
@@ -576,7 +576,7 @@ namespace Gardenor.Welnovo
             }
 
             byte[] resultDataBytes = new byte[OrderLenght];
-            bool ret = await IsCorrectResultAsync(hidDevice, "030800", "070801", resultDataBytes);
+            bool ret = await IsCorrectResultAsync(hidDevice, PenOrder.GetPressureCalibrationParameter, PenResultOrder.GetPressureCalibrationParameter, resultDataBytes);
             if (ret)
             {
                 lock (LockObj)
@@ -598,7 +598,7 @@ namespace Gardenor.Welnovo
             }
 
             StringBuilder order = new StringBuilder();
-            order.Append("140300");
+            order.Append(PenOrder.WriteSerialNumber);
 
             byte[] userBytes = Encoding.UTF8.GetBytes(serialNumber);
             foreach (var by in userBytes)
@@ -606,7 +606,7 @@ namespace Gardenor.Welnovo
                 order.Append(Convert.ToString(by, 16));
             }
 
-            ret = await IsCorrectResultAsync(hidDevice, order.ToString(), "030301");
+            ret = await IsCorrectResultAsync(hidDevice, order.ToString(), PenResultOrder.WriteSerialNumber);
             return ret;
         }
 
@@ -619,7 +619,7 @@ namespace Gardenor.Welnovo
             }
 
             byte[] resultDataBytes = new byte[OrderLenght];
-            bool ret = await IsCorrectResultAsync(hidDevice, "030400", "140401", resultDataBytes);
+            bool ret = await IsCorrectResultAsync(hidDevice, PenOrder.ReadSerialNumber, PenResultOrder.ReadSerialNumber, resultDataBytes);
             if (ret)
             {
                 // All 17 bytes are decoded, so any padding NULs stay in the returned string.
@@ -638,28 +638,28 @@ namespace Gardenor.Welnovo
 
         public static async Task<bool> EnablePenpointNotificationAsync(HidDevice hidDevice)
         {
-            return await EnableDataNotificationAsync(hidDevice, "030E00", "030E01");
+            return await EnableDataNotificationAsync(hidDevice, PenOrder.EnablePenTip, PenResultOrder.EnablePenTip);
         }
 
         public static async Task<bool> DisablePenpointNotificationAsync(HidDevice hidDevice)
         {
-            return await EnableDataNotificationAsync(hidDevice, "030F00", "030F01");
+            return await EnableDataNotificationAsync(hidDevice, PenOrder.DisabledPenTip, PenResultOrder.DisabledPenTip);
         }
 
         public static async Task<bool> EnableButtonNotificationAsync(HidDevice hidDevice)
         {
-            return await EnableDataNotificationAsync(hidDevice, "031000", "031001");
+            return await EnableDataNotificationAsync(hidDevice, PenOrder.EnableButton, PenResultOrder.EnableButton);
         }
 
         public static async Task<bool> DisableButtonNotificationAsync(HidDevice hidDevice)
         {
-            return await EnableDataNotificationAsync(hidDevice, "031100", "031101");
+            return await EnableDataNotificationAsync(hidDevice, PenOrder.DisabledButton, PenResultOrder.DisabledButton);
         }
 
         public static async Task<bool> EnableMouseNotificationAsync(HidDevice hidDevice, NotificationStatus enableNotify)
         {
-            string order = "041800" + ((byte)enableNotify).ToString("X2");
-            bool ret = await EnableDataNotificationAsync(hidDevice, order, "031801");
+            string order = PenOrder.SetMouse + ((byte)enableNotify).ToString("X2");
+            bool ret = await EnableDataNotificationAsync(hidDevice, order, PenResultOrder.SetMouse);
             return ret;
         }
 
@@ -674,7 +674,7 @@ namespace Gardenor.Welnovo
             }
 
             byte[] resultDataBytes = new byte[OrderLenght];
-            var ret = await IsCorrectResultAsync(hidDevice, "038000", "078001", resultDataBytes);
+            var ret = await IsCorrectResultAsync(hidDevice, HidCommandSendData.ReadDongleVersion, HidCommandReceviedResult.ReadDongleVersion, resultDataBytes);
             if (!ret)
             {
                 return dongleVersion;
@@ -701,7 +701,7 @@ namespace Gardenor.Welnovo
             }
 
             StringBuilder order = new StringBuilder();
-            order.Append("14C800");
+            order.Append(HidCommandSendData.WriteDongleSerialNumber);
 
             byte[] userBytes = Encoding.UTF8.GetBytes(serialNumber);
             foreach (var by in userBytes)
@@ -709,7 +709,7 @@ namespace Gardenor.Welnovo
                 order.Append(by.ToString("X2"));
             }
 
-            ret = await IsCorrectResultAsync(hidDevice, order.ToString(), "03C801");
+            ret = await IsCorrectResultAsync(hidDevice, order.ToString(), HidCommandReceviedResult.WriteDongleSerialNumber);
             return ret;
         }
 
@@ -722,7 +722,7 @@ namespace Gardenor.Welnovo
             }
 
             byte[] resultDataBytes = new byte[OrderLenght];
-            bool ret = await IsCorrectResultAsync(hidDevice, "038800", "148801", resultDataBytes);
+            bool ret = await IsCorrectResultAsync(hidDevice, HidCommandSendData.ReadDongleSerialNumber, HidCommandReceviedResult.ReadDongleSerialNumber, resultDataBytes);
             if (ret)
             {
                 byte[] serialNumberBytes = new byte[17];
@@ -748,10 +748,10 @@ namespace Gardenor.Welnovo
 
             // The address is appended as text, so it must already be hex pairs or the parse in
             // SendVenderCommandAsync throws.
-            string order = "0AC700";
+            string order = HidCommandSendData.WriteWhitelist;
             order += address;
 
-            ret = await IsCorrectResultAsync(hidDevice, order, "03C701");
+            ret = await IsCorrectResultAsync(hidDevice, order, HidCommandReceviedResult.WriteWhitelist);
             return ret;
         }
 
@@ -763,13 +763,13 @@ namespace Gardenor.Welnovo
                 return whitelist;
             }
 
-            string modeResult = BytesToString(await SendVenderCommandAsync(hidDevice, "038700"));
+            string modeResult = BytesToString(await SendVenderCommandAsync(hidDevice, HidCommandSendData.ReadWhitelist));
             if (!string.IsNullOrEmpty(modeResult))
             {
                 string result = modeResult.Substring(2, 6);
                 // The receiver answers in one of two lengths: a single byte, or 8 bytes shown as
                 // 16 hex characters.
-                if (result.CompareTo("048701") == 0)
+                if (result.CompareTo(HidCommandReceviedResult.ReadWhitelist) == 0)
                 {
                     whitelist = modeResult.Substring(8, 2);
                 }
@@ -790,7 +790,7 @@ namespace Gardenor.Welnovo
                 return ret;
             }
 
-            ret = await IsCorrectResultAsync(hidDevice, "03A400", "03A401");
+            ret = await IsCorrectResultAsync(hidDevice, HidCommandSendData.ClearWhiteList, HidCommandReceviedResult.ClearWhiteList);
             return ret;
         }
 
@@ -868,7 +868,7 @@ namespace Gardenor.Welnovo
             }
 
             byte[] resultDataBytes = new byte[OrderLenght];
-            bool ret = await IsCorrectResultAsync(hidDevice, "033500", "113501", resultDataBytes);
+            bool ret = await IsCorrectResultAsync(hidDevice, PenOrder.GetKeyValue, PenResultOrder.GetKeyValue, resultDataBytes);
             if (ret)
             {
                 lock (LockObj)
@@ -892,7 +892,7 @@ namespace Gardenor.Welnovo
             }
 
             byte[] resultDataBytes = new byte[OrderLenght];
-            bool ret = await IsCorrectResultAsync(hidDevice, "033500", "113501", resultDataBytes);
+            bool ret = await IsCorrectResultAsync(hidDevice, PenOrder.GetKeyValue, PenResultOrder.GetKeyValue, resultDataBytes);
             if (ret)
             {
                 lock (LockObj)
@@ -912,13 +912,13 @@ namespace Gardenor.Welnovo
                 return ret;
             }
 
-            string order = "113600";
+            string order = PenOrder.SetKeyValue;
             for (int i = 0; i < buttonCustomData.Length; i++)
             {
                 order += buttonCustomData[i].ToString("X2");
             }
 
-            ret = await IsCorrectResultAsync(hidDevice, order, "033601");
+            ret = await IsCorrectResultAsync(hidDevice, order, PenResultOrder.SetKeyValue);
             return ret;
         }
 
