@@ -290,7 +290,7 @@ namespace Gardenor.Welnovo
             Array.Copy(buttonDatas, 0, datas, 0, buttonDatas.Length);
 
             byte[] motionDatas = await GetMotionCustomDataAsync(hidDevice);
-            Array.Copy(motionDatas, 0, datas, 14, motionDatas.Length);
+            Array.Copy(motionDatas, 0, datas, WelnovoPenInformation.ButtomCustomDataTotalLength, motionDatas.Length);
 
             return datas;
         }
@@ -343,11 +343,11 @@ namespace Gardenor.Welnovo
                 return ret;
             }
 
-            byte[] buttonCustomData = new byte[12];
+            byte[] buttonCustomData = new byte[WelnovoPenInformation.ButtonCustomDataLength];
             Array.Copy(customData, 0, buttonCustomData, 0, buttonCustomData.Length);
-            byte[] buttonData = new byte[14];
+            byte[] buttonData = new byte[WelnovoPenInformation.ButtomCustomDataTotalLength];
             // The button block is 14 bytes: the fixed 0x3A, a sum byte, then the 12 button bytes.
-            buttonData[0] = 0x3A;
+            buttonData[0] = WelnovoPenInformation.ButtonCustomDataPrefix;
             for (int i = 0; i < buttonCustomData.Length; i++)
             {
                 // The byte addition wraps modulo 256, e.g. 0x80 + 0x90 stores 0x10.
@@ -363,8 +363,8 @@ namespace Gardenor.Welnovo
                 return false;
             }
 
-            byte[] motionCustomData = new byte[16];
-            Array.Copy(customData, 12, motionCustomData, 0, motionCustomData.Length);
+            byte[] motionCustomData = new byte[WelnovoPenInformation.MotionCustomDataLength];
+            Array.Copy(customData, WelnovoPenInformation.ButtonCustomDataLength, motionCustomData, 0, motionCustomData.Length);
             ret = await WriteMotionCustomDataAsync(hidDevice, motionCustomData);
             return ret;
         }
@@ -885,7 +885,7 @@ namespace Gardenor.Welnovo
         {
             const byte FirstDataIndex = 4;
 
-            byte[] buttonDatas = new byte[14];
+            byte[] buttonDatas = new byte[WelnovoPenInformation.ButtomCustomDataTotalLength];
             if (hidDevice == null)
             {
                 return buttonDatas;
