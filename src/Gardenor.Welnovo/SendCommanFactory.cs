@@ -153,9 +153,9 @@ namespace Gardenor.Welnovo
                 {
                     // Bytes 6 and 7 form a little-endian number, e.g. 01 02 34 12 gives
                     // "1.2.4660".
-                    int tmp = resultDataBytes[FirstDataIndex + 2] + resultDataBytes[FirstDataIndex + 3] * 256;
+                    int build = resultDataBytes[FirstDataIndex + 2] + resultDataBytes[FirstDataIndex + 3] * 256;
                     version = resultDataBytes[FirstDataIndex].ToString() + "." +
-                        resultDataBytes[FirstDataIndex + 1].ToString() + "." + tmp.ToString();
+                        resultDataBytes[FirstDataIndex + 1].ToString() + "." + build.ToString();
                 }
             }
 
@@ -600,8 +600,8 @@ namespace Gardenor.Welnovo
             StringBuilder order = new StringBuilder();
             order.Append(PenOrder.WriteSerialNumber);
 
-            byte[] userBytes = Encoding.UTF8.GetBytes(serialNumber);
-            foreach (var by in userBytes)
+            byte[] serialNumberBytes = Encoding.UTF8.GetBytes(serialNumber);
+            foreach (var by in serialNumberBytes)
             {
                 order.Append(Convert.ToString(by, 16));
             }
@@ -684,9 +684,9 @@ namespace Gardenor.Welnovo
             {
                 // Same layout as the pen version: major.minor.build with the build number
                 // little-endian.
-                int tmp = resultDataBytes[FirstDataIndex + 2] + resultDataBytes[FirstDataIndex + 3] * 256;
+                int build = resultDataBytes[FirstDataIndex + 2] + resultDataBytes[FirstDataIndex + 3] * 256;
                 dongleVersion = resultDataBytes[FirstDataIndex].ToString() + "." +
-                    resultDataBytes[FirstDataIndex + 1].ToString() + "." + tmp.ToString();
+                    resultDataBytes[FirstDataIndex + 1].ToString() + "." + build.ToString();
             }
 
             return dongleVersion;
@@ -703,8 +703,8 @@ namespace Gardenor.Welnovo
             StringBuilder order = new StringBuilder();
             order.Append(HidCommandSendData.WriteDongleSerialNumber);
 
-            byte[] userBytes = Encoding.UTF8.GetBytes(serialNumber);
-            foreach (var by in userBytes)
+            byte[] serialNumberBytes = Encoding.UTF8.GetBytes(serialNumber);
+            foreach (var by in serialNumberBytes)
             {
                 order.Append(by.ToString("X2"));
             }
@@ -763,19 +763,19 @@ namespace Gardenor.Welnovo
                 return whitelist;
             }
 
-            string modeResult = BytesToString(await SendVenderCommandAsync(hidDevice, HidCommandSendData.ReadWhitelist));
-            if (!string.IsNullOrEmpty(modeResult))
+            string sendResult = BytesToString(await SendVenderCommandAsync(hidDevice, HidCommandSendData.ReadWhitelist));
+            if (!string.IsNullOrEmpty(sendResult))
             {
-                string result = modeResult.Substring(2, 6);
+                string result = sendResult.Substring(2, 6);
                 // The receiver answers in one of two lengths: a single byte, or 8 bytes shown as
                 // 16 hex characters.
                 if (result.CompareTo(HidCommandReceviedResult.ReadWhitelist) == 0)
                 {
-                    whitelist = modeResult.Substring(8, 2);
+                    whitelist = sendResult.Substring(8, 2);
                 }
                 else if (result.CompareTo("0B8701") == 0)
                 {
-                    whitelist = modeResult.Substring(8, 16);
+                    whitelist = sendResult.Substring(8, 16);
                 }
             }
 
