@@ -227,22 +227,22 @@ namespace Gardenor.Welnovo
             // starts at byte 2.
             if (args.Data.Length != 0)
             {
-                byte[] by = args.Data;
+                byte[] data = args.Data;
                 // Report types 0x05 and 0x06 are received but deliberately produce no event;
                 // battery level is taken from type 0x07 instead.
-                switch (by[1])
+                switch (data[1])
                 {
                     case 0x01:
-                        ConnectionStatusNotify(by);
+                        ConnectionStatusNotify(data);
                         break;
                     case 0x02:
-                        MotionNotify(by);
+                        MotionNotify(data);
                         break;
                     case 0x03:
-                        ButtonNotify(by);
+                        ButtonNotify(data);
                         break;
                     case 0x04:
-                        TipDataNotify(by);
+                        TipDataNotify(data);
                         break;
                     case 0x05:
                         //データはバッテリー残量、バッテリー残量による処理は必要なし
@@ -251,10 +251,10 @@ namespace Gardenor.Welnovo
                         //データはIncrease and Decrease the pressure notification.(増減圧通知データ)
                         break;
                     case 0x07:
-                        BatteryNotify(by);
+                        BatteryNotify(data);
                         break;
                     case 0x08:
-                        TipIntelligentNotify(by);
+                        TipIntelligentNotify(data);
                         break;
                     default:
                         break;
@@ -284,9 +284,9 @@ namespace Gardenor.Welnovo
         {
             // BytesToStruct returns null when the report is shorter than the struct, and the
             // report is then dropped.
-            if (BytesToStruct(data, 2, typeof(RawTipData)) is RawTipData t)
+            if (BytesToStruct(data, 2, typeof(RawTipData)) is RawTipData tip)
             {
-                rawTipEvent?.Invoke(this, t);
+                rawTipEvent?.Invoke(this, tip);
             }
         }
         /// <summary>
@@ -295,9 +295,9 @@ namespace Gardenor.Welnovo
         /// <param name="data"></param>
         private void MotionNotify(byte[] data)
         {
-            if (BytesToStruct(data, 2, typeof(RawMotionExtensionData)) is RawMotionExtensionData m)
+            if (BytesToStruct(data, 2, typeof(RawMotionExtensionData)) is RawMotionExtensionData motion)
             {
-                rawMotionEvent?.Invoke(this, m);
+                rawMotionEvent?.Invoke(this, motion);
             }
         }
         /// <summary>

@@ -26,7 +26,7 @@ namespace Gardenor.Welnovo
         /// Each device address is this prefix followed by a running count as decimal digits, e.g.
         /// the third arrival gives 201908313.
         /// </summary>
-        const string Address = "20190831";
+        const string AddressPrefix = "20190831";
         /// <summary>
         /// The counter is never decreased, so an address is not reused after its device is removed;
         /// a device that returns gets a new address.
@@ -58,7 +58,7 @@ namespace Gardenor.Welnovo
             HidDeveiceCount++;
             // ulong.Parse overflows after about 100 billion arrivals, since the prefix already
             // uses 8 of the 20 digits allowed.
-            ulong currentAddress = ulong.Parse(Address + HidDeveiceCount);
+            ulong currentAddress = ulong.Parse(AddressPrefix + HidDeveiceCount);
             HidDevicesList.Add(currentAddress, hidDevice);
             // The event is raised on a pool thread so handlers do not run inside the library's
             // arrival callback; they may run after later changes to the list.
@@ -151,10 +151,10 @@ namespace Gardenor.Welnovo
             {
                 return false;
             }
-            bool ret1 = await SendCommanFactory.SetMouseNotificationAsync(hidDevice, NotificationStatus.Enable);
-            bool ret3 = await SendCommanFactory.SetKeyboardNotificationAsync(hidDevice, NotificationStatus.Enable);
+            bool mouseEnabled = await SendCommanFactory.SetMouseNotificationAsync(hidDevice, NotificationStatus.Enable);
+            bool keyboardEnabled = await SendCommanFactory.SetKeyboardNotificationAsync(hidDevice, NotificationStatus.Enable);
             // True only when both notification types were enabled again.
-            if (ret1 && ret3)
+            if (mouseEnabled && keyboardEnabled)
             {
                 return true;
             }
