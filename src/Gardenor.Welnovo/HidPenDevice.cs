@@ -210,8 +210,7 @@ namespace Gardenor.Welnovo
         /// <param name="e"></param>
         private void HidDevice_DeviceRemoved(object sender, EventArgs e)
         {
-            RawPenConnectionStatus status = RawPenConnectionStatus.Disconnected;
-            rawConnectionStatusEvent?.Invoke(this, status);
+            rawConnectionStatusEvent?.Invoke(this, RawPenConnectionStatus.Disconnected);
             // The event is raised before the field is cleared, so handlers still see the device
             // attached; any later command is then sent with a null device.
             ConnectedHidDevice = null;

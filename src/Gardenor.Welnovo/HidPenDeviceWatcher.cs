@@ -110,8 +110,7 @@ namespace Gardenor.Welnovo
                 {
                     var task = Task.Run(async () =>
                      {
-                         bool ret = false;
-                         ret = await Reset(item);
+                         await Reset(item);
                      });
                     // Each device gets up to 2 seconds to restore mouse and keyboard before
                     // cleanup goes ahead anyway; a device that fails to answer is left as it is.

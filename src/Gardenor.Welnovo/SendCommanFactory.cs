@@ -659,8 +659,7 @@ namespace Gardenor.Welnovo
         public static async Task<bool> EnableMouseNotificationAsync(HidDevice hidDevice, NotificationStatus enableNotify)
         {
             string order = PenOrder.SetMouse + ((byte)enableNotify).ToString("X2");
-            bool ret = await EnableDataNotificationAsync(hidDevice, order, PenResultOrder.SetMouse);
-            return ret;
+            return await EnableDataNotificationAsync(hidDevice, order, PenResultOrder.SetMouse);
         }
 
         public static async Task<string> GetDongleVersionAsync(HidDevice hidDevice)
