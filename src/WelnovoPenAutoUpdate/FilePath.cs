@@ -10,19 +10,19 @@ namespace WelnovoPenAutoUpdate
         /// <summary>
         /// SharpZip 压缩包
         /// </summary>
-        private const string FileName1 = @"ICSharpCode.SharpZipLib.dll";
+        private const string SharpZipLibDllName = @"ICSharpCode.SharpZipLib.dll";
         /// <summary>
         /// SharpZip 说明文档
         /// </summary>
-        private const string FileName2 = @"ICSharpCode.SharpZipLib.xml";
+        private const string SharpZipLibXmlName = @"ICSharpCode.SharpZipLib.xml";
         /// <summary>
         /// 更新客户端可执行文件
         /// </summary>
-        private const string FileName3 = @"WelnovoPenAutoUpdate.exe";
+        private const string AutoUpdateExeName = @"WelnovoPenAutoUpdate.exe";
         /// <summary>
         /// 更新客户端配置文件
         /// </summary>
-        private const string FileName4 = @"WelnovoPenAutoUpdate.exe.config";
+        private const string AutoUpdateConfigName = @"WelnovoPenAutoUpdate.exe.config";
 
 
 
@@ -79,10 +79,10 @@ namespace WelnovoPenAutoUpdate
                 {
                     fileLists = new List<string>()
                     {
-                        FileName1,
-                        FileName2,
-                        FileName3,
-                        FileName4
+                        SharpZipLibDllName,
+                        SharpZipLibXmlName,
+                        AutoUpdateExeName,
+                        AutoUpdateConfigName
                     };
                 }
                 return fileLists;
