@@ -191,9 +191,9 @@ namespace WelnovoPenAutoUpdate
                     {
                         continue;
                     }
-                    string directoryName = Path.GetFileName(item.Name);
+                    string fileName = Path.GetFileName(item.Name);
                     byte[] datas = new byte[2048];
-                    using (FileStream fs = File.Create(Path.Combine(Path.GetDirectoryName(targetPath), directoryName)))
+                    using (FileStream fs = File.Create(Path.Combine(Path.GetDirectoryName(targetPath), fileName)))
                     {
                         int count;
                         while ((count = zis.Read(datas, 0, datas.Length)) > 0)
