@@ -36,7 +36,7 @@ namespace WelnovoPenAutoUpdate
                 Timer tickTimer = Interlocked.Exchange(ref timer, null);
                 if (tickTimer != null)
                 {
-                    tickTimer.Change(-1, -1);
+                    tickTimer.Change(Timeout.Infinite, Timeout.Infinite);
                     tickTimer.Dispose();
                     context.State = new DownFileState();
                     context.Request();

@@ -111,7 +111,7 @@ namespace WelnovoPenAutoUpdate
             {
                 if(timer != null)
                 {
-                    timer.Change(-1, Interval);
+                    timer.Change(Timeout.Infinite, Interval);
                 }
                 MessageBoxResult result = MessageBox.Show(FindResourceValue("Cancel"), FindResourceValue("Notice"), MessageBoxButton.YesNo, MessageBoxImage.Question);
                 if(result == MessageBoxResult.No)
