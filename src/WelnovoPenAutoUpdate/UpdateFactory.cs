@@ -126,14 +126,13 @@ namespace WelnovoPenAutoUpdate
             {
                 throw new ArgumentException("Invalid Argument!");
             }
-            Version v = new Version()
+            return new Version()
             {
                 Major = int.Parse(versions[0]),
                 Minor = int.Parse(versions[1]),
                 Build = int.Parse(versions[2]),
                 Revise = int.Parse(versions[3])
             };
-            return v;
         }
 
         /// <summary>
