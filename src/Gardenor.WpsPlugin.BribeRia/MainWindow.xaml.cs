@@ -83,13 +83,13 @@ namespace Gardenor.WpsPlugin.BribeRia {
                     // Slides are numbered from 1, while XML slide nodes are addressed from 0. For
                     // example, page 3 uses node 2 and the path "3.png".
                     for (int pageNum = 1; pageNum <= args.SlideCount; pageNum++) {
-                        int num = pageNum - 1;
+                        int nodeIndex = pageNum - 1;
                         InkInfoXmlFactory.AppendSlideNode();
                         var info = InkInfomationCollection.GetInkInfomation(pageNum);
-                        InkInfoXmlFactory.WriteSlideChildrenNode(InkInfoXmlFactory.IndexNode, pageNum.ToString(), num);
-                        InkInfoXmlFactory.WriteSlideChildrenNode(InkInfoXmlFactory.PositionNode, info.InkXPosition + "," + info.InkYPosition, num);
-                        InkInfoXmlFactory.WriteSlideChildrenNode(InkInfoXmlFactory.SizeNode, info.InkPngWidth + "," + info.InkPngHeight, num);
-                        InkInfoXmlFactory.WriteSlideChildrenNode(InkInfoXmlFactory.pathNode, pageNum + ".png", num);
+                        InkInfoXmlFactory.WriteSlideChildrenNode(InkInfoXmlFactory.IndexNode, pageNum.ToString(), nodeIndex);
+                        InkInfoXmlFactory.WriteSlideChildrenNode(InkInfoXmlFactory.PositionNode, info.InkXPosition + "," + info.InkYPosition, nodeIndex);
+                        InkInfoXmlFactory.WriteSlideChildrenNode(InkInfoXmlFactory.SizeNode, info.InkPngWidth + "," + info.InkPngHeight, nodeIndex);
+                        InkInfoXmlFactory.WriteSlideChildrenNode(InkInfoXmlFactory.pathNode, pageNum + ".png", nodeIndex);
                     }
 
                     Hide();
@@ -126,10 +126,10 @@ namespace Gardenor.WpsPlugin.BribeRia {
                     this.panel.Visibility = Visibility.Visible;
                 }
 
-                int index = switchColorFactory.SwitchColor();
+                int color = switchColorFactory.SwitchColor();
                 // This assigns the colour on the shared factory instance, so the cached entry for
                 // red now holds the new colour.
-                defaultInkCanvas.DefaultDrawingAttributes.Color = ColorFactory.ToColor(index);
+                defaultInkCanvas.DefaultDrawingAttributes.Color = ColorFactory.ToColor(color);
 
                 for (int i = 0; i < panel.Children.Count; i++) {
                     //放大被选中的颜色，其它色块不变
@@ -150,15 +150,13 @@ namespace Gardenor.WpsPlugin.BribeRia {
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e) {
-            WindowInteropHelper wih = new WindowInteropHelper(this);
-            hwnd = wih.Handle;
+            hwnd = new WindowInteropHelper(this).Handle;
 
             // Only in this mode is pen input taken from WM_POINTER messages through WndProc.
             // Otherwise the InkCanvas receives input directly.
             if (!isOffice2013Above) {
                 //注册窗口消息的回调
-                HwndSource source = HwndSource.FromHwnd(hwnd);
-                source.AddHook(WndProc);
+                HwndSource.FromHwnd(hwnd).AddHook(WndProc);
 
                 //注册笔设备的指针输入
                 bool is_success = Win32.RegisterPointerInputTarget(hwnd, PointerInputType.Pen);
@@ -203,11 +201,11 @@ namespace Gardenor.WpsPlugin.BribeRia {
             PointerPenInfo penInfo = new PointerPenInfo();
 
             switch (msg) {
-                case 585://WM_POINTERENTER
-                case 582://WM_POINTERDOWN
-                case 583://WM_POINTERUP
-                case 581://WM_POINTERUPDATE
-                case 586://WM_POINTERLEAVE
+                case Win32.WM_POINTERENTER:
+                case Win32.WM_POINTERDOWN:
+                case Win32.WM_POINTERUP:
+                case Win32.WM_POINTERUPDATE:
+                case Win32.WM_POINTERLEAVE:
                     // The pointer id is taken from the wParam of every pointer message before its
                     // type is checked.
                     pointerID = (int)Win32.GetPointerIDWParam((uint)wParam.ToInt32());
@@ -254,7 +252,7 @@ namespace Gardenor.WpsPlugin.BribeRia {
 
             switch (msg) {
                 //WM_POINTERENTER
-                case 585:
+                case Win32.WM_POINTERENTER:
                     // When the pen's eraser end or inverted flag is seen on enter, the whole
                     // contact works in stroke-erase mode. Otherwise it inks.
                     if ((penInfo.penFlags & (uint)PenFlags.ERASER) > 0 || (penInfo.penFlags & (uint)PenFlags.INVERTED) > 0) {
@@ -262,7 +260,7 @@ namespace Gardenor.WpsPlugin.BribeRia {
                     } else defaultInkCanvas.EditingMode = InkCanvasEditingMode.Ink;
                     break;
                 //WM_POINTERDOWN
-                case 582:
+                case Win32.WM_POINTERDOWN:
                     // isDown gates update messages, so hover updates before a pen down are
                     // ignored.
                     isDown = true;
@@ -279,7 +277,7 @@ namespace Gardenor.WpsPlugin.BribeRia {
                     }
                     break;
                 //WM_POINTERUPDATE
-                case 581:
+                case Win32.WM_POINTERUPDATE:
                     if (isDown) {
                         if (defaultInkCanvas.EditingMode == InkCanvasEditingMode.Ink) {
                             stroke.StylusPoints.Add(sp);
@@ -295,7 +293,7 @@ namespace Gardenor.WpsPlugin.BribeRia {
                     }
                     break;
                 //WM_POINTERUP
-                case 583:
+                case Win32.WM_POINTERUP:
                     isDown = false;
                     if (defaultInkCanvas.EditingMode == InkCanvasEditingMode.Ink) {
                         stroke.StylusPoints.Add(sp);
