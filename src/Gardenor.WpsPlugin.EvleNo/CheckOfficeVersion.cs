@@ -62,14 +62,14 @@ namespace Gardenor.WpsPlugin.EvleNo
 
             // Returns false when the key is absent; if the key exists but has no "Path" value,
             // ToString on null throws instead.
-            using var reg2 = Registry.LocalMachine.OpenSubKey(keyStr);
+            using var installRootKey = Registry.LocalMachine.OpenSubKey(keyStr);
 
-            if (reg2 == null)
+            if (installRootKey == null)
             {
                 return isInstalled;
             }
 
-            if (File.Exists(reg2.GetValue("Path").ToString() + PowerPointName))
+            if (File.Exists(installRootKey.GetValue("Path").ToString() + PowerPointName))
             {
                 isInstalled = true;
             }
@@ -88,14 +88,14 @@ namespace Gardenor.WpsPlugin.EvleNo
             // existing key throws rather than returning empty.
             var productVesion = "";
 
-            using var reg2 = Registry.LocalMachine.OpenSubKey(keyStr);
+            using var productVersionKey = Registry.LocalMachine.OpenSubKey(keyStr);
 
-            if (reg2 == null)
+            if (productVersionKey == null)
             {
                 return productVesion;
             }
 
-            productVesion = reg2.GetValue("LastProduct").ToString();
+            productVesion = productVersionKey.GetValue("LastProduct").ToString();
 
             return productVesion;
         }

@@ -65,14 +65,14 @@ namespace Gardenor.WpsPlugin.EvleNo
         {
             var productVesion = "";
 
-            using var reg2 = Registry.LocalMachine.OpenSubKey(keyStr);
+            using var productVersionKey = Registry.LocalMachine.OpenSubKey(keyStr);
 
-            if (reg2 == null)
+            if (productVersionKey == null)
             {
                 return productVesion;
             }
 
-            productVesion = reg2.GetValue("LastProduct").ToString();
+            productVesion = productVersionKey.GetValue("LastProduct").ToString();
 
             return productVesion;
         }
