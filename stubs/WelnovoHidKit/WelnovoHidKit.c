@@ -1,6 +1,6 @@
 /*
  * Stand-in for the pen's USB receiver kit (WelnovoHidKit.dll), built with gcc as
- * libWelnovoHidKit.so so that Mono can run 005 (Gardenor.WelnovoHidKit) and 011 (BeltaNia).
+ * libWelnovoHidKit.so so that Mono can run Gardenor.WelnovoHidKit and BeltaNia.
  * KitInitialize reports one receiver arriving; vendor commands are answered by a small in-memory
  * pen (what is written is read back); data frames come from a text file.
  *

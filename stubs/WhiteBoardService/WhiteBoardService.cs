@@ -1,4 +1,4 @@
-// Stand-in for the image-upload SOAP service that the ink page (006) reaches through
+// Stand-in for the image-upload SOAP service that the ink page reaches through
 // ServiceReference1.WhiteBoardServiceSoapClient: UploadImage stores the uploaded picture in a
 // folder and answers with the stored file's name. It listens on 127.0.0.1 only.
 using System;

@@ -1,5 +1,5 @@
 /*
- * Stand-in for the virtual keyboard/mouse/stylus driver (kgvpenapi.dll) that 007 (KGVPenAPI,
+ * Stand-in for the virtual keyboard/mouse/stylus driver (kgvpenapi.dll) that Gardenor.Welnovo (KGVPenAPI,
  * DeviceService) hands its reports to; built with gcc as libkgvpenapi.so for Mono.
  * Each report is written as one line, its kind and bytes in hex:
  *   keyboard <modifier> <key>                                       (2 bytes)

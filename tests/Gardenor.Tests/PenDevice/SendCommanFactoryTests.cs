@@ -9,7 +9,7 @@ using Xunit;
 namespace Gardenor.Tests.PenDevice
 {
     /// <summary>
-    /// Vendor commands through the receiver (005's WelnovoHidKit, the stand-in of
+    /// Vendor commands through the receiver (Gardenor.WelnovoHidKit, the stand-in of
     /// stubs/WelnovoHidKit, whose pen answers from memory).
     /// </summary>
     public class SendCommanFactoryTests

@@ -5,7 +5,7 @@ namespace Gardenor.Tests.Plugin
 {
     /// <summary>
     /// The overlay's side of the IPC channel, opened once in the test process as the overlay
-    /// (009) opens it once when its window is made.
+    /// program opens it once when its window is made.
     /// </summary>
     public class OverlayChannel
     {

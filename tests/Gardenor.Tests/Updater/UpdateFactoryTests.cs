@@ -100,7 +100,7 @@ namespace Gardenor.Tests
     }
 
     /// <summary>
-    /// The version check of the updater (012) against the update server, with
+    /// The version check of the updater against the update server, with
     /// %AppData% and the desktop (Mono's XDG folders) in a temporary folder.
     /// </summary>
     public class UpdateFactoryTests : IClassFixture<UpdateServer>, IDisposable
