@@ -20,20 +20,19 @@ namespace WelnoVoPenSDKInvoke
         }
         public static void LongPressDown(WelnovoPen pen, byte[] buttonDatas)
         {
-            byte[] buttonData = buttonDatas;
             HIDKeys[] Keys=new HIDKeys[2];
 
             // A stored pair of zeros gets only byte 1 set, matching the Initlize default, and the
             // caller's array is changed too.
-            if (buttonData[0] == 0 && buttonData[1] == 0)
+            if (buttonDatas[0] == 0 && buttonDatas[1] == 0)
             {
-                buttonData[1] = 41;
+                buttonDatas[1] = 41;
                 UserPreference userPreference = UserPreferenceDictonary.GetUserPreferenceFromAddress(pen.Address);
-                userPreference.PageDownKeySetting.data[0] = buttonData[0];
-                userPreference.PageDownKeySetting.data[1] = buttonData[1];
+                userPreference.PageDownKeySetting.data[0] = buttonDatas[0];
+                userPreference.PageDownKeySetting.data[1] = buttonDatas[1];
                 UserPreferenceDictonary.AddUserPreference(pen,userPreference);
             }
-            Keys = GetHIDKeys(buttonData);
+            Keys = GetHIDKeys(buttonDatas);
             ButtonBaseClass.SendButtonData(pen,Keys, true);
         }
         

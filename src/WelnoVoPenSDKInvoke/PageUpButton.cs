@@ -18,21 +18,20 @@ namespace WelnoVoPenSDKInvoke
         }
         public static void LongPressDown(WelnovoPen pen, byte[] buttonDatas)
         {
-            byte[] buttonData = buttonDatas;
             HIDKeys[] Keys=new HIDKeys[2];
 
             // A stored pair of zeros is replaced with the default from Initlize and written back;
-            // buttonData is the caller's array, so it is changed too.
-            if (buttonData[0] == 0 && buttonData[1] == 0)
+            // buttonDatas is the caller's array, so it is changed too.
+            if (buttonDatas[0] == 0 && buttonDatas[1] == 0)
             {
-                buttonData[0] = 2;
-                buttonData[1] = 0x3e;
+                buttonDatas[0] = 2;
+                buttonDatas[1] = 0x3e;
                 UserPreference userPreference = UserPreferenceDictonary.GetUserPreferenceFromAddress(pen.Address);
-                userPreference.PageUpKeySetting.data[0] = buttonData[0];
-                userPreference.PageUpKeySetting.data[1] = buttonData[1];
+                userPreference.PageUpKeySetting.data[0] = buttonDatas[0];
+                userPreference.PageUpKeySetting.data[1] = buttonDatas[1];
                 UserPreferenceDictonary.AddUserPreference(pen,userPreference);
             }
-            Keys = GetHIDKeys(buttonData);
+            Keys = GetHIDKeys(buttonDatas);
             ButtonBaseClass.SendButtonData(pen,Keys, true);
         }
 

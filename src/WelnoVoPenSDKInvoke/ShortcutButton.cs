@@ -48,29 +48,27 @@ namespace WelnoVoPenSDKInvoke
         {
             if (buttonDatas == null) return;
 
-            var buttonData = buttonDatas;
-
             var keys = new HIDKeys[2];
 
             //ボタンデータが無い場合はデフォルトデータ
-            if (buttonData[0] == 0x00
-                && buttonData[1] == 0x00)
+            if (buttonDatas[0] == 0x00
+                && buttonDatas[1] == 0x00)
             {
-                buttonData[0] = 0x08;
-                buttonData[1] = 0x6E;
+                buttonDatas[0] = 0x08;
+                buttonDatas[1] = 0x6E;
 
                 // Looks up by address; if no entry matches, a fresh UserPreference with a null
                 // data array is returned, and nothing is stored.
                 UserPreference userPreference = UserPreferenceDictonary.GetUserPreferenceFromAddress(pen.Address);
                 if (userPreference.ShortcutKeyDoubleClick.data != null)
                 {
-                    userPreference.ShortcutKeyDoubleClick.data[0] = buttonData[0];
-                    userPreference.ShortcutKeyDoubleClick.data[1] = buttonData[1];
+                    userPreference.ShortcutKeyDoubleClick.data[0] = buttonDatas[0];
+                    userPreference.ShortcutKeyDoubleClick.data[1] = buttonDatas[1];
                     UserPreferenceDictonary.AddUserPreference(pen, userPreference);
                 }
             }
 
-            keys = GetHIDKeys(buttonData);
+            keys = GetHIDKeys(buttonDatas);
             var imagePath = RegistryManager.InkPagePath;
             var funcKeys = new FunctionKey() { ShortcutKey = KeyOperationTypes.DoubleClick };
 
