@@ -251,7 +251,6 @@ namespace Gardenor.WpsPlugin.BribeRia {
             StylusPoint sp = new StylusPoint(p.X, p.Y, pressure);
 
             switch (msg) {
-                //WM_POINTERENTER
                 case Win32.WM_POINTERENTER:
                     // When the pen's eraser end or inverted flag is seen on enter, the whole
                     // contact works in stroke-erase mode. Otherwise it inks.
@@ -259,7 +258,6 @@ namespace Gardenor.WpsPlugin.BribeRia {
                         defaultInkCanvas.EditingMode = InkCanvasEditingMode.EraseByStroke;
                     } else defaultInkCanvas.EditingMode = InkCanvasEditingMode.Ink;
                     break;
-                //WM_POINTERDOWN
                 case Win32.WM_POINTERDOWN:
                     // isDown gates update messages, so hover updates before a pen down are
                     // ignored.
@@ -276,7 +274,6 @@ namespace Gardenor.WpsPlugin.BribeRia {
                         points = new List<Point> { p };
                     }
                     break;
-                //WM_POINTERUPDATE
                 case Win32.WM_POINTERUPDATE:
                     if (isDown) {
                         if (defaultInkCanvas.EditingMode == InkCanvasEditingMode.Ink) {
@@ -292,7 +289,6 @@ namespace Gardenor.WpsPlugin.BribeRia {
                         }
                     }
                     break;
-                //WM_POINTERUP
                 case Win32.WM_POINTERUP:
                     isDown = false;
                     if (defaultInkCanvas.EditingMode == InkCanvasEditingMode.Ink) {
