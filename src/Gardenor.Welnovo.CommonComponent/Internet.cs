@@ -21,8 +21,8 @@ namespace Gardenor.Welnovo.CommonComponent
         /// </summary>
         public static bool IsConnected()
         {
-            // Receives connection flags, not an error code; the value is ignored and only the
-            // boolean result is used.
+            // Receives the connection flags; the value is ignored and only the boolean result is
+            // used.
             int connectionFlags = 0;
             // A true result means a configured connection exists, not that any remote host can be
             // reached.
