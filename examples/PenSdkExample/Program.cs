@@ -1,6 +1,6 @@
-// A caller of the pen SDK (WelnoVoPenSDKInvoke): it starts the SDK, prints each event as one line and stops on
-// Enter or at the end of its input. The reports the pen makes go to the driver (under Mono the
-// stand-in stubs/kgvpenapi, which prints them).
+// A caller of the pen SDK (WelnoVoPenSDKInvoke): it starts the SDK, prints each event as one line
+// and stops on Enter or at the end of its input. The reports the pen makes go to the driver (under
+// Mono the stand-in stubs/kgvpenapi, which prints them).
 using System;
 using System.Linq;
 using Microsoft.Win32;

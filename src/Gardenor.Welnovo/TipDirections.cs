@@ -11,7 +11,8 @@ namespace Gardenor.Welnovo
         DownAndButtonIn,
         DownAndButtonOut,
         /// <summary>
-        /// The receiver's axis and side, values 5 to 8; NoneDirection is the pen facade's name for None.
+        /// The receiver's axis and side, values 5 to 8; NoneDirection is the pen facade's name for
+        /// None.
         /// </summary>
         Positive,
         Negative,

@@ -19,7 +19,8 @@ namespace Gardenor.Welnovo
         HID = 1,
         /// <summary>
         /// Other names: the pen facade's BluetoothWinRT and LongBolt, the receiver pen's
-        /// BluetoothLEProperty and the pen SDK's Wireless; all but BluetoothWinRT are the USB receiver.
+        /// BluetoothLEProperty and the pen SDK's Wireless; all but BluetoothWinRT are the USB
+        /// receiver.
         /// </summary>
         BluetoothWinRT = BLE,
         LongBolt = HID,
@@ -55,8 +56,9 @@ namespace Gardenor.Welnovo
 		/// </summary>
 		Both        = BLE | HID,
 		/// <summary>
-		/// The pen facade and the pen SDK name the same bits: Bluetooth/BleOnly = BLE, Plug/HidOnly = HID,
-		/// AutoMatch = Both (the pen SDK passes Plug | Bluetooth and the facade compares it with AutoMatch).
+		/// The pen facade and the pen SDK name the same bits: Bluetooth/BleOnly = BLE,
+		/// Plug/HidOnly = HID, AutoMatch = Both (the pen SDK passes Plug | Bluetooth and the
+		/// facade compares it with AutoMatch).
 		/// </summary>
 		Bluetooth   = BLE,
 		Plug        = HID,
@@ -70,8 +72,9 @@ namespace Gardenor.Welnovo
         Test    = 0x00,   /*!< Using for test. */
         Product = 0x01,   /*!< Using for Pen product. */
         /// <summary>
-        /// The pen facade's and the receiver pen's names for the same two modes: writing (set by SetTestMode) and the
-        /// product's button mode, which is also the mode restored before power-off.
+        /// The pen facade's and the receiver pen's names for the same two modes: writing (set by
+        /// SetTestMode) and the product's button mode, which is also the mode restored before
+        /// power-off.
         /// </summary>
         WritingMode = Test,
         ButtonMode = Product,

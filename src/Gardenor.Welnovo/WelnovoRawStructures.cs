@@ -16,7 +16,8 @@ namespace Gardenor.Welnovo
         StylusFlag_Button3  = 0x10,
         StylusFlag_Button4  = 0x20,
         /// <summary>
-        /// The pen facade's names; the button bits equal ButtonFlags, which the facade assigns these flags to.
+        /// The pen facade's names; the button bits equal ButtonFlags, which the facade assigns these
+        /// flags to.
         /// </summary>
         PenFlag_None        = StylusFlag_None,
         PenFlag_Tip         = StylusFlag_TipPressed,
