@@ -125,7 +125,7 @@ namespace Gardenor.Welnovo
             int idlength = id.Length - 1;
             for (int i = idlength; i >= 0; i--)
             {
-                if (id[i] != (byte)0xFF)
+                if (id[i] != 0xFF)
                     break;
                 idlength--;
             }
